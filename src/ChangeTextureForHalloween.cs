@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ChangeTextureForHalloween : MonoBehaviour {
+
+	public Texture2D[] backgrounds;
+
+	public UITexture target;
+
+	void OnEnable () {
+		// The active update's numeric value indexes backgrounds, so the array needs an entry for
+		// each update.
+		int currentAdventIndex = (int)MMCHUpdateManager.instance.currentActiveUpdate;		 
+		target.mainTexture = backgrounds[currentAdventIndex];
+
+	}
+
+	
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class CreateAgeGateNumberButtons : MonoBehaviour 
+{
+
+	public GameObject numberButtonTemplate;
+    string hexColour = "[d52418]";
+
+
+    void Start() 
+    {
+        
+        // Makes buttons labelled 1 to 9.
+        for(int i = 1; i <10; i++)
+        {
+			GameObject tmp = NGUITools.AddChild(gameObject, numberButtonTemplate);
+            tmp.GetComponentInChildren<UILabel>().text = i.ToString();
+		}
+		GetComponent<UIGrid>().Reposition();
+	}
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

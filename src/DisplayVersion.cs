@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DisplayVersion : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		// Needs a UILabel on the same object.
+		gameObject.GetComponent<UILabel>().text = "Version " + Application.version;
+	}
+}

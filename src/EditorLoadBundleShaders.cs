@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Both callbacks are empty, so this component does nothing at runtime.
+/// </summary>
+public class EditorLoadBundleShaders : MonoBehaviour {
+	
+	void Update () {
+	}
+
+	void Start () {
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class EnableTextureOnPress : MonoBehaviour {
+	public string targetTexturePath;
+	public UITexture target;
+
+	/// <summary>
+	/// The texture shows only while the button is held down.
+	/// </summary>
+	void OnPress( bool isPressed ) {
+        target.enabled = isPressed;
+		if ( isPressed ) {
+			MMCHHomeScreenHighlight.hasButtonAlreadyBeenPressed = true;
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GeometryStickerManager : MonoBehaviour
+{
+	public GameObject[] geometryStickerPrefabs;
+
+	public static GeometryStickerManager instance;
+
+	public GeometrySticker.GeometryStickerId currentSticker = GeometrySticker.GeometryStickerId.TwigArm1;
+
+	/// <summary>
+	/// This stays empty until SerializeStickers runs, so deserialising before then adds nothing.
+	/// </summary>
+	private GeometryStickerManager.StickerData[] stickerDatas = new GeometryStickerManager.StickerData[0];
+
+	[Serializable]
+	public class StickerData
+	{
+		public GeometrySticker.GeometryStickerId id;
+
+		public string parentName;
+
+		public Vector3 pos;
+
+		public Quaternion rot = Quaternion.identity;
+
+		public Vector3 scale = Vector3.one;
+	}
+
+	private void Awake()
+	{
+		// The first instance wins. Later ones log an error but stay alive and do not replace it.
+		if (GeometryStickerManager.instance == null)
+		{
+			GeometryStickerManager.instance = this;
+		}
+		else
+		{
+			Debug.LogError("There's already a geometrystickerManager.");
+		}
+	}
+
+	 
+
+	public void EnableUIComponents(bool enable)
+	{
+		base.GetComponent<DragRecognizer>().enabled = enable;
+		base.GetComponent<ScreenRaycaster>().enabled = enable;
+	}
+
+	public GameObject AddSticker()
+	{
+		// Prefabs are indexed by enum value, so the array order must match GeometryStickerId.
+		int num = (int)this.currentSticker;
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.geometryStickerPrefabs[num]);
+		gameObject.GetComponent<GeometrySticker>().id = (GeometrySticker.GeometryStickerId)
+			(num);
+		return gameObject;
+	}
+
+	public void SerializeStickers(Transform stickerRoot)
+	{
+		List<GeometryStickerManager.StickerData> list = new List<GeometryStickerManager.StickerData>();
+		GeometrySticker[] componentsInChildren = stickerRoot.GetComponentsInChildren<GeometrySticker>(true);
+		foreach (GeometrySticker geometrySticker in componentsInChildren)
+		{
+			// Only parented stickers are saved. A sticker is parented only while stuck to a
+			// surface.
+			if (geometrySticker.transform.parent)
+			{
+				// World position, rotation and lossyScale are stored. Deserialising restores them
+				// before parenting, so they act as world values.
+				list.Add(new GeometryStickerManager.StickerData
+				{
+					id = geometrySticker.id,
+					parentName = geometrySticker.transform.parent.name,
+					rot = geometrySticker.transform.rotation,
+					pos = geometrySticker.transform.position,
+					scale = geometrySticker.transform.lossyScale
+				});
+			}
+		}
+		// This replaces the previously saved set entirely.
+		this.stickerDatas = list.ToArray();
+		Debug.Log("Sticker count is now: " + this.stickerDatas.Length);
+	}
+
+	public void DeserializeStickers(Transform attachmentRoot)
+	{
+		foreach (GeometryStickerManager.StickerData stickerData in this.stickerDatas)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.geometryStickerPrefabs[(int)(stickerData.id)]);
+			gameObject.GetComponent<GeometrySticker>().id = stickerData.id;
+			gameObject.transform.rotation = stickerData.rot;
+			gameObject.transform.position = stickerData.pos;
+			gameObject.transform.localScale = stickerData.scale;
+			// The parent is found by name, so saved names must match bones under attachmentRoot.
+			gameObject.transform.parent = FingerPainting.SearchHierarchyForBone(attachmentRoot, stickerData.parentName);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class InitialAudioSetup : MonoBehaviour
+{
+    void Start()
+    {
+        // The stored value scales volume: 1 gives 0.355 and 0 silences.
+        float enabled = PlayerPrefs.GetInt("SFXEnabled", 1);
+        float musicEnabled = PlayerPrefs.GetInt("MusicEnabled", 1);
+
+        NGUITools.soundVolume = enabled * 0.355f;
+        musicEnabled *= 0.355f;
+
+        AudioSource musicSource = GetComponent<AudioSource>();
+        musicSource.volume = musicEnabled;
+        if (musicEnabled > 0f && !musicSource.isPlaying)
+        {
+            musicSource.Play();
+        }
+    }
+}

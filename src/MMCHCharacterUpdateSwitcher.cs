@@ -1,0 +1,74 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+
+public class MMCHCharacterUpdateSwitcher : MonoBehaviour 
+{
+	public SkinnedMeshRenderer meshRenderer;
+	public SkinnedMeshRenderer[] replacementMeshRenderers;
+	public Transform[] accessoryHierarchyRoots;
+	
+	//overrides
+	public SkinnedMeshRenderer[] additionalSkinnedMeshRenderers;
+	
+	//a new head bone
+	public Transform headBone;
+	
+	public MMCHUpdateManager.UpdateName desiredSeason = MMCHUpdateManager.UpdateName.Winter;
+	
+	/// <summary>
+	/// The update manager's current update overrides desiredSeason, and the inspector value applies
+	/// only when no manager exists. The enum value indexes both arrays, so each array needs an
+	/// entry for every update value. A null entry leaves the character unchanged.
+	/// </summary>
+	void Awake()
+	{
+		if(MMCHUpdateManager.instance)
+			desiredSeason = MMCHUpdateManager.instance.currentActiveUpdate;
+		
+		//if we have the original content, do nothing
+		if(desiredSeason == MMCHUpdateManager.UpdateName.BaseContent)
+			return;
+		
+		int t = (int)desiredSeason;
+		
+		SkinnedMeshRenderer updatedMeshRenderer = replacementMeshRenderers[t];
+		Transform accessoryHierarchyRoot = accessoryHierarchyRoots[t];
+		
+		//if any of these are null, do nothing
+		if(updatedMeshRenderer == null || accessoryHierarchyRoot == null)
+			return;
+		
+		meshRenderer.sharedMaterials = updatedMeshRenderer.sharedMaterials;
+		meshRenderer.sharedMesh = updatedMeshRenderer.sharedMesh;
+		
+		List<Transform> transforms = new List<Transform>();
+		
+		// Bones are remapped by name onto this renderer's skeleton. A name with no match adds a
+		// null bone, and duplicate names throw from SingleOrDefault.
+		Transform[] myBones = meshRenderer.bones;
+		foreach(Transform bone in updatedMeshRenderer.bones)
+		{
+			Transform newBone = bone;
+			
+			newBone = myBones.SingleOrDefault(n => n.name == newBone.name);
+			transforms.Add(newBone);
+		}
+		
+		meshRenderer.bones = transforms.ToArray();
+		
+		// Copies every object whose name contains "Costume_Grp" onto the head bone, keeping the
+		// source's local transform.
+		foreach(Transform t2 in accessoryHierarchyRoot.GetComponentsInChildren<Transform>(true))
+		{
+			if(t2.name.Contains("Costume_Grp"))
+			{
+				GameObject newObj = NGUITools.AddChild(headBone.gameObject, t2.gameObject);
+				
+				newObj.transform.localPosition = t2.transform.localPosition;
+				newObj.transform.localRotation = t2.transform.localRotation;
+				newObj.transform.localScale = t2.transform.localScale;
+			}
+		}
+	}
+}

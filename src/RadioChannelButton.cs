@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class RadioChannelButton : MonoBehaviour
+{
+	public AudioClip channelSound;
+
+	public AudioClip defaultClip;
+	public AudioClip defaultHalloweenClip;
+	public AudioClip defaultWinterClip;
+
+	public AudioClip[] dialogueClips;
+
+	void OnClick ()
+	{
+		// Expects a root object named "Music" with an AudioSource.
+		GameObject music = GameObject.Find ("/Music");
+
+		// Switching on forces the power buttons on and resets the mic buttons. It then plays this
+		// channel's recording, or a seasonal prompt if there is none.
+		if (GetComponent<UIToggle> ().value)
+		{
+			foreach (RadioPowerButton otherRpb in NGUITools.FindActive<RadioPowerButton> ())
+				otherRpb.GetComponent<UIToggle> ().value = true;
+			
+			foreach (RadioRecordingButton1 m1 in NGUITools.FindActive<RadioRecordingButton1> ())
+				m1.state = RadioRecordingButton1.MicbuttonState.NotPressed;
+
+			// channelSound is filled in by RadioRecordingButton1.StopRecording.
+			if (channelSound != null)
+			{	
+				music.GetComponent<AudioSource> ().clip = channelSound;
+
+				music.GetComponent<AudioSource> ().Play ();
+
+				NGUITools.PlayDialogRandom(dialogueClips);
+			}
+			else
+			{
+				MMCHUpdateManager.UpdateName updateManagerName = MMCHUpdateManager.instance.currentActiveUpdate;
+
+				if (updateManagerName == MMCHUpdateManager.UpdateName.Halloween)
+				{
+					NGUITools.PlayDialog(defaultHalloweenClip);
+				}
+				else if (updateManagerName == MMCHUpdateManager.UpdateName.Winter)
+				{
+					NGUITools.PlayDialog(defaultWinterClip);
+				}
+				else
+				{
+					NGUITools.PlayDialog(defaultClip);
+				}
+			}
+		}
+		else
+		{
+			// Switching off stops the music and clears its clip.
+			music.GetComponent<AudioSource> ().Stop ();
+
+			music.GetComponent<AudioSource> ().clip = null;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SpawnSnowmanStickerButton : MonoBehaviour {
+
+	public GeometrySticker.GeometryStickerId geometryStickerId;
+
+	void OnClick() {
+		GeometryStickerManager.instance.currentSticker = geometryStickerId;
+	}
+}

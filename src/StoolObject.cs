@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class StoolObject : MonoBehaviour {
+	
+	void OnEnable()
+	{
+		EasyTouch.On_SimpleTap += OnTap;
+	}
+	
+	void OnDisable()
+	{
+		EasyTouch.On_SimpleTap -= OnTap;
+	}
+
+	void OnTap(Gesture gesture)
+	{
+		if(!gesture.pickObject)
+			return;
+
+		if (gesture.pickObject != gameObject)
+			return;
+
+        Debug.Log("Starting doc stool interaction");
+
+		if (!ExamRoomCamera.instance.CurrentTappedObject && ExamRoomCamera.instance.CurrentQuadrant == 2)
+			DocSL_GameController.instance.StartStoolInteraction();
+	}
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Matches the skinned mesh bones of a source object against this object's skinned mesh bones by name.
+/// </summary>
+public class UVMeshCopier : MonoBehaviour
+{
+    public GameObject srcForUVs;
+
+    void Start()
+    {
+        // Uses the first skinned mesh renderer, including inactive ones, on both sides; both must
+        // have one.
+        var srcMat = srcForUVs.GetComponentsInChildren<SkinnedMeshRenderer>(true)[0];
+        var dstMat = GetComponentsInChildren<SkinnedMeshRenderer>(true)[0];
+
+        var srcEyeIdx = System.Array.FindIndex(srcMat.bones, b => b.name == "leftEyeLId_lower_end");
+        var dstEyeIdx = System.Array.FindIndex(dstMat.bones, b => b.name == "leftEyeLId_lower_end");
+
+        var boneWeights = srcMat.sharedMesh.boneWeights;
+
+        for (int i = 0; i < boneWeights.Length; i++)
+        {
+            var bw = boneWeights[i];
+            // Only logs vertices weighted to the eyelid bone; their weights are left as they are.
+            if (bw.boneIndex0 == srcEyeIdx || bw.boneIndex1 == srcEyeIdx || bw.boneIndex2 == srcEyeIdx || bw.boneIndex3 == srcEyeIdx)
+            {
+                Debug.Log("Vertex refs bone that we can't remap.");
+            }
+        }
+
+        // Maps each source bone index to the destination index of the bone with the same name; a
+        // name with no match maps to -1.
+        var srcIndexToDstIndex = new List<int>();
+        for (int i = 0; i < srcMat.bones.Length; ++i)
+        {
+            var srcBoneName = srcMat.bones[i].name;
+            var dstIndex = System.Array.FindIndex(dstMat.bones, b => b.name == srcBoneName);
+            srcIndexToDstIndex.Add(dstIndex);
+        }
+
+        // Looks up each weight's destination bone but changes no weights, and a -1 mapping makes
+        // the bones lookup fail.
+        for (int i = 0; i<boneWeights.Length; i++)
+        {
+            var bw = boneWeights[i];
+            
+            var bwIndices = new[]
+            {
+                boneWeights[i].boneIndex0,
+                boneWeights[i].boneIndex1,
+                boneWeights[i].boneIndex2,
+                boneWeights[i].boneIndex3,
+            };
+
+            for (int j = 0; j<4; ++j)
+            {
+                var remapSrcIndex = bwIndices[j];
+                var remapDstIndex = srcIndexToDstIndex[remapSrcIndex];
+                var remapBoneName = dstMat.bones[remapDstIndex].name;
+            }
+        }
+
+        Debug.Log(srcMat.bones.Length);
+    }
+
+    void Update()
+    {
+    
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vuforia
+{
+    /// <summary>
+    /// A MonoBehaviour that implements cloud recognition.
+    /// </summary>
+    public class CloudRecoBehaviour : CloudRecoAbstractBehaviour
+    {
+    }
+}
