@@ -6,9 +6,9 @@ namespace UnityEngine
 	public struct Color32
 	{
 		// The game's scripts read and write only a; the other channels are for the other stand-ins.
-		internal byte r;
-		internal byte g;
-		internal byte b;
+		public byte r;
+		public byte g;
+		public byte b;
 		public byte a;
 
 		public Color32(byte r, byte g, byte b, byte a)

@@ -10,10 +10,10 @@ namespace UnityEngine
 		internal const float kEpsilon = 0.000001f;
 
 		// The game's scripts never read the components; the other stand-ins may.
-		internal float x;
-		internal float y;
-		internal float z;
-		internal float w;
+		public float x;
+		public float y;
+		public float z;
+		public float w;
 
 		internal Quaternion(float x, float y, float z, float w)
 		{
