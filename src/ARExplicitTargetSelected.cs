@@ -1,5 +1,5 @@
 using UnityEngine;
-using ColouringBook;
+using static ColouringBook;
 
 /// <summary>
 /// Added to each helper-page entry at runtime. A click shows that page as the expected texture and

@@ -18,11 +18,11 @@ public class ARHelperHolderSetup : MonoBehaviour {
 		if (ExpectedTexture) ExpectedTexture.gameObject.SetActive (false);
 
 		// Reset to Any on every enable; only a holder that is not firstInit switches to Specific.
-		FindObjectOfType<PlayAudioFromList>().clipType = eARAudioPromptType.eARAPT_Any;
+		FindObjectOfType<PlayAudioFromList>().clipType = eARAudioPromptType.eARAPT_AnyPageReminder;
 
 		if (!firstInit){
 			backButton.SetActive(true);
-			FindObjectOfType<PlayAudioFromList>().clipType = eARAudioPromptType.eARAPT_Specific;
+			FindObjectOfType<PlayAudioFromList>().clipType = eARAudioPromptType.eARAPT_Help;
 		}
 		else
 			backButton.SetActive(false);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ColouringBook;
+using static ColouringBook;
 
 public class ARHelperPage : MonoBehaviour
 {

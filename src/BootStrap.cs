@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using System.Collections.Generic;
-using EducationToolsSparrowHawk;
 using UnityEngine.Experimental.Networking;
 
 public class BootStrap : MonoBehaviour {

@@ -41,6 +41,7 @@ public class ColouringBook : MonoBehaviour
         PuppyDog,
 
         BOOKCOUNT,
+        A_Dream_is_a_Wish_Your_Heart_Makes,
     }
 
     public GameObject GallerySelectPanel;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
-using SceneManager;
 using UnityEngine;
 
 public class ColouringManager : TypedSingleton<ColouringManager>

@@ -179,7 +179,7 @@ public class CupcakeController : MonoBehaviour {
     /// About 2 s in all: 0.5 s wrap, a 1 s slide 500 units right, then a further 0.5 s wait.
     /// </summary>
     IEnumerator PlayCupcakeBoxingAnim() {
-        Analytics.ELVOFENAnalyticsSimpleEvent("CupcakeMade");
+        Analytics.DMOAnalyticsSimpleEvent("CupcakeMade");
         Debug.Log(cupcakeSprites.Length);
         for (int i = 0; i < cupcakeSprites.Length; i++) {
             cupcakeSprites[i].enabled = false;

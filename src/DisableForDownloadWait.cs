@@ -33,7 +33,7 @@ public class DisableForDownloadWait : MonoBehaviour {
         if (followingDownload)
         {
             Debug.Log("Downloads were completed... reloading home scene");
-            SceneManager.LoadScene("MMCHPaintAndPlay");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("MMCHPaintAndPlay");
 
             followingDownload = false;
         }

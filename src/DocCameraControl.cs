@@ -57,13 +57,13 @@ public class DocCameraControl : MonoBehaviour
         if (gesture.Direction == FingerGestures.SwipeDirection.Left
             && ExamRoomCamera.instance.CurrentTappedObject == null)
         {
-            Analytics.ELVOFENAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
+            Analytics.DMOAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
             ExamRoomCamera.instance.Rotate(-1);
         }
         else if (gesture.Direction == FingerGestures.SwipeDirection.Right
                  && ExamRoomCamera.instance.CurrentTappedObject == null)
         {
-            Analytics.ELVOFENAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
+            Analytics.DMOAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
             ExamRoomCamera.instance.Rotate(1);
         }
         else if (gesture.Direction == FingerGestures.SwipeDirection.Down
@@ -132,7 +132,7 @@ public class DocCameraControl : MonoBehaviour
         }
         else
         {
-            Analytics.ELVOFENAnalyticsGameAction("exam room", "side_arrows", string.Empty, string.Empty);
+            Analytics.DMOAnalyticsGameAction("exam room", "side_arrows", string.Empty, string.Empty);
             // SpinRight passes 1 and SpinLeft -1, the same as the swipes.
             ExamRoomCamera.instance.Rotate((ControlType == Type.SpinRight) ? 1 : -1);
         }

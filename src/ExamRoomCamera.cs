@@ -93,6 +93,9 @@ public class ExamRoomCamera : MonoBehaviour
     /// Index into the quadrant arrays, starting in quadrant 1 of the ER.
     /// </summary>
     private int currentQuadrant = 1;
+
+    // The quadrant that holds the stool.
+    public static class Quadrant { public const int Deco = 2; }
     
     /// <summary>
     /// Gets the current quadrant.

@@ -7,7 +7,7 @@ public class HomeScreen : MonoBehaviour
 	{
 		Debug.Log("I am being enabled from here");
 		TypedSingleton<SceneManager>.Instance.ActivateHomeMusic();
-		Analytics.ELVOFENAnalyticsPageView("home_screen");
+		Analytics.DMOAnalyticsPageView("home_screen");
 		// A destroyed Unity object tests false here. Leftover property panels are removed on
 		// returning home.
 		if (TypedSingleton<ColouringManager>.Instance.instantiatedPropertyPanels)

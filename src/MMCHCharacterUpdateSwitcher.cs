@@ -27,7 +27,7 @@ public class MMCHCharacterUpdateSwitcher : MonoBehaviour
 			desiredSeason = MMCHUpdateManager.instance.currentActiveUpdate;
 		
 		//if we have the original content, do nothing
-		if(desiredSeason == MMCHUpdateManager.UpdateName.BaseContent)
+		if(desiredSeason == MMCHUpdateManager.UpdateName.None)
 			return;
 		
 		int t = (int)desiredSeason;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ColouringBook;
+using static ColouringBook;
 /// <summary>
 /// Data only: links a marker id to a picture id. Size defaults to 1.
 /// </summary>

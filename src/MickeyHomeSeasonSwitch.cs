@@ -1,5 +1,4 @@
 using UnityEngine;
-using PaintPlayStructures;
 /// <summary>
 /// Button that cycles the home background and scene buttons through None, Halloween and Winter.
 /// </summary>

@@ -24,7 +24,7 @@ public class NGUISwitchMenuPaintThisObject : NGUISwitchMenu {
 		paintingPanel.gameObject.GetComponent<FingerPainting>().OnSelectPicture(pictureToPaint);
 		
 		// Logged under "objects" as the lowercased picture name followed by "_directstart".
-		Analytics.ELVOFENAnalyticsGameAction("objects", pictureChosen.ToString().ToLower()+"_directstart", string.Empty, string.Empty);
+		Analytics.DMOAnalyticsGameAction("objects", pictureChosen.ToString().ToLower()+"_directstart", string.Empty, string.Empty);
 				
 		base.OnClick();
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using com.primitive.tweening;
-using DarkTonic.MasterAudio;
 using System.Linq;
 
 /// <summary>

@@ -47,7 +47,7 @@ public class PaintableObject : MonoBehaviour {
 			Debug.Log(name);
             ExamRoomCamera.instance.OnPaintableObjectTapped(this);
 
-            Analytics.ELVOFENAnalyticsGameAction("exam room", pictureId.ToString() + "_select", string.Empty, string.Empty);
+            Analytics.DMOAnalyticsGameAction("exam room", pictureId.ToString() + "_select", string.Empty, string.Empty);
             NGUITools.PlayDialogRandom(tappedDialogueClips);
 			// Only Simple animations are started here, and the sound effect plays only when the
 			// animation was idle, so repeat taps don't restart it.

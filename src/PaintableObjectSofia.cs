@@ -55,7 +55,7 @@ public class PaintableObjectSofia : MonoBehaviour {
 			Debug.Log(name);
             SofiaCamera.instance.OnPaintableObjectTapped(this);
 
-            Analytics.ELVOFENAnalyticsGameAction(string.Empty, pictureId.ToString() + "_select", string.Empty, string.Empty);
+            Analytics.DMOAnalyticsGameAction(string.Empty, pictureId.ToString() + "_select", string.Empty, string.Empty);
 			NGUITools.PlayDialogRandom(tappedDialogueClips);
 			
 			if(animationType == AnimationType.Simple)

@@ -13,6 +13,6 @@ public class PaintingScreenExtraDialogue : MonoBehaviour {
             NGUITools.PlayDialog(firstMickeySelectToolClip);
         }
 
-        Analytics.ELVOFENAnalyticsPageView("painting_screen");
+        Analytics.DMOAnalyticsPageView("painting_screen");
 	}
 }

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using JsonFx.Json;
 
-using SimpleJSON;
 
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using JsonFx.Json;
 
-using SimpleJSON;
 
 public class Radio : MonoBehaviour
 {

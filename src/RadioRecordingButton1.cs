@@ -187,7 +187,7 @@ public class RadioRecordingButton1 : MonoBehaviour
 
 	void StopRecording ()
 	{
-		Analytics.ELVOFENAnalyticsSimpleEvent ("RecordedMusic");
+		Analytics.DMOAnalyticsSimpleEvent ("RecordedMusic");
 
 		// The position is read before End, giving the sample count, e.g. 5 s at 48000 Hz is
 		// 240000.

@@ -117,6 +117,9 @@ public class SceneManager : TypedSingleton<SceneManager>
         SofiaBedroom,
         SofiaLab,
         AR,
+        NONE,
+        DocShow,
+        MMGP,
     };
 
     void Start()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ColouringBook;
-using Stickers;
+using static ColouringBook;
 
 public class SelectARBookOnClick : NGUISwitchMenu
 {

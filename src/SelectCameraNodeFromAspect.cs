@@ -1,5 +1,4 @@
 using UnityEngine;
-using TouchScript;
 
 public class SelectCameraNodeFromAspect : MonoBehaviour {
 

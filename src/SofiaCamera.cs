@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Spine.Unity;
 
 /// <summary>
 /// Camera rig that turns between the room's corners and plays per-object "move-in" and "pull-out"

@@ -57,12 +57,12 @@ public class SofiaCameraControl : MonoBehaviour {
 		Debug.Log("Detected swipe in: " + gesture.Direction);
 		if(gesture.Direction == FingerGestures.SwipeDirection.Left && SofiaCamera.instance.CurrentTappedObject == null)
 		{
-			Analytics.ELVOFENAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
+			Analytics.DMOAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
 			SofiaCamera.instance.Rotate(-1);
 		}
 		else if(gesture.Direction == FingerGestures.SwipeDirection.Right && SofiaCamera.instance.CurrentTappedObject == null)
 		{
-			Analytics.ELVOFENAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
+			Analytics.DMOAnalyticsGameAction("exam room", "swipe", string.Empty, string.Empty);
 			SofiaCamera.instance.Rotate(1);
 		}
 		else if(gesture.Direction == FingerGestures.SwipeDirection.Down && SofiaCamera.instance.CurrentTappedObject != null)
@@ -146,7 +146,7 @@ public class SofiaCameraControl : MonoBehaviour {
 			}
 			SofiaCamera.instance.ZoomOut();
 		} else {
-			Analytics.ELVOFENAnalyticsGameAction("exam room", "side_arrows", string.Empty, string.Empty);
+			Analytics.DMOAnalyticsGameAction("exam room", "side_arrows", string.Empty, string.Empty);
 			SofiaCamera.instance.Rotate( ControlType == Type.SpinRight ? 1 : -1);
 		}
 	}

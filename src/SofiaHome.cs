@@ -1,7 +1,5 @@
 using UnityEngine;														   
 using System.Collections;
-using Spine;
-using Spine.Unity;
 
 /// <summary>
 /// Plays intro lines on the first visit, then a random idle line every 6 seconds for as long as the

@@ -102,7 +102,7 @@ public class StoreIAPManager : MonoBehaviour {
     public void SetStoreAccessContext(string context)
     {
         storeAccessContext = context;
-        Analytics.ELVOFENAnalyticsNavigationAction("Go_To_Age_Gate", context, context);
+        Analytics.DMOAnalyticsNavigationAction("Go_To_Age_Gate", context, context);
     }
 
 	public bool isPlaysetPurchase=true;
@@ -320,7 +320,7 @@ public class StoreIAPManager : MonoBehaviour {
 
                 if (!isRestore)
                 {
-                    Analytics.ELVOFENAnalyticsPaymentAction(
+                    Analytics.DMOAnalyticsPaymentAction(
                     currencyCode,		//	Currency code.
                 language,	//	Buyer's language.
                 priceString,		//	Price string.

@@ -39,7 +39,7 @@ public class ToolbarOption : MonoBehaviour {
     }
     void OnClick()
     {
-        Analytics.ELVOFENAnalyticsGameAction("tools", name + "_select", string.Empty, string.Empty);
+        Analytics.DMOAnalyticsGameAction("tools", name + "_select", string.Empty, string.Empty);
     }
     void OnChange()
     {

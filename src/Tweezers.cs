@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ELVOFEN;
 
 public class Tweezers : PlayDialogueOnTap
 {
@@ -41,7 +40,7 @@ public class Tweezers : PlayDialogueOnTap
     /// </summary>
     IEnumerator FixLambie()
     {
-        Analytics.ELVOFENAnalyticsGameAction("exam room", "tap_tweezers", string.Empty, string.Empty);
+        Analytics.DMOAnalyticsGameAction("exam room", "tap_tweezers", string.Empty, string.Empty);
 
         haveStartedFixingLambie = true;
 
