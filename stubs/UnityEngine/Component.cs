@@ -126,6 +126,10 @@ namespace UnityEngine
 			{
 				Engine.Retire(mb);
 			}
+			else if (this is Behaviour b)
+			{
+				b.SetEngineActive(false);
+			}
 			base.DestroyNow();
 			gameObjectField.components.Remove(this);
 		}
@@ -145,11 +149,36 @@ namespace UnityEngine
 					return;
 				}
 				enabledField = value;
-				if (this is MonoBehaviour mb && !destroyed && gameObject.activeInHierarchy)
+				if (destroyed || !gameObject.activeInHierarchy)
+				{
+					return;
+				}
+				if (this is MonoBehaviour mb)
 				{
 					Engine.EnableChanged(mb);
 				}
+				else
+				{
+					SetEngineActive(value);
+				}
 			}
+		}
+
+		internal bool engineActive;
+
+		// The engine's own components (not scripts) hear here when they become enabled and active,
+		// or stop being so.
+		internal void SetEngineActive(bool on)
+		{
+			if (engineActive != on)
+			{
+				engineActive = on;
+				EngineActiveChanged();
+			}
+		}
+
+		internal virtual void EngineActiveChanged()
+		{
 		}
 
 		public bool isActiveAndEnabled

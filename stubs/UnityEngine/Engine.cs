@@ -238,6 +238,10 @@ namespace UnityEngine
 					Call(mb, "OnDisable", null);
 					StopCoroutines(mb, co => true);
 				}
+				else if (c is Behaviour b)
+				{
+					b.SetEngineActive(false);
+				}
 			}
 			foreach (Transform child in go.transform)
 			{
@@ -250,6 +254,11 @@ namespace UnityEngine
 
 		internal static void Awaken(Component c)
 		{
+			if (c is Behaviour b && !(c is MonoBehaviour))
+			{
+				b.SetEngineActive(b.enabledField && !b.destroyed && b.gameObject.activeInHierarchy);
+				return;
+			}
 			if (!(c is MonoBehaviour mb) || mb.destroyed || !mb.gameObject.activeInHierarchy)
 			{
 				return;
