@@ -16,5 +16,10 @@ namespace UnityEngine
 		{
 			get { return data; }
 		}
+
+		internal string text
+		{
+			get { return System.Text.Encoding.UTF8.GetString(data); }
+		}
 	}
 }
