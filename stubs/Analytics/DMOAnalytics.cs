@@ -11,6 +11,11 @@ namespace Cytera.DMOAnalytics
 		// Host-side: every event logged, in order, with its context (null for a plain event).
 		public readonly List<KeyValuePair<string, Dictionary<string, object>>> Events = new List<KeyValuePair<string, Dictionary<string, object>>>();
 
+		DMOAnalytics()
+		{
+			UnityEngine.Engine.Resetting += Events.Clear;
+		}
+
 		public void LogAnalyticsEventWithContext(string eventName, Dictionary<string, object> context)
 		{
 			Events.Add(new KeyValuePair<string, Dictionary<string, object>>(eventName, context));

@@ -11,6 +11,12 @@ public static class AndroidPermissions
 	// Host-side: the permissions whose system prompt is showing, waiting for Answer.
 	public static readonly List<string> Prompts = new List<string>();
 
+	static AndroidPermissions()
+	{
+		UnityEngine.Engine.Resetting += States.Clear;
+		UnityEngine.Engine.Resetting += Prompts.Clear;
+	}
+
 	// Host-side: the user answers the prompt; the activity hears of it as on Android.
 	public static void Answer(string permission, bool allow)
 	{
@@ -19,10 +25,12 @@ public static class AndroidPermissions
 		UnityPlayerActivity.onRequestPermissionsResult(permission, allow);
 	}
 
+	// Android only tells whether a permission is granted: a denied one checks as not yet asked (0)
+	// and may be asked again.
 	internal static int Check(string permission)
 	{
 		States.TryGetValue(permission, out int state);
-		return state;
+		return state == 1 ? 1 : 0;
 	}
 
 	// A granted permission is answered at once, without a prompt.

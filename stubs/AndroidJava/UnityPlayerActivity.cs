@@ -1,6 +1,6 @@
 // Stand-in for the app's own Android activity (Java, shipped in the package; it extends Unity's
 // com.unity3d.player.UnityPlayerActivity, whose name it takes here): permission checks and requests
-// (0 not yet asked, 1 authorized, 2 denied), the package's facts, and the activities it starts.
+// (1 authorized, else 0), the package's facts, and the activities it starts.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +10,11 @@ namespace com.unity3d.player
 	{
 		// Host-side: the intents passed to startActivity, in order.
 		public static readonly List<android.content.Intent> StartedActivities = new List<android.content.Intent>();
+
+		static UnityPlayerActivity()
+		{
+			Engine.Resetting += StartedActivities.Clear;
+		}
 
 		internal static int CheckStorage(UnityPlayerActivity activity)
 		{

@@ -15,6 +15,11 @@ public class AndroidCamera
 	}
 	public readonly List<string> SavedImages = new List<string>();
 
+	AndroidCamera()
+	{
+		Engine.Resetting += SavedImages.Clear;
+	}
+
 	public void SaveImageToGallery(Texture2D image, string name)
 	{
 		Directory.CreateDirectory(GalleryFolder);

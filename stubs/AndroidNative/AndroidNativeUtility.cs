@@ -7,6 +7,11 @@ public static class AndroidNativeUtility
 	public static string PreloaderTitle { get; private set; }
 	public static string PreloaderMessage { get; private set; }
 
+	static AndroidNativeUtility()
+	{
+		UnityEngine.Engine.Resetting += HidePreloader;
+	}
+
 	public static void ShowPreloader(string title, string message)
 	{
 		PreloaderShown = true;

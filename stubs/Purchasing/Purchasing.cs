@@ -229,6 +229,12 @@ namespace UnityEngine.Purchasing
 		static readonly Dictionary<string, ProductMetadata> prices = new Dictionary<string, ProductMetadata>();
 		static readonly HashSet<string> approved = new HashSet<string>();
 
+		static FakeStore()
+		{
+			Engine.Resetting += prices.Clear;
+			Engine.Resetting += approved.Clear;
+		}
+
 		// The product's price as the store shows it, e.g. SetPrice("book", 0.99m, "USD", "$0.99").
 		// A product without one costs 0 and shows an empty price.
 		public static void SetPrice(string productId, decimal price, string isoCurrencyCode, string priceString)

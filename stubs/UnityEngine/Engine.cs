@@ -44,6 +44,8 @@ namespace UnityEngine
 		internal static event Action PhysicsStep;
 		internal static event Action AnimationStep;
 		internal static event Action RenderStep;
+		// Raised by Reset, for the stand-ins to forget what they kept of the last run.
+		internal static event Action Resetting;
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeCall> invokes = new List<InvokeCall>();
@@ -156,6 +158,7 @@ namespace UnityEngine
 			OpenedUrls.Clear();
 			LoadedLevels.Clear();
 			Quit = false;
+			Resetting?.Invoke();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();

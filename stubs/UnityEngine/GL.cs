@@ -6,6 +6,11 @@ namespace UnityEngine
 {
 	public static class GL
 	{
+		static GL()
+		{
+			Engine.Resetting += Quads.Clear;
+		}
+
 		public const int QUADS = 7;
 
 		// Host-side: one quad drawn, its four vertices as given (after LoadOrtho, 0 to 1 across the

@@ -18,6 +18,11 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
+		static Handheld()
+		{
+			Engine.Resetting += PlayedMovies.Clear;
+		}
+
 		// Host-side: the paths of the movies asked for, in order.
 		public static readonly List<string> PlayedMovies = new List<string>();
 

@@ -44,6 +44,11 @@ namespace Vuforia
 
 		public static CameraDevice Instance { get; } = new CameraDevice();
 
+		CameraDevice()
+		{
+			Engine.Resetting += () => Picture = null;
+		}
+
 		// Host-side: the picture that the device's camera sees, given by a test; the background
 		// plane shows it.
 		public Texture2D Picture { get; set; }
@@ -70,7 +75,12 @@ namespace Vuforia
 	public class TrackerManager
 	{
 		readonly StateManager stateManager = new StateManager();
-		readonly ObjectTracker objectTracker = new ObjectTracker();
+		ObjectTracker objectTracker = new ObjectTracker();
+
+		TrackerManager()
+		{
+			Engine.Resetting += () => objectTracker = new ObjectTracker();
+		}
 
 		public static TrackerManager Instance { get; } = new TrackerManager();
 
