@@ -3,6 +3,7 @@ using System.IO;
 using UnityEngine;
 
 // Each test starts a new world on a new install: its own data folder, no objects, time at zero.
+// A finger touches the screen through the engine's input, frame by frame.
 public abstract class World : IDisposable
 {
 	protected World()
@@ -16,6 +17,47 @@ public abstract class World : IDisposable
 	protected static T Make<T>(string name = null) where T : Component
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+	}
+
+	protected static AudioClip Clip(string name, float seconds = 1f)
+	{
+		var clip = AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
+		clip.name = name;
+		return clip;
+	}
+
+	static Touch Finger(int id, Vector2 position, TouchPhase phase)
+	{
+		return new Touch { fingerId = id, position = position, phase = phase, tapCount = 1 };
+	}
+
+	// A finger down and up at one spot.
+	protected static void Tap(Vector2 position)
+	{
+		Swipe(position, position, 0);
+	}
+
+	// A finger down at one spot, moved over some frames to another, and lifted.
+	protected static void Swipe(Vector2 from, Vector2 to, int moves = 5)
+	{
+		Engine.SetTouches(Finger(0, from, TouchPhase.Began));
+		Engine.Step();
+		for (int i = 1; i <= moves; i++)
+		{
+			Engine.SetTouches(Finger(0, Vector2.Lerp(from, to, (float)i / moves), TouchPhase.Moved));
+			Engine.Step();
+		}
+		Engine.SetTouches(Finger(0, to, TouchPhase.Ended));
+		Engine.Step();
+		Engine.SetTouches();
+		Engine.Step();
+	}
+
+	// Where an object stands on the screen through a camera.
+	protected static Vector2 ScreenOf(GameObject target, Camera camera)
+	{
+		Vector3 p = camera.WorldToScreenPoint(target.transform.position);
+		return new Vector2(p.x, p.y);
 	}
 
 	public void Dispose()
