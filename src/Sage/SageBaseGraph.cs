@@ -94,29 +94,27 @@ namespace SageInternal
 		// Fades the graph in over the time; a stopped graph starts afresh.
 		internal void Start(float startTime)
 		{
-			if (Status == SageStatus.Active)
+			if (Status != SageStatus.Active)
 			{
-				return;
-			}
-			m_oFade.To(1f, startTime);
-			SetStatus(SageStatus.Starting);
-			if (m_oFade.Done)
-			{
-				SetStatus(SageStatus.Active);
+				Fade(1f, startTime, SageStatus.Starting, SageStatus.Active);
 			}
 		}
 
 		public virtual void Stop(float stopTime)
 		{
-			if (Status == SageStatus.Stopped)
+			if (Status != SageStatus.Stopped)
 			{
-				return;
+				Fade(0f, stopTime, SageStatus.Stopping, SageStatus.Stopped);
 			}
-			m_oFade.To(0f, stopTime);
-			SetStatus(SageStatus.Stopping);
+		}
+
+		void Fade(float weight, float time, SageStatus during, SageStatus after)
+		{
+			m_oFade.To(weight, time);
+			SetStatus(during);
 			if (m_oFade.Done)
 			{
-				SetStatus(SageStatus.Stopped);
+				SetStatus(after);
 			}
 		}
 
