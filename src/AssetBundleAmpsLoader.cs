@@ -100,7 +100,8 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 		if ( bundleId.Contains ( "CyteraColorandPlay" ) || 
 			 bundleId.Contains ( "colorandplay" ) )
 		{
-		
+			// Cleared before any wait, so that BootStrap's wait for the downloads cannot pass first.
+			downloadsCompleted = false;
 			// If we attempt to call Application calls on Amazon Fire, the whole game will come to a grinding halt. So we should wait until the permissions are closed.
 			// We only have to replicate this because we download at the start of the app. All other downloads are piped through FireDownloadManager which has a wait in it.
 			while (!BootStrap.permissionsCleared)
@@ -109,7 +110,6 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 			}
 			
 			// -- new download block, wait for caching to be ready.
-			downloadsCompleted = false;
 			hasInternet = CheckInternet();
 			
 			// downloadsCompleted was cleared just above, which keeps the monitor loop alive; only
@@ -131,6 +131,7 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 			int downloadsCompletedCount = 0;
 			
 			// -- set the download counter
+			totalDownloads = 0;
 			Debug.Log ( "Total AB Count: " + assetBundles.Length);
 			
 			foreach (var t in assetBundles)
