@@ -29,9 +29,10 @@ public class StartTests : World, IDisposable
 		Engine.PackageFile = Package;
 	}
 
-	// Settings of the device that a test changed go back to the stand-in's.
+	// The splash's flag and the settings of the device that a test changed go back as they were.
 	void IDisposable.Dispose()
 	{
+		ColouringManager.isStarted = false;
 		Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.SystemMemorySize = 2048;
 		Engine.ScreenHeight = 1536;
