@@ -10,7 +10,9 @@ public class LightSwitch : MonoBehaviour {
 	// Use this for initialization
 	void OnEnable()
 	{
-		maxIntensity = sky.masterIntensity;
+		// Read only while lit: a sky left dimmed is not taken as the maximum.
+		if (isOn)
+			maxIntensity = sky.masterIntensity;
         EasyTouch.On_SimpleTap += OnSimpleTap;
 	}
 

@@ -23,8 +23,14 @@ public class FingerGestures : MonoBehaviour
 
 	public static FingerGestures Instance { get; private set; }
 
-	// Asked when a finger touches down; a finger it refuses is ignored until it lifts.
+	// Asked when a finger touches down; a finger it refuses is ignored until it lifts. A new world
+	// (a restart of the app) starts without one.
 	public static GlobalTouchFilterDelegate GlobalTouchFilter;
+
+	static FingerGestures()
+	{
+		Engine.Resetting += () => GlobalTouchFilter = null;
+	}
 
 	static readonly List<Touch> none = new List<Touch>();
 	readonly Dictionary<int, bool> admitted = new Dictionary<int, bool>();

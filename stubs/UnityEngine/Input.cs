@@ -104,7 +104,7 @@ namespace UnityEngine
 			return up.Contains(key);
 		}
 
-		// "Mouse X" and "Mouse Y" follow the first touch, at Unity's default sensitivity.
+		// "Mouse X" and "Mouse Y" follow the first touch's moves, at Unity's default sensitivity.
 		public static float GetAxis(string axisName)
 		{
 			if (axisName == "Mouse X")
@@ -149,9 +149,9 @@ namespace UnityEngine
 			mouseWasHeld = mouseHeld;
 			var first = current.Where(t => t.fingerId == 0).ToArray();
 			mouseHeld = first.Length > 0 && first[0].phase != TouchPhase.Ended && first[0].phase != TouchPhase.Canceled;
-			var position = first.Length > 0 ? (Vector3)first[0].position : mouse;
-			mouseDelta = position - mouse;
-			mouse = position;
+			// A finger that touches down moves the mouse there with no delta, as the axes follow its moves.
+			mouseDelta = first.Length > 0 ? (Vector3)first[0].deltaPosition : Vector3.zero;
+			mouse = first.Length > 0 ? (Vector3)first[0].position : mouse;
 		}
 
 		internal static void Reset()
