@@ -11,7 +11,6 @@ public class BuyAllManager : MonoBehaviour
 		StoreIAPManager.IAP.InsideOutPages,
 		StoreIAPManager.IAP.MickeyPages,
 		StoreIAPManager.IAP.PalacePetsPages,
-		StoreIAPManager.IAP.MickeyPages,
 		StoreIAPManager.IAP.PrincessPages
 	};
 	

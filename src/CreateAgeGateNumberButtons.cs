@@ -10,8 +10,8 @@ public class CreateAgeGateNumberButtons : MonoBehaviour
     void Start() 
     {
         
-        // Makes buttons labelled 1 to 9.
-        for(int i = 1; i <10; i++)
+        // Makes buttons labelled 0 to 9.
+        for(int i = 0; i <10; i++)
         {
 			GameObject tmp = NGUITools.AddChild(gameObject, numberButtonTemplate);
             tmp.GetComponentInChildren<UILabel>().text = i.ToString();

@@ -59,7 +59,6 @@ public class StoreIAPManager : MonoBehaviour {
         string.Empty,
         "Princess3 Pages",
         string.Empty,
-        string.Empty,
         "Lion Guard Pages",
         string.Empty,
         "FindingDory Pages",
@@ -167,9 +166,9 @@ public class StoreIAPManager : MonoBehaviour {
 		Debug.Log ("Prompting purchase for " + iap.ToString ());
 		activeIAP = iap;
 
-		ageGatePanel.SetActive(true);
-
 		isPlaysetPurchase = playsetPurchase;
+
+		ageGatePanel.SetActive(true);
 	}
 
 	public bool isPurchased(IAP iap)
