@@ -132,6 +132,7 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 			
 			// -- set the download counter
 			Debug.Log ( "Total AB Count: " + assetBundles.Length);
+			totalDownloads = 0;
 			
 			foreach (var t in assetBundles)
 			{

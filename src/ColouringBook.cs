@@ -117,7 +117,7 @@ public class ColouringBook : MonoBehaviour
             }
         }        
 
-        // An empty IAP list is passed through as an empty array, which the log treats as unlocked.
+        // An empty IAP list is passed through as an empty array, and the book is unlocked.
         if (validIAPs.Length > 0)
         {
             GetComponent<UpdateBasedOnIAP>().validIAPs = validIAPs;
@@ -125,6 +125,7 @@ public class ColouringBook : MonoBehaviour
         else
         {
             Debug.Log("There are no iaps for this book, unlocking automatically");
+            isLocked = false;
             GetComponent<UpdateBasedOnIAP>().validIAPs = new StoreIAPManager.IAP[0];
         }
     }

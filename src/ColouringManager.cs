@@ -912,7 +912,7 @@ public class ColouringManager : TypedSingleton<ColouringManager>
 		FileInfo fInfo = new FileInfo(fileName);
 		Debug.Log("the file we just saved is " + fInfo.Length + " bytes long");
 
-		if(pictureId == PictureId.Doc)
+		if(pictureId == PictureId.Doc && !isGallery)
 		{
 			fileName = GetPictureFolderPath() + "/" + Path.GetFileNameWithoutExtension(fileName);
 			//Halloween version of Doc - this saves multiple versions of the picture

@@ -69,6 +69,10 @@ public class PrintSelectedPagesOnClick : MonoBehaviour
 					yield break;
 				}
 			}
+
+			// A page that could not be downloaded is left out of the list.
+			if (!pageExists)
+				continue;
 			
 			Debug.Log ("Adding book filename: " + fileName);
 
