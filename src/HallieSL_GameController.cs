@@ -216,9 +216,9 @@ public class HallieSL_GameController : HallieSL_BaseController {
 			
 			Debug.Log(controller.animationTarget[name].name + " loaded from resource file " + name + ". Length check: " + controller.animationTarget[name].length);
 			controller.animationTarget[name].enabled = true;
-			// StopAll stops the other animations on the same layer, and layer 1 keeps the base
+			// StopSameLayer stops the other animations on the same layer, and layer 1 keeps the base
 			// body animation on layer 0 from being affected.
-			controller.animationTarget.Play(name,PlayMode.StopAll);
+			controller.animationTarget.Play(name,PlayMode.StopSameLayer);
 		}
 	}
 	#endregion

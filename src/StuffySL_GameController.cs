@@ -151,7 +151,7 @@ public class StuffySL_GameController : StuffySL_BaseController {
 			Debug.Log(controller.animationTarget[name].name + " loaded from resource file " + name + ". Length check: " + controller.animationTarget[name].length);
 			controller.animationTarget[name].enabled = true;
 			// Layer 1 with Blend mixes the face clip over the body animation on the lower layer.
-			controller.animationTarget.Play(name,PlayMode.StopAll);
+			controller.animationTarget.Play(name,PlayMode.StopSameLayer);
 		}
 	}
 	#endregion
