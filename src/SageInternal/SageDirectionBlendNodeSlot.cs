@@ -169,7 +169,8 @@ public class SageDirectionBlendNodeSlot : SageBaseNodeSlot
 					{
 					if (nOutputIndex == nClosestLowerDirectionIndex) 
 					{
-						Outputs[nOutputIndex].Value = fFirstOutputBlend * m_fOutputMultiplier;
+						// A single connected output is both sides of the wrap, so it takes both weights.
+						Outputs[nOutputIndex].Value = (nClosestLowerDirectionIndex == nClosestHigherDirectionIndex ? 1.0f : fFirstOutputBlend) * m_fOutputMultiplier;
 					}
 					else if (nOutputIndex == nClosestHigherDirectionIndex) 
 					{

@@ -59,10 +59,10 @@ public class SageFloatBlendControllerNodeSlot : SageBaseNodeSlot
 
 	public void UpdateBlendOutputs()
 	{
-		// Narrowest overlap of the matching ranges, seeded at the 0..1 extremes and tightened by
-		// each entry that contains the value.
-		m_fCurrentBlendingMinOfMaxs = 1f;
-		m_fCurrentBlendingMaxOfMins = 0f;
+		// Narrowest overlap of the matching ranges, tightened by each entry that contains the
+		// value.
+		m_fCurrentBlendingMinOfMaxs = float.MaxValue;
+		m_fCurrentBlendingMaxOfMins = float.MinValue;
 	
 		m_oBlendingSlots.Clear ();
 		// Starts at 1, skipping the first slot of the parent.
@@ -90,8 +90,8 @@ public class SageFloatBlendControllerNodeSlot : SageBaseNodeSlot
 			}
 		}
 		// Example: ranges 0..0.6 and 0.4..1 with value 0.5 give min of maxes 0.6, max of mins 0.4,
-		// so (0.5-0.6)/(0.4-0.6) = 0.5.
-		float fBlendValueBetweenLowerAndHigherClosest = (m_fValue - m_fCurrentBlendingMinOfMaxs) / (m_fCurrentBlendingMaxOfMins - m_fCurrentBlendingMinOfMaxs);
+		// so (0.5-0.6)/(0.4-0.6) = 0.5. Ranges that only meet at the value share it equally.
+		float fBlendValueBetweenLowerAndHigherClosest = (m_fCurrentBlendingMaxOfMins == m_fCurrentBlendingMinOfMaxs) ? 0.5f : (m_fValue - m_fCurrentBlendingMinOfMaxs) / (m_fCurrentBlendingMaxOfMins - m_fCurrentBlendingMinOfMaxs);
 
 		if (m_oBlendingSlots.Count == 1) 
 		{

@@ -87,10 +87,10 @@ public class SageFloatBlendEntryNodeSlot : SageBaseNodeSlot
 	public override void ReadFromConfig (SageNodeSlotConfig config)
 	{
 		base.ReadFromConfig (config);
-		// Min is read before Max, so a stored Min above the current Max (default 1) is clamped to
-		// it.
+		// Min is read again after Max, so a stored Min above the old Max (default 1) is kept.
 		Min = Config.Floats.Get ("Min", Min);
 		Max = Config.Floats.Get ("Max", Max);
+		Min = Config.Floats.Get ("Min", Min);
 	}
 
 	public override SageNodeSlotConfig WriteToConfig ()

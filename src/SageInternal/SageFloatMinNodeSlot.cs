@@ -33,9 +33,7 @@ public class SageFloatMinNodeSlot : SageBaseNodeSlot
 		// The first read of source has no null check, so a null source throws here.
 		if (source.VariableType == SageVariableType.Float) 
 		{
-			// Starting at 1 caps the result at 1: inputs above 1 never raise it, so two inputs of
-			// 3 and 5 still give 1.
-			float fMinValue = 1.0f;
+			float fMinValue = float.MaxValue;
 			int nNumberOfValues = 0;
 			for (int i = 0; i < Inputs.Count; i++) 
 			{

@@ -237,4 +237,117 @@ public class SageTests : World
 		}
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// A machine with a face layer running beside it: the path to a far state goes through the
+	// states between, each played out (a looping one at once); a state restarts only when asked;
+	// no path, no move.
+	[Fact]
+	public void RunAStateGraph()
+	{
+		var c = Library("<Graph Name=\"Default\">" + State("Idle", "Idle", 2, "WrapMode=\"Loop\"") + State("Tap", "Tap", 1, "InTime=\"0.5\" OutTime=\"0.5\"") + State("Default", "Jump", 1)
+			+ "<Node Type=\"ParallelStateMachineState\" Name=\"Face\"><Slot><Graph Layer=\"1\" MixingTransformCount=\"1\" MixingTransformName0=\"Face\">" + State("Blink", "Blink", 1, "WrapMode=\"Loop\"") + "</Graph></Slot></Node>"
+			+ "<Link From=\"Idle\" To=\"Tap\"/><Link From=\"Tap\" To=\"Default\"/><Link From=\"Default\" To=\"Idle\"/></Graph>", s => Face(s));
+		Engine.Step();
+		Assert.Equal("Idle", Current(c));
+		Assert.Equal("Blink", c.GetStateMachineCurrentState("Face"));
+		var blink = c.animationTarget["Blink"];
+		Assert.Equal(1, blink.layer);
+		Assert.Equal(new[] { "Face" }, blink.mixingTransforms.Keys.Select(t => t.name));
+		Assert.Equal(0, c.animationTarget["Idle"].layer);
+
+		c.Transition_DefaultSM_DefaultState();
+		Assert.Equal("Tap", Current(c));
+		Engine.RunFor(0.25f);
+		Assert.InRange(Weight(c, "Tap"), 0.45f, 0.55f);
+		Engine.RunFor(0.6f);
+		Assert.Equal("Tap", Current(c));
+		Engine.RunFor(0.3f);
+		Assert.Equal("Default", Current(c));
+		c.Transition_DefaultSM_TapState();
+		Assert.Equal("Idle", Current(c));
+		Engine.Step();
+		Assert.Equal("Tap", Current(c));
+		c.TransistionToState("Default", "NoSuchState");
+		Assert.Equal("Tap", Current(c));
+		Engine.RunFor(1.1f);
+		Assert.Equal("Default", Current(c));
+		Engine.RunFor(1.1f);
+		Assert.Equal("Idle", Current(c));
+		Assert.Equal(1f, Weight(c, "Blink"));
+
+		Engine.RunFor(0.5f);
+		c.Transition_DefaultSM_IdleState();
+		Assert.NotEqual(0f, c.animationTarget["Idle"].time);
+		c.Transition_DefaultSM_IdleState(true);
+		Assert.Equal(0f, c.animationTarget["Idle"].time);
+
+		c.Stop_DefaultSM(1f);
+		Assert.False(c.Is_DefaultSM_Active());
+		Assert.Equal("", Current(c));
+		Assert.False(c.animationTarget["Blink"].enabled);
+		c.Start_DefaultSM(0.5f);
+		Engine.RunFor(0.25f);
+		Assert.InRange(Weight(c, "Idle"), 0.45f, 0.55f);
+		Assert.Equal("Blink", c.GetStateMachineCurrentState("Face"));
+		Assert.Equal("", c.GetStateMachineCurrentState("NoSuchMachine"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The node and slot kinds that the graphs are built of, each in a graph of its own: an anim
+	// list, a direction blend to two outputs and to one, a float blend over ranges that meet and
+	// that lie above one, and the least of two floats arming a condition.
+	[Fact]
+	public void GraphNodeAndSlotTypes()
+	{
+		string loop = "WrapMode=\"Loop\" Triggers=\"";
+		var c = Library("<Graph Name=\"Default\">" + State("Idle", "Idle", 2, "WrapMode=\"Loop\"") + State("Both", "Both", 1)
+			+ "<Node Type=\"AnimListState\" Name=\"List\"><Slot Triggers=\"List\"><Graph><Node Type=\"AnimationClip\"><Slot Clip=\"ListA\" Length=\"1\"/></Node></Graph></Slot></Node>"
+			+ "<Node Type=\"BlendGraphState\" Name=\"Turn\"><Slot " + loop + "Turn\"><Graph><Node Type=\"DirectionBlend\" Guid=\"D\"><Slot/></Node>" + Clips("N", "E", "S") + "<Link Attribute=\"Heading\" To=\"D\"/><Link From=\"D.0.0\" To=\"N\"/><Link From=\"D.0.2\" To=\"E\"/></Graph></Slot></Node>"
+			+ "<Node Type=\"BlendGraphState\" Name=\"Spin\"><Slot " + loop + "Spin\"><Graph><Node Type=\"DirectionBlend\" Guid=\"D\"><Slot/></Node>" + Clips("S") + "<Link Attribute=\"Heading\" To=\"D\"/><Link From=\"D.0.4\" To=\"S\"/></Graph></Slot></Node>"
+			+ "<Node Type=\"BlendGraphState\" Name=\"Pace\"><Slot " + loop + "Pace\"><Graph><Node Type=\"FloatBlend\" Guid=\"P\"><Slot/><Slot Min=\"0\" Max=\"2\"/><Slot Min=\"2\" Max=\"4\"/><Slot Type=\"FloatBlendEntry\" Min=\"3\" Max=\"5\"/></Node>" + Clips("A", "B", "C") + "<Link Attribute=\"Pace\" To=\"P\"/><Link From=\"P.1\" To=\"A\"/><Link From=\"P.2\" To=\"B\"/><Link From=\"P.3\" To=\"C\"/></Graph></Slot></Node>"
+			+ "<Node Type=\"FloatMin\" Guid=\"M\"><Slot/></Node><Node Type=\"ConditionState\" Name=\"IfBoth\"><Slot Min=\"2\"/></Node>"
+			+ "<Link Attribute=\"Left\" To=\"M.0.0\"/><Link Attribute=\"Right\" To=\"M.0.1\"/><Link From=\"M\" To=\"IfBoth\"/><Link From=\"Idle\" To=\"IfBoth\"/><Link From=\"IfBoth\" To=\"Both\"/><Link From=\"Both\" To=\"Idle\"/><Link From=\"List\" To=\"Idle\"/></Graph>");
+		Engine.Step();
+		Assert.Empty(Engine.Exceptions);
+		c.SendMessage("Trigger", "List");
+		Engine.Step();
+		Assert.Equal(1f, Weight(c, "ListA"));
+		Engine.RunFor(1f);
+		Assert.Equal("Idle", Current(c));
+
+		c.SendMessage("Trigger", "Turn");
+		Blend(c, "Heading", 0.125f, "N", 0.5f, "E", 0.5f);
+		Blend(c, "Heading", 0.5f, "E", 2f / 3f, "N", 1f / 3f);
+		c.SendMessage("Trigger", "Spin");
+		Blend(c, "Heading", 0.75f, "S", 1f, "S", 1f);
+		c.SendMessage("Trigger", "Pace");
+		Blend(c, "Pace", 1f, "A", 1f, "B", 0f);
+		Blend(c, "Pace", 2f, "A", 0.5f, "B", 0.5f);
+		Blend(c, "Pace", 3.5f, "B", 0.5f, "C", 0.5f);
+
+		c.Force_DefaultSM_IdleState(0f);
+		c.SetFloat("Left", 3f);
+		c.SetFloat("Right", 1f);
+		Engine.Step();
+		Assert.Equal("Idle", Current(c));
+		c.SetFloat("Right", 5f);
+		Engine.Step();
+		Assert.Equal("Both", Current(c));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Clip nodes, each named after its clip.
+	static string Clips(params string[] clips)
+	{
+		return string.Concat(clips.Select(clip => "<Node Type=\"AnimationClip\" Guid=\"" + clip + "\"><Slot Clip=\"" + clip + "\" Length=\"1\"/></Node>"));
+	}
+
+	// Sets the attribute and, a frame on, finds the two clips at those weights.
+	static void Blend(SageController c, string attribute, float value, string clip, float weight, string other, float otherWeight)
+	{
+		c.SetFloat(attribute, value);
+		Engine.Step();
+		Assert.Equal(weight, Weight(c, clip), 3);
+		Assert.Equal(otherWeight, Weight(c, other), 3);
+	}
 }
