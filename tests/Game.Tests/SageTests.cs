@@ -93,6 +93,13 @@ public class SageTests : World
 		return c.GetStateMachineCurrentState("Default");
 	}
 
+	// Runs the seconds and finds the character in the state.
+	static void After(float seconds, SageController c, string state)
+	{
+		Engine.RunFor(seconds);
+		Assert.Equal(state, Current(c));
+	}
+
 	[Fact]
 	public void TypedStateMachineApiPerCharacter()
 	{
@@ -190,6 +197,46 @@ public class SageTests : World
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Minnie's start sets the face clips her scene holds onto the face layer, plays her intro and
+	// rests; in the wagon her controller's wagon state leads her left and back through the
+	// condition states of her library.
+	[Fact]
+	public void MinnieStartsFacingAndRidesTheWagonByItsState()
+	{
+		var minnie = Character<MinnieSL_GameController>("MinnieSL", m =>
+		{
+			m.faceRootBone = Face(m);
+			m.animationTarget.AddClip(new AnimationClip("dxs_hello", 1f), "dxs_hello");
+			m.interactions = new MinnieSL_GameController.EnvironmentInteraction[0];
+			m.wagonClips = new[] { Clip("sit"), Clip("left"), Clip("right"), Clip("off") };
+			m.wagonAnim = new GameObject("Wagon").AddComponent<Animation>();
+			m.wagonFingerSwipe = m.gameObject.AddComponent<CapsuleCollider>();
+			m.wagonBoxFingerTap = m.gameObject.AddComponent<BoxCollider>();
+		});
+		Engine.Step();
+		var hello = minnie.animationTarget["dxs_hello"];
+		Assert.Equal(1, hello.layer);
+		Assert.False(hello.enabled);
+		Assert.Equal(new[] { "Eye_L", "Jaw" }, hello.mixingTransforms.Keys.Select(t => t.name).OrderBy(n => n, StringComparer.Ordinal));
+		Assert.Equal(0, minnie.animationTarget["Intro"].layer);
+		Assert.Equal("Intro", Current(minnie));
+		After(3.1f, minnie, "Idle");
+
+		minnie.Trigger_Wagon();
+		Assert.Equal("WagonSit", Current(minnie));
+		Assert.False(minnie.wagonBoxFingerTap.enabled);
+		Engine.PressKey(KeyCode.A);
+		Engine.Step(2);
+		Assert.Equal("WagonLeft", Current(minnie));
+		After(2.1f, minnie, "Default");
+		Engine.PressKey(KeyCode.S);
+		Engine.Step(2);
+		Assert.Equal("WagonRight", Current(minnie));
+		After(2.1f, minnie, "WagonSit");
+		After(1f, minnie, "WagonSit");
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// Lambie's cuddle ends as her controller expects, and the end of her fix moves her on to
 	// celebrate, and from there to idle.
 	[Fact]
@@ -208,10 +255,8 @@ public class SageTests : World
 		Assert.Contains("finished cuddling", Engine.Log);
 		Assert.Equal("Idle", Current(lambie));
 		lambie.Trigger_FixLambieTrig();
-		Engine.RunFor(6.1f);
-		Assert.Equal("Celebrate", Current(lambie));
-		Engine.RunFor(3f);
-		Assert.Equal("Idle", Current(lambie));
+		After(6.1f, lambie, "Celebrate");
+		After(3f, lambie, "Idle");
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -259,20 +304,16 @@ public class SageTests : World
 		Assert.Equal("Tap", Current(c));
 		Engine.RunFor(0.25f);
 		Assert.InRange(Weight(c, "Tap"), 0.45f, 0.55f);
-		Engine.RunFor(0.6f);
-		Assert.Equal("Tap", Current(c));
-		Engine.RunFor(0.3f);
-		Assert.Equal("Default", Current(c));
+		After(0.6f, c, "Tap");
+		After(0.3f, c, "Default");
 		c.Transition_DefaultSM_TapState();
 		Assert.Equal("Idle", Current(c));
 		Engine.Step();
 		Assert.Equal("Tap", Current(c));
 		c.TransistionToState("Default", "NoSuchState");
 		Assert.Equal("Tap", Current(c));
-		Engine.RunFor(1.1f);
-		Assert.Equal("Default", Current(c));
-		Engine.RunFor(1.1f);
-		Assert.Equal("Idle", Current(c));
+		After(1.1f, c, "Default");
+		After(1.1f, c, "Idle");
 		Assert.Equal(1f, Weight(c, "Blink"));
 
 		Engine.RunFor(0.5f);
@@ -295,7 +336,8 @@ public class SageTests : World
 
 	// The node and slot kinds that the graphs are built of, each in a graph of its own: an anim
 	// list, a direction blend to two outputs and to one, a float blend over ranges that meet and
-	// that lie above one, and the least of two floats arming a condition.
+	// that lie above one, and the least of two floats arming a condition; a clip the character
+	// lacks is reported and left out.
 	[Fact]
 	public void GraphNodeAndSlotTypes()
 	{
@@ -305,15 +347,15 @@ public class SageTests : World
 			+ "<Node Type=\"BlendGraphState\" Name=\"Turn\"><Slot " + loop + "Turn\"><Graph><Node Type=\"DirectionBlend\" Guid=\"D\"><Slot/></Node>" + Clips("N", "E", "S") + "<Link Attribute=\"Heading\" To=\"D\"/><Link From=\"D.0.0\" To=\"N\"/><Link From=\"D.0.2\" To=\"E\"/></Graph></Slot></Node>"
 			+ "<Node Type=\"BlendGraphState\" Name=\"Spin\"><Slot " + loop + "Spin\"><Graph><Node Type=\"DirectionBlend\" Guid=\"D\"><Slot/></Node>" + Clips("S") + "<Link Attribute=\"Heading\" To=\"D\"/><Link From=\"D.0.4\" To=\"S\"/></Graph></Slot></Node>"
 			+ "<Node Type=\"BlendGraphState\" Name=\"Pace\"><Slot " + loop + "Pace\"><Graph><Node Type=\"FloatBlend\" Guid=\"P\"><Slot/><Slot Min=\"0\" Max=\"2\"/><Slot Min=\"2\" Max=\"4\"/><Slot Type=\"FloatBlendEntry\" Min=\"3\" Max=\"5\"/></Node>" + Clips("A", "B", "C") + "<Link Attribute=\"Pace\" To=\"P\"/><Link From=\"P.1\" To=\"A\"/><Link From=\"P.2\" To=\"B\"/><Link From=\"P.3\" To=\"C\"/></Graph></Slot></Node>"
+			+ "<Node Type=\"BlendGraphState\" Name=\"Lost\"><Slot><Graph><Node Type=\"AnimationClip\"><Slot Clip=\"Missing\"/></Node></Graph></Slot></Node>"
 			+ "<Node Type=\"FloatMin\" Guid=\"M\"><Slot/></Node><Node Type=\"ConditionState\" Name=\"IfBoth\"><Slot Min=\"2\"/></Node>"
 			+ "<Link Attribute=\"Left\" To=\"M.0.0\"/><Link Attribute=\"Right\" To=\"M.0.1\"/><Link From=\"M\" To=\"IfBoth\"/><Link From=\"Idle\" To=\"IfBoth\"/><Link From=\"IfBoth\" To=\"Both\"/><Link From=\"Both\" To=\"Idle\"/><Link From=\"List\" To=\"Idle\"/></Graph>");
 		Engine.Step();
-		Assert.Empty(Engine.Exceptions);
+		Assert.Contains("Error: [Sage] Unable to find animation clip \"Missing\"!", Engine.Log);
 		c.SendMessage("Trigger", "List");
 		Engine.Step();
 		Assert.Equal(1f, Weight(c, "ListA"));
-		Engine.RunFor(1f);
-		Assert.Equal("Idle", Current(c));
+		After(1f, c, "Idle");
 
 		c.SendMessage("Trigger", "Turn");
 		Blend(c, "Heading", 0.125f, "N", 0.5f, "E", 0.5f);
