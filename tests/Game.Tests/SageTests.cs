@@ -100,6 +100,8 @@ public class SageTests : World
 		Assert.Equal(state, Current(c));
 	}
 
+	// Doc starts idle and free to walk; his talk trigger cross-fades him to talking, which plays out
+	// back to idle; a second trigger, one he does not know, and a forced return to idle.
 	[Fact]
 	public void TypedStateMachineApiPerCharacter()
 	{
