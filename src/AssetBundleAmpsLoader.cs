@@ -133,7 +133,6 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 			// -- set the download counter
 			totalDownloads = 0;
 			Debug.Log ( "Total AB Count: " + assetBundles.Length);
-			totalDownloads = 0;
 			
 			foreach (var t in assetBundles)
 			{
