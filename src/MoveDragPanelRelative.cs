@@ -38,7 +38,7 @@ public class MoveDragPanelRelative : MonoBehaviour{
 			sprite.enabled = (draggablePanel.shouldMoveHorizontally && scrollBar.scrollValue > 0);
 		}
 		
-		if (mIsPressed && Time.realtimeSinceStartup < mNextClick)
+		if (mIsPressed && Time.realtimeSinceStartup > mNextClick)
 		{
 			mNextClick = Time.realtimeSinceStartup + interval;
 			Move();

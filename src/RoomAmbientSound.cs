@@ -11,5 +11,6 @@ public class RoomAmbientSound : MonoBehaviour {
 		loopSource.clip = loopClip;
 		loopSource.volume = NGUITools.soundVolume;
 		loopSource.loop = true;
+		loopSource.Play();
 	}
 }

@@ -19,14 +19,14 @@ public class ShowMovieOnClick : MonoBehaviour
 		
 		Debug.Log("Bundle ID is " + bundleID);
 		// This variant's movies use the _DAN suffix, for example intro.mp4 becomes intro_DAN.mp4.
-		// The suffix is written back to movieName, so it is added again on every click.
+		string movie = movieName;
 		if(ColouringManager.IsIxteren()){
-			movieName = movieName.Replace(".mp4","_DAN.mp4");
+			movie = movieName.Replace(".mp4","_DAN.mp4");
 		}
 		// Full-screen movies play only on Android and iOS. Elsewhere the click does nothing.
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			string pathPlay = "Tutorials/" + movieName;
+			string pathPlay = "Tutorials/" + movie;
 			// Any language other than English uses the _loc version, for example intro.mp4 becomes
 			// intro_loc.mp4. The variant above is skipped because it already has its own file.
 			if(Localization.language != "English" && !ColouringManager.IsIxteren()){
