@@ -108,7 +108,7 @@ public class StoreTests : World, IDisposable
 		var keys = gate.transform.Find("Keypad").GetComponentsInChildren<UIButtonMessage>();
 		foreach (var word in gate.transform.Find("Asked").GetComponent<UILabel>().text.Split(", "))
 		{
-			int digit = (Array.IndexOf(Spoken, word.Substring(word.LastIndexOf('_') + 1)) + (wrong ? 1 : 0)) % 10;
+			int digit = (Array.FindIndex(Spoken, s => word.EndsWith(s, StringComparison.OrdinalIgnoreCase)) + (wrong ? 1 : 0)) % 10;
 			var key = keys.FirstOrDefault(k => k.GetComponentInChildren<UILabel>().text == digit.ToString());
 			Assert.True(key != null, "no key for " + digit);
 			key.SendMessage("OnClick");
@@ -588,7 +588,7 @@ public class StoreTests : World, IDisposable
 	static void Confirm(Component link, AndroidDialogResult answer = AndroidDialogResult.YES)
 	{
 		link.SendMessage("OnClick");
-		Assert.Equal("ID_REDIRECT", AndroidPopUp.Current.Message);
+		Assert.Equal(Localization.Get("ID_REDIRECT"), AndroidPopUp.Current.Message);
 		AndroidPopUp.Current.Answer(answer);
 	}
 
