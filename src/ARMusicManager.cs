@@ -5,7 +5,7 @@ public class ARMusicManager : MonoBehaviour {
 	public static ARMusicManager Instance;
 	public AudioClip[] characterMusic;
 	private AudioSource musicSource;
-	private SceneManager.ARCharacter currentCharacter;
+	private SceneManager.ARCharacter currentCharacter = SceneManager.ARCharacter.None;
 	
 	// Use this for initialization
 	void Awake () {

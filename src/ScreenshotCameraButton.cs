@@ -71,6 +71,9 @@ public class ScreenshotCameraButton : MonoBehaviour
 			// Create any required paths that haven't been created
 			System.IO.Directory.CreateDirectory (Path.GetDirectoryName(filePath));
 			System.IO.File.WriteAllBytes (filePath, bytes);
+			// The child's colouring of the page, for the gallery to put back on the character.
+			if (UnProject.Instance.currentTarget != null)
+				System.IO.File.WriteAllBytes (filePath.Replace("_full", "_project"), UnProject.Instance.unprojectedTexture.EncodeToPNG ());
 			Debug.Log ("Screenshot saved to: " + filePath);
 
             Debug.Log("Save screenshot to android gallery");

@@ -25,7 +25,7 @@ public class UserGallerySetup : MonoBehaviour {
 		DirectoryInfo dirInfo = new DirectoryInfo(Application.persistentDataPath + "/ARThumbnails/");
 		if ( dirInfo.Exists)
 		{
-			FileInfo[] filesInfo = dirInfo.GetFiles("*_TN.jpg");
+			FileInfo[] filesInfo = dirInfo.GetFiles("*_full.png");
 			Debug.Log("Found pre-saved thumbnails: " + filesInfo.Length);
 			foreach(FileInfo fi in filesInfo)
 			{
@@ -39,9 +39,9 @@ public class UserGallerySetup : MonoBehaviour {
 				// AddChild a gallery item and provide it with texture and full size path
 				GameObject newItem = NGUITools.AddChild(gameObject, galleryItemPrefab);
 				newItem.GetComponent<UITexture>().mainTexture = savedTexture;
-				// Files are paired by suffix: name_TN.jpg is the thumbnail and name_full.png is
-				// the full image. A _project file is loaded later from the same name.
-				string pathToFullSize = fi.FullName.Replace("_TN.jpg", "_full.png");	// clicking this will select it
+				// The photo, name_full.png, is its own thumbnail. A _project file is loaded later
+				// from the same name.
+				string pathToFullSize = fi.FullName;	// clicking this will select it
 				newItem.GetComponent<UserGalleryItem>().pathToTexture = pathToFullSize;
 			}
 			

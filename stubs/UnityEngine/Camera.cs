@@ -21,6 +21,9 @@ namespace UnityEngine
 			Engine.RenderStep += RenderAll;
 		}
 
+		// For the stand-ins that draw something of their own into a camera's picture, once it is cleared.
+		internal static event Action<Camera> Drawing;
+
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
@@ -190,6 +193,7 @@ namespace UnityEngine
 			{
 				GL.Clear(true, true, backgroundColor);
 			}
+			Drawing?.Invoke(this);
 			foreach (var mb in scripts)
 			{
 				Engine.Call(mb, "OnPostRender", null);

@@ -36,6 +36,11 @@ namespace UnityEngine
 			return mask.m_Mask;
 		}
 
+		public static implicit operator LayerMask(int intVal)
+		{
+			return new LayerMask { m_Mask = intVal };
+		}
+
 		// -1 for a name no layer has.
 		public static int NameToLayer(string layerName)
 		{

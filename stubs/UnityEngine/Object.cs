@@ -291,6 +291,7 @@ namespace UnityEngine
 				return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 			}
 
+			// A struct of the game's own is serialized only when marked [Serializable], as in Unity.
 			static bool CanSerialize(Type type)
 			{
 				if (type.IsArray)
@@ -302,7 +303,7 @@ namespace UnityEngine
 					return CanSerialize(type.GetGenericArguments()[0]);
 				}
 				return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
-					|| (type.IsValueType && !type.IsGenericType) || type.IsDefined(typeof(SerializableAttribute), false);
+					|| (type.IsValueType && !type.IsGenericType && type.Assembly == typeof(Object).Assembly) || type.IsDefined(typeof(SerializableAttribute), false);
 			}
 
 			static object CopyValue(object value, Dictionary<Object, Object> map, int depth)

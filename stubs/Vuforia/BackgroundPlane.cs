@@ -1,39 +1,27 @@
 // Stand-in for Vuforia's video background (an outside library, not served by any registry): the
 // plane shows the device camera's picture to the cameras that see its layer.
 using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Vuforia
 {
 	// The picture is CameraDevice.Instance.Picture, given by a test. The renderer draws no meshes,
-	// so each frame the picture is copied into the target texture of every camera whose culling
-	// mask holds an active plane's layer, as that camera's drawing of the plane would.
+	// so a camera whose culling mask holds an active plane's layer gets the picture copied into
+	// what it renders, as its drawing of the plane would.
 	public class BackgroundPlaneAbstractBehaviour : MonoBehaviour
 	{
 		static BackgroundPlaneAbstractBehaviour()
 		{
-			// Drawn after the cameras have cleared their targets: the camera stand-in registers
-			// its rendering first.
-			RuntimeHelpers.RunClassConstructor(typeof(Camera).TypeHandle);
-			Engine.RenderStep += Draw;
+			Camera.Drawing += Draw;
 		}
 
-		static void Draw()
+		static void Draw(Camera camera)
 		{
 			var picture = CameraDevice.Instance.Picture;
-			if (picture == null)
+			if (picture != null && RenderTexture.active != null && FindObjectsOfType(typeof(BackgroundPlaneAbstractBehaviour)).Cast<BackgroundPlaneAbstractBehaviour>()
+				.Any(p => p.isActiveAndEnabled && (camera.cullingMask & (1 << p.gameObject.layer)) != 0))
 			{
-				return;
-			}
-			var planes = FindObjectsOfType(typeof(BackgroundPlaneAbstractBehaviour)).Cast<BackgroundPlaneAbstractBehaviour>()
-				.Where(p => p.isActiveAndEnabled).ToArray();
-			foreach (var camera in Camera.allCameras)
-			{
-				if (camera.targetTexture != null && planes.Any(p => (camera.cullingMask & (1 << p.gameObject.layer)) != 0))
-				{
-					Graphics.Blit(picture, camera.targetTexture);
-				}
+				Graphics.Blit(picture, RenderTexture.active);
 			}
 		}
 	}
