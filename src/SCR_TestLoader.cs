@@ -8,7 +8,7 @@ using Vuforia;
 public class SCR_TestLoader : MonoBehaviour
 {
 	/// <summary>
-	/// The data sets the next switch loads.
+	/// The data sets the next switch loads; the switch empties it.
 	/// </summary>
 	public static List<string> m_ToLoad = new List<string>();
 
@@ -27,5 +27,6 @@ public class SCR_TestLoader : MonoBehaviour
 			else
 				Debug.LogError("Failed to load data set " + dataSetName);
 		}
+		m_ToLoad.Clear();
 	}
 }

@@ -6,10 +6,14 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
+		// Any thread may log, as in Unity (UnProject's worker does).
 		static void Write(string kind, object message)
 		{
 			string line = kind + (message == null ? "Null" : message.ToString());
-			Engine.Log.Add(line);
+			lock (Engine.Log)
+			{
+				Engine.Log.Add(line);
+			}
 			Console.WriteLine(line);
 		}
 

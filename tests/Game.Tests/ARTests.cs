@@ -57,7 +57,7 @@ public class ARTests : World, IDisposable
 
 	static string DialogPlaying() => GameObject.Find("DialogueAudioSource").GetComponent<AudioSource>().clip.name;
 
-	void ARScene(int width = 160, int height = 120)
+	void ARScene()
 	{
 		prompts = new GameObject("AR_Root").AddComponent<PlayAudioFromList>();
 		prompts.clipsAnyPage = new[] { Clip("ScanAnyPage") };
@@ -66,10 +66,10 @@ public class ARTests : World, IDisposable
 		var cam = new GameObject("ARCamera") { tag = "MainCamera" };
 		cam.AddComponent<VuforiaBehaviour>();
 		arCamera = cam.AddComponent<Camera>();
-		arCamera.targetTexture = new RenderTexture(width, height, 0);
+		arCamera.targetTexture = new RenderTexture(160, 120, 0);
 		var access = cam.AddComponent<CameraImageAccess>();
 		access.backgroundRTCamera = Child(cam, "BackgroundCamera").AddComponent<Camera>();
-		access.backgroundRTCamera.targetTexture = new RenderTexture(width, height, 0);
+		access.backgroundRTCamera.targetTexture = new RenderTexture(160, 120, 0);
 		Child(cam, "BackgroundPlane").AddComponent<BackgroundPlaneBehaviour>().gameObject.layer = 10;
 		unproject = Make<UnProject>();
 		unproject.qcarCamera = arCamera;
@@ -148,6 +148,10 @@ public class ARTests : World, IDisposable
 		Assert.True(unproject.separateParticles.GetComponent<ParticleSystem>().isPlaying);
 		Assert.Equal(fixedCamera.FixedCamera.position, arCamera.transform.position);
 		Assert.Equal(-1, arCamera.cullingMask);
+
+		// A drag a quarter of the screen to the right turns the model a quarter round.
+		Swipe(new Vector2(80f, 100f), new Vector2(160f, 100f));
+		Near(-Vector3.right, olaf.transform.GetChild(0).forward);
 	}
 
 	// The page drawn in the camera's picture as the AR camera sees it: its four quarters red, blue,
@@ -207,7 +211,7 @@ public class ARTests : World, IDisposable
 		Child(model, "Rig").AddComponent<IgnoreLoopEnd>().SendMessage("LoopEnd");
 		model.AddComponent<PlayEffectOnLoopEnd>().SendMessage("LoopEnd");
 		Assert.Equal(2, olaf.transform.Cast<Transform>().Count(t => t.name == "RevealParticles(Clone)"));
-		Assert.Equal("Reveal", GameObject.Find("NGUI Sound").GetComponent<AudioSource>().clip?.name ?? "Reveal");
+		Assert.True(GameObject.Find("NGUI Sound").GetComponent<AudioSource>().isPlaying);
 	}
 
 	// The AR bundle on the content server, a folder here, with the character prefabs in it.
@@ -372,10 +376,10 @@ public class ARTests : World, IDisposable
 		Assert.Equal("NeedHelp", DialogPlaying());
 
 		// The help button opens the helper again: now a book leads to its pages.
-		olaf.SetStatus(TrackableBehaviour.Status.TRACKED);
 		helper.gameObject.SetActive(true);
 		Assert.True(helper.backButton.activeSelf);
-		Assert.Equal(eARAudioPromptType.eARAPT_Help, prompts.clipType);
+		olaf.SetStatus(TrackableBehaviour.Status.TRACKED);
+		Assert.Equal("ScanThisPage", DialogPlaying());
 		Engine.RunFor(0.6f);
 		books[1].SendMessage("OnClick");
 		Engine.RunFor(0.2f);
@@ -510,6 +514,7 @@ public class ARTests : World, IDisposable
 		burst.PlayFive();
 		Assert.True(burst.particles[4].GetComponent<ParticleSystem>().isPlaying);
 		Assert.False(burst.particles[0].GetComponent<ParticleSystem>().isPlaying);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// The snowball that Olaf throws at the viewer frosts the screen, then the frost thaws.
@@ -523,13 +528,13 @@ public class ARTests : World, IDisposable
 		var fx = viewer.AddComponent<CameraScreenFXControl>();
 		fx.snowballImpact = Particles("Impact");
 		var olaf = new GameObject("Olaf");
+		olaf.SetActive(false);
 		olaf.transform.position = new Vector3(0f, 0f, 10f);
 		var ball = Child(olaf, "Snowball").AddComponent<CameraProjectile>();
 		ball.notifyObject = viewer;
 		ball.messageString = "Frost";
-		olaf.AddComponent<FROZ05>();
-		olaf.GetComponent<FROZ05>().projectile = ball;
-		olaf.GetComponent<FROZ05>().OnEnable();
+		olaf.AddComponent<FROZ05>().projectile = ball;
+		olaf.SetActive(true);
 		Engine.RunFor(1f);
 		Near(new Vector3(0f, 0f, 10f), ball.transform.position);
 
@@ -550,6 +555,7 @@ public class ARTests : World, IDisposable
 		olaf.SendMessage("Throw");
 		Engine.RunFor(2f);
 		Assert.True(fx.snowballImpact.isPlaying);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	static string[] Photos(string pattern = "*_full.png")
@@ -722,5 +728,97 @@ public class ARTests : World, IDisposable
 		pages.map = new[] { new PTM_Data { PageName = "BH6_01", ModelName = "Hiro" } };
 		var map = UnityEngine.Object.Instantiate(pages).map;
 		Assert.Equal(new[] { "BH6_01 Hiro", "FROZ01 Olaf", "FROZ02 Elsa" }, map.Select(d => d.PageName + " " + d.ModelName));
+	}
+
+	[Fact]
+	public void AFrameTargetSpawnsAFreshCharacter()
+	{
+		ARScene();
+		var olaf = Asset("Olaf");
+		Model(olaf);
+		var go = new GameObject("SQ-Frame1");
+		var frame = go.AddComponent<ImageTargetBehaviour>();
+		frame.TrackableName = "SQ-Frame1";
+		var tracker = go.AddComponent<TestFrameTracker>();
+		tracker.unproject = unproject;
+		tracker.cornerCubePrefab = corners;
+		tracker.ToSpawn = olaf;
+		Engine.Step();
+		frame.SetStatus(TrackableBehaviour.Status.TRACKED);
+		Assert.Equal("Olaf(Clone)", go.transform.GetChild(0).name);
+		Assert.Same(unproject.unprojectedTexture, go.GetComponentInChildren<Renderer>().material.GetTexture("_ColouringTex"));
+		frame.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
+		frame.SetStatus(TrackableBehaviour.Status.DETECTED);
+		Engine.Step();
+		Assert.Single(go.transform.Cast<Transform>(), t => t.name == "Olaf(Clone)");
+		frame.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
+		Engine.Step();
+		Assert.DoesNotContain(go.transform.Cast<Transform>(), t => t.name == "Olaf(Clone)");
+	}
+
+	[Fact]
+	public void APageHalfOutOfViewIsProjectedOnlyTheFirstTime()
+	{
+		ARScene();
+		var olaf = Page("FROZ01", new GameObject("Olaf"));
+		arCamera.transform.position = new Vector3(0.3f, 0.6f, -0.4f);
+		arCamera.transform.LookAt(olaf.transform);
+		CameraDevice.Instance.Picture = Picture(arCamera, olaf.transform);
+		Engine.Step();
+		olaf.SetStatus(TrackableBehaviour.Status.TRACKED);
+		Assert.True(Engine.RunUntil(() => unproject.projectionRefreshCount == 1, 3000));
+		Engine.RunFor(4f);
+		Assert.Equal(1, unproject.projectionRefreshCount);
+		Aim(olaf.transform);
+		Assert.True(Engine.RunUntil(() => unproject.projectionRefreshCount == 2, 3000));
+		Engine.RunFor(2.5f);
+		Assert.Equal(2, unproject.projectionRefreshCount);
+	}
+
+	[Fact]
+	public void VoicePromptsAreSpacedOut()
+	{
+		ARScene();
+		var pulse = Child(new GameObject("ARHelpButton"), "Icon").AddComponent<TweenScale>();
+		pulse.enabled = false;
+		var olaf = Page("FROZ01", new GameObject("Olaf"));
+		var elsa = Page("FROZ02", new GameObject("Elsa"));
+		Engine.RunFor(6.1f);
+		Assert.Equal("Nag", DialogPlaying());
+
+		olaf.SetStatus(TrackableBehaviour.Status.TRACKED);
+		Assert.Equal("ScanAnyPage", DialogPlaying());
+		Assert.True(pulse.enabled);
+		Engine.RunFor(1.1f);
+		Assert.False(pulse.enabled);
+		Engine.RunFor(30f);
+		elsa.SetStatus(TrackableBehaviour.Status.TRACKED);
+		Assert.False(NGUITools.isDialogPlaying());
+		Engine.RunFor(44.9f);
+		Assert.False(NGUITools.isDialogPlaying());
+		Engine.RunFor(0.2f);
+		Assert.Equal("NeedHelp", DialogPlaying());
+		olaf.SetStatus(TrackableBehaviour.Status.NOT_FOUND);
+		olaf.SetStatus(TrackableBehaviour.Status.TRACKED);
+		Assert.Equal("ScanAnyPage", DialogPlaying());
+	}
+
+	[Fact]
+	public void ABookWhoseDataSetIsMissingStillLoadsTheOthers()
+	{
+		ARScene();
+		DataSets("Frozen1", "AlwaysLoadThese");
+		var books = Helper();
+		Engine.RunFor(0.6f);
+		books[0].SendMessage("OnClick");
+		Assert.Equal(new[] { "Frozen1", "AlwaysLoadThese" }, ActiveDataSets());
+
+		// The AR scene opened again: its helper starts afresh.
+		helper.firstInit = true;
+		helper.gameObject.SetActive(true);
+		Engine.RunFor(0.6f);
+		books[1].SendMessage("OnClick");
+		Assert.Contains("Error: Failed to load data set BigHero1", Engine.Log);
+		Assert.Equal(new[] { "AlwaysLoadThese" }, ActiveDataSets());
 	}
 }
