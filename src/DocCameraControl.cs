@@ -81,8 +81,9 @@ public class DocCameraControl : MonoBehaviour
 			return;
 		}
 		
-		// ZoomOut controls ignore swipes; left rotates -1 and right +1.
-		if(ControlType != Type.ZoomOut)
+		// Every control hears each swipe, so only the right arrow answers it; left rotates -1 and
+		// right +1.
+		if(ControlType == Type.SpinRight)
 		{
 			if(g.swipe == EasyTouch.SwipeType.Left)
 			{

@@ -357,7 +357,7 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
 		Debug.Log("OnTrigerEnter");
         try
         {
-    	  EnvironmentInteraction interaction = interactions.SingleOrDefault(i => i.trigger == other);
+    	  EnvironmentInteraction interaction = interactions.FirstOrDefault(i => i.trigger == other);
     	  if (interaction != null)
     	  {
               if(interaction == interactions[3]){ //stool

@@ -74,9 +74,8 @@ public class LambieSL_GameController : LambieSL_BaseController
 			// DateTime.Parse under the current culture. A stored string that does not parse throws
 			// here.
 			string dateString = PlayerPrefs.GetString("LambieFixedTime");
-			// Convert.ToInt32 rounds the hour count. For example, 23.6 hours becomes 24, which
-			// already counts as expired.
-			int numHours = Convert.ToInt32(System.DateTime.Now.Subtract(System.DateTime.Parse(dateString)).TotalHours);
+			// Whole hours, counted down, so the fix lasts a full 24 hours.
+			int numHours = (int)(System.DateTime.Now.Subtract(System.DateTime.Parse(dateString)).TotalHours);
 			Debug.Log(numHours + " Hours Since we fixed Lambie");
 			// At 24 hours or more the toy counts as hurt again. The stored flag is not cleared, so
 			// this check runs again on every start.

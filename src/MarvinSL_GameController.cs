@@ -57,9 +57,8 @@ public class MarvinSL_GameController : MarvinSL_BaseController
 		else
 		{
 			string lastFixedTimeString = PlayerPrefs.GetString("MarvinFixedTime");
-			// Convert.ToInt32 rounds rather than truncates. For example, 23.6 hours becomes 24, so
-			// the fix expires about half an hour early.
-			int hoursSinceLastFixed = Convert.ToInt32(DateTime.Now.Subtract(DateTime.Parse(lastFixedTimeString)).TotalHours);
+			// Whole hours, counted down, so the fix lasts a full 24 hours.
+			int hoursSinceLastFixed = (int)(DateTime.Now.Subtract(DateTime.Parse(lastFixedTimeString)).TotalHours);
 			Debug.Log(hoursSinceLastFixed + " Hours Since we fixed Marvin");
 			if(hoursSinceLastFixed >= 24)
 			{
