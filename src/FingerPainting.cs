@@ -509,7 +509,7 @@ public partial class FingerPainting : MonoBehaviour
 			s.points.Add( uvCoord );
 		}
 
-		if (symmetryCheckbox && symmetryCheckbox.value)
+		if (isSingleTap && symmetryCheckbox && symmetryCheckbox.value)
 		{
 			Vector2 symmetrical = new Vector2( 1.0f - uvCoord.x, uvCoord.y );
 			s.points.Add( symmetrical );
@@ -618,8 +618,8 @@ public partial class FingerPainting : MonoBehaviour
 
 	void OnFingerUp(Gesture g)
 	{
-		currentTrackedFingerIndex = -1;
 		OnFingerMoveInternal( g.fingerIndex, g.position );
+		currentTrackedFingerIndex = -1;
 		particleTrail.Stop();
 	}
 

@@ -1,0 +1,321 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Experimental.Networking;
+using Xunit;
+using Brush = FingerPainting.Brush;
+using Pic = ColouringManager.PictureId;
+
+// Area I: finger painting. The painting panel is built as the scene holds it: the UI root and its
+// camera, the canvas with its own camera and render target, the tool toggles, the magic wand and
+// the managers it talks to; a picture is chosen and the panel switched on, as the menus do.
+public class PaintingTests : World
+{
+	FingerPainting fp;
+	ColouringManager cm;
+	GameObject panel;
+	Camera ui;
+	ButtonSetBrushSize pen, magic, camera;
+	MagicWandProgressBar wand;
+	UIToggle symmetry;
+
+	static readonly Color Red = new Color(1f, 0f, 0f, 1f);
+
+	// A screen point on the canvas at (u, v); the canvas spans the middle 768 pixels of the screen.
+	static Vector2 At(float u, float v)
+	{
+		return new Vector2(1024f + (u - 0.5f) * 768f, 768f + (v - 0.5f) * 768f);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return Child(parent, name).AddComponent<T>();
+	}
+
+	// The asset bundle that holds the pictures' line and magic images, as PNG bytes.
+	static AssetBundle Bundle(params string[] names)
+	{
+		string file = Path.Combine(Engine.DataPath, "paintbundle");
+		Directory.CreateDirectory(Engine.DataPath);
+		byte[] png = new Texture2D(4, 4).EncodeToPNG();
+		using (var zip = ZipFile.Open(file, ZipArchiveMode.Create))
+		{
+			foreach (string name in names)
+			{
+				using (var s = zip.CreateEntry(name + ".bytes").Open())
+				{
+					s.Write(png, 0, png.Length);
+				}
+			}
+		}
+		var www = UnityWebRequest.GetAssetBundle("file://" + file, 0, 0);
+		var op = www.Send();
+		Engine.RunUntil(() => op.isDone);
+		return ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
+	}
+
+	ButtonSetBrushSize Tool(GameObject tray, string name, Action<Brush> set = null)
+	{
+		var tool = Child<ButtonSetBrushSize>(tray, name);
+		tool.gameObject.AddComponent<UIToggle>().group = 1;
+		var b = new Brush { brushSize = 0.02f, brushSpacing = 0.05f, brushTextures = new Texture[] { new Texture2D(2, 2) } };
+		set?.Invoke(b);
+		tool.Brush = b;
+		return tool;
+	}
+
+	// The panel with the picture's colouring info; the panel is still off.
+	ColouringManager.ColouringInfo Build(Pic pic = Pic.Mickey)
+	{
+		FingerPainting.instance = null;
+		GeometryStickerManager.instance = null;
+		Make<MMCHUpdateManager>();
+		Make<SceneManager>().sceneDescriptions = new SceneManager.SceneDescription[0];
+		cm = Make<ColouringManager>();
+		cm.enabled = false;
+		cm.blitFromPictureToTextureMaterial = new Material((Shader)null);
+		cm.loadedBundle = Bundle("Lines", "Magic");
+		var info = new ColouringManager.ColouringInfo
+		{
+			pictureId = pic, colouringLineImageResourceName = "Lines", baseSkinPaintingTexResourceName = "Magic",
+			revealObjectPrefab = Engine.MakeAsset(new GameObject("Model")), updateBools = new bool[3]
+		};
+		cm.GetCurrentColouringInfoDictionary()[pic] = info;
+		var stickers = new GameObject("GeometryStickers");
+		stickers.AddComponent<GeometryStickerManager>();
+		stickers.AddComponent<ScreenRaycaster>().enabled = false;
+		stickers.AddComponent<DragRecognizer>().enabled = false;
+		Make<EasyTouch>();
+
+		var root = Make<UIRoot>("UI Root");
+		ui = Child<Camera>(root.gameObject, "Camera");
+		ui.orthographic = true;
+		ui.orthographicSize = 1f;
+		ui.transform.position = new Vector3(0f, 0f, -10f);
+		ui.gameObject.AddComponent<UICamera>();
+
+		panel = Child(ui.gameObject, "!PaintingPanel");
+		panel.SetActive(false);
+		panel.AddComponent<UIPanel>();
+		Child<Light>(Child(panel, "RevealLightRig"), "Light");
+		var canvas = Child(panel, "FingerPaintingPrefab");
+		canvas.transform.localScale = new Vector3(1.6f, 1f, 1.6f);
+		canvas.AddComponent<Camera>();
+		canvas.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		fp = canvas.AddComponent<FingerPainting>();
+		foreach (var f in typeof(FingerPainting).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.IsDefined(typeof(SerializeField), false) && f.FieldType == typeof(Material)))
+		{
+			f.SetValue(fp, new Material((Shader)null) { name = f.Name });
+		}
+		fp.paintingUVSpaceTransform = Child(panel, "UVSpace").transform;
+		fp.paintingUVSpaceTransform.position = new Vector3(-0.5f, -0.5f, 0f);
+		fp.blankPrePaintedTexture = new Texture2D(2, 2);
+		fp.particleTrail = Child<ParticleSystem>(panel, "Trail");
+
+		var tray = Child(panel, "Tools");
+		fp.defaultBrushButton = pen = Tool(tray, "Pen");
+		fp.magicPaintingButton = magic = Tool(tray, "Magic", b => typeof(Brush).GetField("_brushColour", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(b, new Color(1f, 1f, 1f, 0f)));
+		fp.cameraButton = camera = Tool(tray, "Camera", b => b.isCamera = true);
+		fp.symmetryCheckbox = symmetry = Child<UIToggle>(panel, "Symmetry");
+		fp.carvingTool = Child(tray, "Carving");
+		fp.snowmanTool = Child(tray, "Snowman");
+		fp.snowflakeTool = Child(tray, "Snowflake");
+		var wrapping = Child<ToolbarOption>(tray, "WrappingPaper");
+		wrapping.gameObject.AddComponent<UIToggle>();
+		Child<UISprite>(wrapping.gameObject, "Sprite").spriteName = "wrap_0001s";
+		wrapping.wheelSelector = Child<WheelSelectorRotate>(panel, "Wheel");
+		wrapping.wheelSelector.optionSets = new GameObject[0];
+		fp.wrappingPaperTool = wrapping.gameObject;
+		foreach (string name in new[] { "confirmClearPopup", "imageSavedPopup", "takePictureButton", "reverseCameraButton", "rightSideControls" })
+		{
+			typeof(FingerPainting).GetField(name).SetValue(fp, Child(panel, name));
+		}
+
+		wand = Child<MagicWandProgressBar>(panel, "Wand");
+		wand.gameObject.AddComponent<TweenScale>();
+		Child<UISprite>(wand.gameObject, "ColouredWand");
+		Child<UISprite>(wand.gameObject, "GreyWand");
+		wand.fingerPainting = fp;
+		fp.magicWandProgressBar = wand;
+		fp.SetInstance();
+		return info;
+	}
+
+	// The menus choose the picture and switch the panel on.
+	void Open(Pic pic = Pic.Mickey)
+	{
+		fp.OnSelectPicture(pic);
+		panel.SetActive(true);
+		Engine.Step();
+	}
+
+	// The quads drawn from now on, with the frame's strokes.
+	static GL.Quad[] Drawn(Action act)
+	{
+		GL.Quads.Clear();
+		act();
+		Engine.Step();
+		return GL.Quads.ToArray();
+	}
+
+	static Vector2 Centre(GL.Quad q)
+	{
+		return new Vector2((q.vertices[0].x + q.vertices[2].x) / 2f, (q.vertices[0].y + q.vertices[2].y) / 2f);
+	}
+
+	static void Finger(TouchPhase phase, params Vector2[] at)
+	{
+		Engine.SetTouches(at.Select((p, i) => new Touch { fingerId = i, position = p, phase = phase, tapCount = 1 }).ToArray());
+		Engine.Step();
+	}
+
+	static float[] Xs(GL.Quad[] quads)
+	{
+		return quads.Select(q => (float)Math.Round(Centre(q).x, 2)).ToArray();
+	}
+
+	string[] Saved(string folder)
+	{
+		return Directory.Exists(folder) ? Directory.GetFiles(folder, "*.png") : new string[0];
+	}
+
+	// A stroke, a tap, a tap off the canvas; undo, redo, clear and save.
+	[Fact]
+	public void PaintWithAFinger()
+	{
+		Build();
+		Open();
+		// Five moves of 0.12 each, filled at the brush's spacing.
+		Assert.Equal(Enumerable.Range(1, 10).Select(k => (float)Math.Round(0.2 + 0.06 * k, 2)), Xs(Drawn(() => Swipe(At(0.2f, 0.5f), At(0.8f, 0.5f)))));
+		var tap = Drawn(() => Tap(At(0.5f, 0.9f))).Single();
+		Assert.Equal(new Vector2(0.5f, 0.9f), Centre(tap));
+		Assert.Equal(0.02f, tap.vertices[2].x - 0.5f, 4);
+		Assert.Equal(Red, tap.colors[0]);
+		float magic = wand.currentValue;
+		Assert.Empty(Drawn(() => Tap(At(1.3f, 0.5f))));
+		Assert.Equal(magic, wand.currentValue);
+
+		Assert.Equal(10, Drawn(fp.Rewind).Length);
+		Assert.Equal(new Vector2(0.5f, 0.9f), Centre(Drawn(fp.FastForward).Single()));
+		fp.Clear();
+		Assert.Empty(Drawn(fp.Rewind));
+		Assert.Equal(0f, wand.currentValue);
+
+		Swipe(At(0.2f, 0.2f), At(0.4f, 0.2f));
+		fp.Save();
+		Engine.Step();
+		var files = Saved(ColouringManager.GetGalleryFolderPath());
+		Assert.Equal(2, files.Length);
+		var png = new Texture2D(2, 2);
+		png.LoadImage(File.ReadAllBytes(files.Single(f => !f.Contains("TN_"))));
+		Assert.Equal(32, png.width);
+		Assert.True(fp.imageSavedPopup.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Undo takes the strokes back last first, redo brings them back in the order they were undone
+	// from, and a new stroke forgets what was undone.
+	[Fact]
+	public void UndoAndRedoKeepTheStrokesOrder()
+	{
+		Build();
+		Open();
+		foreach (float v in new[] { 0.2f, 0.5f, 0.8f })
+		{
+			Swipe(At(0.2f, v), At(0.3f, v), 1);
+		}
+		Assert.Equal(new[] { 0.2f, 0.5f }, Drawn(fp.Rewind).Select(q => (float)Math.Round(Centre(q).y, 2)).Distinct());
+		Assert.Equal(new[] { 0.2f }, Drawn(fp.Rewind).Select(q => (float)Math.Round(Centre(q).y, 2)).Distinct());
+		Assert.Equal(new[] { 0.5f }, Drawn(fp.FastForward).Select(q => (float)Math.Round(Centre(q).y, 2)).Distinct());
+		Assert.Equal(new[] { 0.8f }, Drawn(fp.FastForward).Select(q => (float)Math.Round(Centre(q).y, 2)).Distinct());
+		Assert.Empty(Drawn(fp.FastForward));
+		Drawn(fp.Rewind);
+		Swipe(At(0.2f, 0.1f), At(0.3f, 0.1f), 1);
+		Assert.Empty(Drawn(fp.FastForward));
+	}
+
+	// With the symmetry box ticked each point is drawn with its mirror across the canvas's middle.
+	[Fact]
+	public void SymmetryMirrorsEachPoint()
+	{
+		Build().isSymmetrical = true;
+		Open();
+		Assert.True(symmetry.gameObject.activeSelf);
+		symmetry.value = true;
+		var xs = Xs(Drawn(() => Swipe(At(0.1f, 0.5f), At(0.4f, 0.5f), 2)));
+		Assert.Equal(new[] { 0.15f, 0.2f, 0.25f, 0.3f, 0.35f, 0.4f, 0.6f, 0.65f, 0.7f, 0.75f, 0.8f, 0.85f }, xs.OrderBy(x => x));
+		Assert.Equal(new[] { 0.3f, 0.7f }, Xs(Drawn(() => Tap(At(0.3f, 0.5f)))));
+	}
+
+	// Two fingers spread zoom in on the canvas and moved together pan it; a stroke then lands on
+	// the zoomed part, with a brush made smaller with the zoom.
+	[Fact]
+	public void TwoFingersZoomAndPan()
+	{
+		Build();
+		Open();
+		Finger(TouchPhase.Began, At(0.4f, 0.5f), At(0.6f, 0.5f));
+		Finger(TouchPhase.Moved, At(0.2f, 0.5f), At(0.8f, 0.5f));
+		Assert.Equal(1f - 307.2f / 30f / 25f, fp.zoom, 3);
+		Finger(TouchPhase.Moved, At(0.1f, 0.5f), At(0.7f, 0.5f));
+		Assert.Equal(0.0768f, fp.zoomOffset.x, 4);
+		Finger(TouchPhase.Ended, At(0.1f, 0.5f), At(0.7f, 0.5f));
+		Engine.SetTouches();
+		var q = Drawn(() => Tap(At(0.5f, 0.5f))).Single();
+		Assert.Equal(0.5f * fp.zoom + 0.0768f, Centre(q).x, 3);
+		Assert.Equal(0.02f * fp.zoom, q.vertices[2].x - Centre(q).x, 3);
+	}
+
+	// The finger lifted past its last move still draws up to where it was lifted.
+	[Fact]
+	public void StrokeReachesWhereTheFingerLifts()
+	{
+		Build();
+		Open();
+		var xs = Xs(Drawn(() =>
+		{
+			Finger(TouchPhase.Began, At(0.2f, 0.5f));
+			Finger(TouchPhase.Moved, At(0.3f, 0.5f));
+			Finger(TouchPhase.Ended, At(0.4f, 0.5f));
+		}));
+		Assert.Equal(0.4f, xs.Last());
+	}
+
+	// A splatter brush scatters its rate of points round the finger at each move and lift; the magic brush (clear
+	// colour) and the carving tool draw with their own materials; the 3-D sticker and splatter-top
+	// tools do not paint.
+	[Fact]
+	public void SpecialBrushesDrawTheirOwnWay()
+	{
+		Build();
+		Open();
+		pen.Brush.randomRange = 0.05f;
+		var splat = Drawn(() => Swipe(At(0.5f, 0.5f), At(0.6f, 0.5f), 1));
+		Assert.Equal(12, splat.Length);
+		Assert.All(splat, q => Assert.InRange(Vector2.Distance(Centre(q), new Vector2(0.6f, 0.5f)), 0f, 0.0501f));
+		pen.Brush.randomRange = 0f;
+
+		magic.GetComponent<UIToggle>().value = true;
+		Assert.Equal("brushMaterialMagicTemplate", Drawn(() => Tap(At(0.5f, 0.5f))).Single().material.name);
+		magic.Brush.isCarvingTool = true;
+		Assert.Equal("brushMaterialCarving", Drawn(() => Tap(At(0.5f, 0.5f))).Single().material.name);
+		magic.Brush.isGeoSticker = true;
+		Assert.Empty(Drawn(() => Swipe(At(0.2f, 0.5f), At(0.8f, 0.5f))));
+		magic.Brush.isGeoSticker = false;
+		magic.Brush.isSplatterTop = true;
+		Assert.Empty(Drawn(() => Swipe(At(0.2f, 0.5f), At(0.8f, 0.5f))));
+	}
+}
+public class PaintDebug : World
+{
+}
