@@ -84,7 +84,7 @@ public class PaintingTests : World
 		cm = Make<ColouringManager>();
 		cm.enabled = false;
 		cm.blitFromPictureToTextureMaterial = new Material((Shader)null);
-		cm.loadedBundle = Bundle("Lines", "Magic");
+		cm.loadedBundle = Bundle("Lines", "Magic", "Dots", "Stripes");
 		var info = new ColouringManager.ColouringInfo
 		{
 			pictureId = pic, colouringLineImageResourceName = "Lines", baseSkinPaintingTexResourceName = "Magic",
@@ -314,6 +314,222 @@ public class PaintingTests : World
 		magic.Brush.isGeoSticker = false;
 		magic.Brush.isSplatterTop = true;
 		Assert.Empty(Drawn(() => Swipe(At(0.2f, 0.5f), At(0.8f, 0.5f))));
+	}
+
+	// A flat square facing the UI camera, with uvs and normals, one unit across.
+	static Mesh Square()
+	{
+		var n = new Vector3(0f, 0f, -1f);
+		return new Mesh
+		{
+			vertices = new[] { new Vector3(-0.5f, -0.5f, 0f), new Vector3(-0.5f, 0.5f, 0f), new Vector3(0.5f, 0.5f, 0f), new Vector3(0.5f, -0.5f, 0f) },
+			triangles = new[] { 0, 1, 2, 0, 2, 3 },
+			uv = new[] { new Vector2(0f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f), new Vector2(1f, 0f) },
+			normals = new[] { n, n, n, n }
+		};
+	}
+
+	// A pencil as its prefab holds it, under a holder as the wheels' prefabs have it.
+	static GameObject Pencil(bool tint = false)
+	{
+		var holder = new GameObject("Holder");
+		holder.AddComponent<UISprite>();
+		var pencil = Child<PencilButtonSetBrushColour>(holder, "PencilButtonPrefab");
+		pencil.tintSprite = tint;
+		pencil.gameObject.AddComponent<UIToggle>();
+		pencil.gameObject.AddComponent<UIPlaySound>();
+		pencil.gameObject.AddComponent<UISprite>();
+		Child<UISprite>(pencil.gameObject, "TintedPencilSprite");
+		Child<UISprite>(pencil.gameObject, "ColourHighlight");
+		return Engine.MakeAsset(holder);
+	}
+
+	// The pencils of the colour wheel, a tinted pencil, the brush size button, the colour picker
+	// that adds its colour to the swatch, and the current colour shown.
+	[Fact]
+	public void BrushSizePencilsAndColours()
+	{
+		Build();
+		var wheel = Child<CreateWheelColourButtons>(panel, "ColourWheel");
+		wheel.colors = new[] { new Color(0f, 0f, 1f, 0.5f), Color.green };
+		wheel.spriteNames = new[] { "blue", "green" };
+		wheel.spriteNamesSelected = new[] { "blueOn", "greenOn" };
+		wheel.audioClips = new[] { Clip("blue"), Clip("green") };
+		wheel.basePencilButton = Pencil();
+		var tinted = Pencil(true).transform.GetChild(0);
+		tinted.Find("TintedPencilSprite").GetComponent<UISprite>().color = Color.yellow;
+		tinted = NGUITools.AddChild(panel, tinted.gameObject).transform;
+		var size = Child<SetBrushSize>(panel, "Big");
+		size.brushScale = 2f;
+		var current = Child<UISprite>(panel, "Current");
+		current.gameObject.AddComponent<CurrentColourDisplay>();
+		var swatch = Child<CreateColourSwatch>(panel, "Swatch");
+		swatch.gameObject.AddComponent<UIGrid>();
+		swatch.colors = new[] { Color.white };
+		swatch.baseColourButton = Pencil();
+		var picker = Child<ColourPicker>(panel, "Picker");
+		picker.transform.position = new Vector3(1f, 0.5f, 0f);
+		picker.transform.localScale = new Vector3(0.2f, 0.2f, 1f);
+		picker.gameObject.AddComponent<MeshCollider>().sharedMesh = Square();
+		var orange = new Texture2D(2, 2);
+		orange.SetPixels32(Enumerable.Repeat(new Color32(255, 128, 0, 255), 4).ToArray());
+		picker.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		picker.GetComponent<Renderer>().sharedMaterial.SetTexture("_MainTex", orange);
+		picker.uiCam = ui;
+		picker.colourSwatch = swatch;
+		Open();
+
+		var pencils = wheel.GetComponentsInChildren<PencilButtonSetBrushColour>();
+		Assert.Equal(new[] { "blue", "green" }, pencils.Select(p => p.transform.Find("TintedPencilSprite").GetComponent<UISprite>().spriteName));
+		Assert.Equal(-180f, pencils[1].transform.parent.localEulerAngles.z - 360f, 3);
+		pencils[0].SendMessage("OnClick");
+		size.SendMessage("OnClick");
+		var q = Drawn(() => Tap(At(0.5f, 0.5f))).Single();
+		Assert.Equal(Color.blue, q.colors[0]);
+		Assert.Equal(0.04f, q.vertices[2].x - 0.5f, 3);
+		Assert.Equal(Color.blue, current.color);
+		tinted.SendMessage("OnClick");
+		Assert.Equal(Color.yellow, Drawn(() => Tap(At(0.5f, 0.5f))).Single().colors[0]);
+
+		Finger(TouchPhase.Began, ScreenOf(picker.gameObject, ui));
+		Assert.Equal((Color)new Color32(255, 128, 0, 255), fp.currentActiveColour);
+		Finger(TouchPhase.Ended, ScreenOf(picker.gameObject, ui));
+		Engine.SetTouches();
+		Engine.Step();
+		Assert.False(picker.gameObject.activeSelf);
+		Assert.Equal(current.color, pen.Brush.brushColour);
+		Assert.Equal(new[] { Color.white, current.color }, swatch.GetComponentsInChildren<PencilButtonSetBrushColour>().Select(p => (Color)p.untintedColour));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A pattern or sticker button's prefab, the button under the given path.
+	static GameObject PatternButton(string path = "ObjectButton")
+	{
+		var root = new GameObject("PatternButton");
+		var button = root;
+		foreach (string part in path.Split('/'))
+		{
+			button = Child(button, part);
+		}
+		button.AddComponent<SelectPatternButton>();
+		button.AddComponent<UIToggle>();
+		button.AddComponent<UIPlaySound>();
+		button.AddComponent<SpawnSnowmanStickerButton>();
+		Child<UISprite>(button, "ObjectSprite");
+		return Engine.MakeAsset(root);
+	}
+
+	static T Swatch<T>(GameObject panel, params string[] sprites) where T : Component
+	{
+		var swatch = Child<T>(panel, typeof(T).Name);
+		swatch.gameObject.AddComponent<UIGrid>();
+		typeof(T).GetField("spriteNames")?.SetValue(swatch, sprites);
+		typeof(T).GetField("audioClips")?.SetValue(swatch, sprites.Select(n => Clip(n)).ToArray());
+		return swatch;
+	}
+
+	static T[] Buttons<T>(Component swatch) where T : Component
+	{
+		return swatch.GetComponentsInChildren<T>(true);
+	}
+
+	static void Click(Component button)
+	{
+		button.SendMessage("OnClick");
+	}
+
+	// The pattern and sticker swatches and wheels, a preset wheel that mixes both, the stained glass
+	// pencils and the backgrounds, each button tapped as NGUI sends it.
+	[Fact]
+	public void PatternsStickersPresetsStainedGlassAndBackgrounds()
+	{
+		Build();
+		var patterns = Swatch<CreatePatternSwatch>(panel, "dots", "stripes");
+		patterns.patternNames = new[] { "Dots", "Stripes" };
+		patterns.basePatternButton = PatternButton();
+		var star = new Texture2D(2, 2);
+		var stickers = Swatch<CreateStickerSwatch>(panel, "star");
+		stickers.stickerTextures = new[] { star };
+		stickers.baseStickerButton = PatternButton();
+		var spoked = Swatch<CreateSpokedWheelButtons>(panel, "zee", "moon");
+		spoked.patternTextures = new[] { new Texture2D(2, 2), star };
+		spoked.zeeAudioClip = spoked.audioClips[0];
+		spoked.zedAudioClip = Clip("zed");
+		spoked.hackReverseTheDataAtRuntimeStupid = true;
+		spoked.basePatternButton = PatternButton();
+		PlayerPrefs.SetString("YourLanguageKey", "en");
+		PlayerPrefs.SetString("YourLocaleKey", "GB");
+		var mixed = Swatch<CreateWheelPatternButtons>(panel, "sun", "stripes");
+		mixed.patternTextures = new[] { star, null };
+		mixed.patternNames = new[] { "", "Stripes" };
+		mixed.basePatternButton = mixed.baseButtonForSecondTypeOfButtonWhichReallyArePatterns = PatternButton("OffsetToEdge/ObjectButton");
+		mixed.buttonsChangeToPatternsAtIndex = 1;
+		mixed.overrideAllToolValuesSoToolsCanBeMixed = true;
+		mixed.stickerToolValues = camera;
+		mixed.patternToolValues = magic;
+		var glass = Swatch<CreateWheelColourButtonsStainedGlass>(panel, "white", "blue");
+		glass.spriteNamesSelected = glass.spriteNames;
+		glass.colors = new[] { Color.white, Color.blue };
+		glass.stainedGlassColoured = new Texture2D(2, 2);
+		glass.stainedGlassGreyscale = new Texture2D(2, 2);
+		glass.basePencilButton = Pencil();
+		var pencil = glass.basePencilButton.transform.GetChild(0).gameObject;
+		UnityEngine.Object.DestroyImmediate(pencil.GetComponent<PencilButtonSetBrushColour>());
+		pencil.AddComponent<SetStainedGlass>();
+		pencil.AddComponent<ButtonSetBrushSize>().Brush = new Brush { brushTextures = new Texture[] { star } };
+		pencil.GetComponent<UIToggle>().group = 1;
+		var bluePencil = Buttons<PencilButtonSetBrushColour>(NGUITools.AddChild(panel, Pencil()).transform)[0];
+		bluePencil.untintedColour = Color.blue;
+		var hearts = new Texture2D(2, 2);
+		Resources.Add("DocPatterns/Hearts", hearts);
+		var heartsButton = Child<PatternButton>(panel, "Hearts");
+		heartsButton.overridePattern = true;
+		heartsButton.patternName = "Hearts";
+		var backgrounds = Swatch<CreateBackgroundSwatch>(panel);
+		backgrounds.backgroundTextures = new Texture[] { new Texture2D(2, 2), new Texture2D(2, 2) };
+		backgrounds.setBackgroundButtonPrefab = Engine.MakeAsset(new GameObject("Background"));
+		backgrounds.setBackgroundButtonPrefab.AddComponent<SetBackgroundButton>();
+		Open();
+
+		Click(Buttons<SelectPatternButton>(patterns)[1]);
+		var stripes = pen.Brush.patternTexture;
+		Assert.Equal(4, stripes.width);
+		Assert.Same(stripes, Drawn(() => Tap(At(0.5f, 0.5f))).Single().material.GetTexture("_PatternTex"));
+		Click(Buttons<SelectPatternButton>(patterns)[0]);
+		Engine.Step();
+		Assert.True(stripes == null);
+		Click(heartsButton);
+		Assert.Same(hearts, pen.Brush.patternTexture);
+		Click(Buttons<SelectPatternButton>(stickers).Single());
+		Assert.Same(star, Drawn(() => Tap(At(0.5f, 0.5f))).Single().material.mainTexture);
+
+		Assert.False(spoked.gameObject.activeSelf);
+		Assert.Equal(new[] { star, spoked.patternTextures[1] }, Buttons<SelectPatternButton>(spoked).Select(b => b.brush));
+		Assert.Equal(new[] { "moon", "zed" }, Buttons<UIPlaySound>(spoked).Select(b => b.audioClip.name));
+
+		var mixedButtons = Buttons<SelectPatternButton>(mixed);
+		Assert.Same(star, mixedButtons[0].brush);
+		Assert.Equal("Stripes", mixedButtons[1].patternName);
+		Click(mixedButtons[1]);
+		Assert.Same(magic.Brush, pen.Brush);
+		Assert.NotNull(magic.Brush.patternTexture);
+
+		var glassPencils = Buttons<SetStainedGlass>(glass);
+		Click(glassPencils[0]);
+		Engine.Step();
+		Assert.Same(glassPencils[0].brush, ButtonSetBrushSize.GetActiveBrushTool());
+		Click(bluePencil);
+		var q = Drawn(() => Tap(At(0.5f, 0.5f))).Single();
+		Assert.Equal(Color.white, q.colors[0]);
+		Assert.Same(glass.stainedGlassColoured, q.material.GetTexture("_PatternTex"));
+		Click(glassPencils[1]);
+		Assert.True(glassPencils[1].brush.Brush.overlayBlend);
+		Assert.Same(glass.stainedGlassGreyscale, glassPencils[1].brush.Brush.patternTexture);
+
+		var bg = Buttons<SetBackgroundButton>(backgrounds);
+		Click(bg[1]);
+		Assert.Same(backgrounds.backgroundTextures[1], fp.GetComponent<Renderer>().material.GetTexture("_BackgroundTex"));
+		Assert.Empty(Engine.Exceptions);
 	}
 }
 public class PaintDebug : World
