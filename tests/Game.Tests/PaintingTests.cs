@@ -483,6 +483,7 @@ public class PaintingTests : World
 		var hearts = new Texture2D(2, 2);
 		Resources.Add("DocPatterns/Hearts", hearts);
 		var heartsButton = Child<PatternButton>(panel, "Hearts");
+		heartsButton.gameObject.AddComponent<UIToggle>();
 		heartsButton.overridePattern = true;
 		heartsButton.patternName = "Hearts";
 		var backgrounds = Swatch<CreateBackgroundSwatch>(panel);
