@@ -532,6 +532,95 @@ public class PaintingTests : World
 		Assert.Same(backgrounds.backgroundTextures[1], fp.GetComponent<Renderer>().material.GetTexture("_BackgroundTex"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	static GameObject Off(GameObject parent, string name)
+	{
+		var go = Child(parent, name);
+		go.SetActive(false);
+		return go;
+	}
+
+	// The tool options that switch the wheel's option set (the wrapping paper one set by the
+	// picture), the endless tray with its seasonal and soap tools and copies either side, its
+	// prescroll, the sliding secondary panels and the soap tool's unlock.
+	[Fact]
+	public void ToolTrayWheelOptionsEndlessTrayAndPanels()
+	{
+		Build(Pic.MMCHWinterGiftsLeft);
+		MMCHUpdateManager.instance.currentActiveUpdate = MMCHUpdateManager.UpdateName.Winter;
+		PlayerPrefs.SetInt("SoapEnabled", 1);
+		var wrapping = fp.wrappingPaperTool.GetComponent<ToolbarOption>();
+		var sets = new[] { "Colours", "MMPNP", "MMCH" }.Select(n => Child(panel, n)).ToArray();
+		wrapping.wheelSelector.optionSets = sets;
+		wrapping.GetComponent<UIToggle>().group = 2;
+		wrapping.GetComponent<UIToggle>().value = true;
+		var colours = Child<UIToggle>(fp.carvingTool.transform.parent.gameObject, "ColoursOption");
+		colours.group = 2;
+		Child<UISprite>(colours.gameObject, "Sprite").spriteName = "colours_0001s";
+		colours.gameObject.AddComponent<ToolbarOption>().wheelSelector = wrapping.wheelSelector;
+
+		var view = Child<UIPanel>(panel, "ScrollView");
+		view.clipRange = new Vector4(0f, 0f, 300f, 100f);
+		view.gameObject.AddComponent<UIScrollView>();
+		var endless = Child<EndlessScroll>(view.gameObject, "Endless");
+		endless.enabled = false;
+		endless.parentPanel = view;
+		endless.toolsGroup = Child(endless.gameObject, "Tools");
+		endless.toolsGroup.AddComponent<UITable>();
+		var brushes = Enumerable.Range(0, 3).Select(i => Tool(endless.toolsGroup, "Brush" + i)).ToArray();
+		endless.christmasTools = new[] { Off(endless.toolsGroup, "Xmas") };
+		endless.halloweenTools = new[] { Child(endless.toolsGroup, "Halloween") };
+		endless.soapTool = Off(endless.toolsGroup, "Soap");
+		foreach (var t in endless.toolsGroup.GetComponentsInChildren<Transform>(true).Skip(1))
+		{
+			t.gameObject.AddComponent<UISprite>();
+		}
+		endless.enabled = true;
+		endless.gameObject.AddComponent<TweenToolsPrescroll>();
+		var bar = Child<UIScrollBar>(panel, "Bar");
+		bar.gameObject.AddComponent<TweenToolsPrescroll_Custom>();
+		var secondary = Child<SecondaryPanelManager>(panel, "Secondary");
+		secondary.secondaryPanels = new[] { Child<TweenPosition>(panel, "ColourPanel").gameObject, Child<TweenPosition>(panel, "PatternPanel").gameObject };
+		var select = secondary.secondaryPanels.Select((p, i) => Child<SelectSecondaryPanel>(panel, "Select" + i)).ToArray();
+		select[1].selection = SecondaryPanelManager.SecondarySelection.pattern;
+		var unlock = Child<UnlockSoapTool>(panel, "Unlock");
+		unlock.SoapTool = Off(panel, "DocSoap");
+		Open(Pic.MMCHWinterGiftsLeft);
+
+		Assert.Equal(new[] { false, true, false }, sets.Select(g => g.activeSelf));
+		Assert.False(wrapping.baseSprite.gameObject.activeSelf);
+		Click(colours);
+		Engine.Step();
+		Assert.Equal(new[] { true, false, false }, sets.Select(g => g.activeSelf));
+		Assert.True(wrapping.baseSprite.gameObject.activeSelf);
+
+		Assert.True(endless.christmasTools[0].activeSelf);
+		Assert.False(endless.halloweenTools[0].activeSelf);
+		Assert.True(endless.soapTool.activeSelf && unlock.SoapTool.activeSelf);
+		var copies = endless.transform.Cast<Transform>().Where(t => t.name.EndsWith("Left") || t.name.EndsWith("Right")).ToArray();
+		Assert.Equal(new[] { -500f, 500f }, copies.Select(t => t.localPosition.x - endless.toolsGroup.transform.localPosition.x));
+		Click(copies[0].Find("Brush1").GetComponent<UIToggle>());
+		Assert.Same(brushes[1], ButtonSetBrushSize.GetActiveBrushTool());
+
+		float start = view.transform.localPosition.x;
+		float least = start;
+		for (int i = 0; i < 120; i++)
+		{
+			Engine.Step();
+			least = Math.Min(least, view.transform.localPosition.x);
+		}
+		Assert.Equal(start - 300f, least, 0);
+		Assert.Equal(start, view.transform.localPosition.x, 0);
+		Assert.Equal(0f, bar.value);
+		view.GetComponent<UIScrollView>().MoveRelative(new Vector3(-700f, 0f, 0f));
+		Engine.Step();
+		Assert.Equal(start - 200f, view.transform.localPosition.x, 0);
+
+		Click(select[0]);
+		Click(select[1]);
+		Assert.Equal(new[] { AnimationOrTween.Direction.Reverse, AnimationOrTween.Direction.Forward }, secondary.secondaryPanels.Select(p => p.GetComponent<TweenPosition>().direction));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
 public class PaintDebug : World
 {
