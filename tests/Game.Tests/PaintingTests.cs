@@ -621,6 +621,78 @@ public class PaintingTests : World
 		Assert.Equal(new[] { AnimationOrTween.Direction.Reverse, AnimationOrTween.Direction.Forward }, secondary.secondaryPanels.Select(p => p.GetComponent<TweenPosition>().direction));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	static string Line()
+	{
+		var voice = GameObject.Find("/DialogueAudioSource")?.GetComponent<AudioSource>();
+		return voice != null && voice.isPlaying ? voice.clip.name : null;
+	}
+
+	static bool Sfx()
+	{
+		var sound = GameObject.Find("/NGUI Sound")?.GetComponent<AudioSource>();
+		return sound != null && sound.isPlaying;
+	}
+
+	// The painting's 3-D model as its prefab holds it: a mesh, the paint camera's node, and the
+	// bone it turns on.
+	static GameObject Model()
+	{
+		var model = new GameObject("MickeyModel");
+		model.AddComponent<Animation>();
+		var body = Child(model, "Body");
+		body.AddComponent<MeshFilter>().sharedMesh = Square();
+		body.AddComponent<MeshRenderer>();
+		Child(model, "uvCamera").transform.localPosition = new Vector3(-5f, 0f, 0f);
+		return Engine.MakeAsset(model);
+	}
+
+	// Painting fills the wand; pressed before it is full it only says so; full, it shows the
+	// 3-D model turning, the character speaks, and the menu moves on with the painting saved.
+	[Fact]
+	public void MagicWandRevealsTheModel()
+	{
+		var info = Build();
+		info.revealEffectEnabled = true;
+		info.revealObjectPrefab = Model();
+		info.revealAnimationName = "";
+		var done = wand.gameObject.AddComponent<ButtonPaintingDone>();
+		done.currentPanel = panel.GetComponent<UIPanel>();
+		done.nextPanel = Off(ui.gameObject, "RoomPanel").AddComponent<UIPanel>();
+		var sound = wand.gameObject.AddComponent<MagicWandSound>();
+		sound.fingerPainting = fp;
+		sound.incompleteClipsMickey = new[] { Clip("keep painting") };
+		sound.audioClipMickeyFirstTime = new[] { Clip("you did it") };
+		Open();
+
+		Tap(At(0.5f, 0.5f));
+		Assert.True(wand.currentValue < 1f);
+		Click(wand);
+		Assert.Equal("keep painting", Line());
+		Engine.Step();
+		Assert.True(panel.activeSelf);
+		Assert.False(fp.spawned3DModel.activeSelf);
+
+		Swipe(At(0.2f, 0.2f), At(0.8f, 0.8f), 30);
+		for (int i = 0; i < 9 && wand.currentValue < 1f; i++)
+		{
+			Tap(At(0.1f * i, 0.5f));
+		}
+		Assert.Equal(1f, wand.currentValue);
+		Click(wand);
+		Assert.Equal("you did it", Line());
+		Assert.True(fp.spawned3DModel.activeSelf);
+		Assert.Equal(0f, fp.GetComponent<Renderer>().material.GetFloat("_colouringStrength"));
+		var body = fp.spawned3DModel.transform.Find("Body");
+		Engine.RunFor(2.5f);
+		Assert.Equal(180f, body.localEulerAngles.y, 0);
+		Engine.RunFor(2.5f);
+		Assert.False(panel.activeSelf);
+		Assert.True(done.nextPanel.gameObject.activeSelf);
+		Assert.True(File.Exists(ColouringManager.GetPictureFileName(Pic.Mickey)));
+		Assert.Equal(1f, PlayerPrefs.GetFloat("Magic_Mickey"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
 public class PaintDebug : World
 {
