@@ -693,6 +693,47 @@ public class PaintingTests : World
 		Assert.Equal(1f, PlayerPrefs.GetFloat("Magic_Mickey"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// The wand starts at the picture's saved level; a touch adds a tenth and drawing 0.14 a
+	// second while the brush lays points; crossing full rings once, fills the sprite and pulses; idle half a minute, it nags
+	// with the line for how full it is; a held finger keeps it quiet; clear empties it.
+	[Fact]
+	public void WandFillsWhilePaintingAndNagsWhenIdle()
+	{
+		Build().MagicLevel = 0.5f;
+		wand.barCompleteAt = 0.8f;
+		wand.wandBecameChargedSFX = Clip("ding");
+		wand.wandBecameChargedClips = new[] { Clip("wand ready") };
+		wand.mickeyNotFullNagClips = new[] { Clip("paint more") };
+		Open();
+		var fill = wand.transform.Find("ColouredWand").GetComponent<UISprite>();
+		Assert.Equal(0.4f, fill.fillAmount, 4);
+		Swipe(At(0.1f, 0.5f), At(0.9f, 0.5f), 15);
+		Assert.Equal(0.6f + 0.07f, wand.currentValue, 3);
+		Swipe(At(0.1f, 0.1f), At(0.1f, 0.1f), 30);
+		Assert.Equal(0.77f, wand.currentValue, 3);
+		Tap(At(0.5f, 0.5f));
+		Assert.False(Sfx());
+		Assert.False(wand.tweenScale.enabled);
+		Tap(At(0.5f, 0.5f));
+		Assert.True(Sfx());
+		Assert.Equal(1f, wand.currentValue);
+		Assert.Equal(1f, fill.fillAmount);
+		Assert.True(wand.tweenScale.enabled);
+		Engine.RunFor(29f);
+		Assert.Null(Line());
+		Engine.RunFor(1.5f);
+		Assert.Equal("wand ready", Line());
+
+		fp.Clear();
+		Engine.SetTouches(new Touch { fingerId = 0, position = At(2f, 2f), phase = TouchPhase.Stationary });
+		Engine.RunFor(32f);
+		Assert.Null(Line());
+		Engine.SetTouches();
+		Engine.RunFor(31f);
+		Assert.Equal("paint more", Line());
+		Assert.Equal(0f, fill.fillAmount);
+	}
 }
 public class PaintDebug : World
 {
