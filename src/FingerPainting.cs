@@ -293,6 +293,7 @@ public partial class FingerPainting : MonoBehaviour
 		if (webcamTexture && webcamTexture.isPlaying)
 		{
 			Debug.Log( "Calling pause on webcamTexture" );
+			webcamTexture.Pause();
 		}
 		NGUITools.SetActive( takePictureButton, false );
 		NGUITools.SetActive( reverseCameraButton, false );

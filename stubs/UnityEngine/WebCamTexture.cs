@@ -40,6 +40,11 @@ namespace UnityEngine
 			isPlaying = true;
 		}
 
+		public void Pause()
+		{
+			isPlaying = false;
+		}
+
 		public void Stop()
 		{
 			isPlaying = false;

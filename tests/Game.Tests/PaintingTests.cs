@@ -734,6 +734,40 @@ public class PaintingTests : World
 		Assert.Equal("paint more", Line());
 		Assert.Equal(0f, fill.fillAmount);
 	}
+
+	// The camera tool shows the webcam on the canvas; a touch paints nothing; the picture button
+	// stamps the whole frame into the page, fills the wand and goes back to the pen, which stops the
+	// webcam; the other button switches to the other camera.
+	[Fact]
+	public void PhotoBrushStampsTheWebcamPicture()
+	{
+		Build();
+		Open();
+		Click(camera.GetComponent<UIToggle>());
+		Engine.Step();
+		var webcam = (WebCamTexture)fp.GetComponent<Renderer>().material.mainTexture;
+		Assert.True(webcam.isPlaying);
+		Assert.True(fp.takePictureButton.activeSelf && fp.reverseCameraButton.activeSelf);
+		Assert.False(wand.gameObject.activeSelf);
+		Assert.Empty(Drawn(() => Tap(At(0.5f, 0.5f))));
+		var q = Drawn(fp.TakeCameraPicture).Single();
+		Assert.Equal(new[] { Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(1f, 1f, 0f), new Vector3(0f, 1f, 0f) }, q.vertices.Select(v => new Vector3(v.x, v.y, 0f)));
+		Assert.Equal(new Vector2(640f / 1024f, 480f / 512f), q.texCoords[2]);
+		Assert.Equal(1f, wand.currentValue);
+		Engine.Step();
+		Assert.True(pen.GetComponent<UIToggle>().value);
+		Assert.True(wand.gameObject.activeSelf);
+		Assert.False(webcam.isPlaying);
+
+		Click(camera.GetComponent<UIToggle>());
+		Engine.Step();
+		fp.ReverseCamera();
+		Engine.Step();
+		var other = (WebCamTexture)fp.GetComponent<Renderer>().material.mainTexture;
+		Assert.True(webcam == null);
+		Assert.True(other.isPlaying);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
 public class PaintDebug : World
 {
