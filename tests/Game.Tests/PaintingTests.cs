@@ -74,6 +74,18 @@ public class PaintingTests : World
 		return tool;
 	}
 
+	// A picture's colouring info as the colouring manager holds it.
+	ColouringManager.ColouringInfo Info(Pic pic)
+	{
+		var info = new ColouringManager.ColouringInfo
+		{
+			pictureId = pic, colouringLineImageResourceName = "Lines", baseSkinPaintingTexResourceName = "Magic",
+			revealObjectPrefab = Engine.MakeAsset(new GameObject("Model")), revealAnimationName = "", updateBools = new bool[3]
+		};
+		cm.GetCurrentColouringInfoDictionary()[pic] = info;
+		return info;
+	}
+
 	// The panel with the picture's colouring info; the panel is still off.
 	ColouringManager.ColouringInfo Build(Pic pic = Pic.Mickey)
 	{
@@ -85,12 +97,7 @@ public class PaintingTests : World
 		cm.enabled = false;
 		cm.blitFromPictureToTextureMaterial = new Material((Shader)null);
 		cm.loadedBundle = Bundle("Lines", "Magic", "Dots", "Stripes");
-		var info = new ColouringManager.ColouringInfo
-		{
-			pictureId = pic, colouringLineImageResourceName = "Lines", baseSkinPaintingTexResourceName = "Magic",
-			revealObjectPrefab = Engine.MakeAsset(new GameObject("Model")), updateBools = new bool[3]
-		};
-		cm.GetCurrentColouringInfoDictionary()[pic] = info;
+		var info = Info(pic);
 		var stickers = new GameObject("GeometryStickers");
 		stickers.AddComponent<GeometryStickerManager>();
 		stickers.AddComponent<ScreenRaycaster>().enabled = false;
@@ -109,7 +116,7 @@ public class PaintingTests : World
 		panel.AddComponent<UIPanel>();
 		Child<Light>(Child(panel, "RevealLightRig"), "Light");
 		var canvas = Child(panel, "FingerPaintingPrefab");
-		canvas.transform.localScale = new Vector3(1.6f, 1f, 1.6f);
+		canvas.AddComponent<MeshFilter>().sharedMesh = Square();
 		canvas.AddComponent<Camera>();
 		canvas.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		fp = canvas.AddComponent<FingerPainting>();
@@ -218,7 +225,7 @@ public class PaintingTests : World
 		Assert.Equal(2, files.Length);
 		var png = new Texture2D(2, 2);
 		png.LoadImage(File.ReadAllBytes(files.Single(f => !f.Contains("TN_"))));
-		Assert.Equal(32, png.width);
+		Assert.Equal(20, png.width);
 		Assert.True(fp.imageSavedPopup.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -634,17 +641,42 @@ public class PaintingTests : World
 		return sound != null && sound.isPlaying;
 	}
 
-	// The painting's 3-D model as its prefab holds it: a mesh, the paint camera's node, and the
-	// bone it turns on.
+	// The painting's 3-D model as its prefab holds it, away from the UI: a square body on its +x
+	// side facing the paint camera's node.
 	static GameObject Model()
 	{
 		var model = new GameObject("MickeyModel");
+		model.transform.position = new Vector3(100f, 0f, 0f);
 		model.AddComponent<Animation>();
 		var body = Child(model, "Body");
+		body.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
 		body.AddComponent<MeshFilter>().sharedMesh = Square();
 		body.AddComponent<MeshRenderer>();
-		Child(model, "uvCamera").transform.localPosition = new Vector3(-5f, 0f, 0f);
+		body.AddComponent<MeshCollider>().sharedMesh = Square();
+		Child(model, "uvCamera").transform.localPosition = new Vector3(5f, 0f, 0f);
 		return Engine.MakeAsset(model);
+	}
+
+	// The snowman picture: its model, the plane that stickers are dragged from, and a prefab for
+	// each 3-D sticker.
+	ColouringManager.ColouringInfo Snowman()
+	{
+		var info = Info(Pic.MMCHWinterSnowman);
+		info.isSnowman = info.revealEffectEnabled = true;
+		info.revealObjectPrefab = Model();
+		info.revealMayaOrthoCameraWidth = 2f;
+		var plane = new GameObject("StickerPlane");
+		plane.AddComponent<GeometryStickerBackgroundPlane>();
+		plane.AddComponent<BoxCollider>();
+		fp.geometryStickerBackgroundPlanePrefab = Engine.MakeAsset(plane);
+		GeometryStickerManager.instance.geometryStickerPrefabs = Enum.GetNames(typeof(GeometrySticker.GeometryStickerId)).Select(n =>
+		{
+			var sticker = new GameObject(n);
+			sticker.AddComponent<GeometrySticker>();
+			sticker.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+			return Engine.MakeAsset(sticker);
+		}).ToArray();
+		return info;
 	}
 
 	// Painting fills the wand; pressed before it is full it only says so; full, it shows the
@@ -655,7 +687,6 @@ public class PaintingTests : World
 		var info = Build();
 		info.revealEffectEnabled = true;
 		info.revealObjectPrefab = Model();
-		info.revealAnimationName = "";
 		var done = wand.gameObject.AddComponent<ButtonPaintingDone>();
 		done.currentPanel = panel.GetComponent<UIPanel>();
 		done.nextPanel = Off(ui.gameObject, "RoomPanel").AddComponent<UIPanel>();
@@ -685,7 +716,7 @@ public class PaintingTests : World
 		Assert.Equal(0f, fp.GetComponent<Renderer>().material.GetFloat("_colouringStrength"));
 		var body = fp.spawned3DModel.transform.Find("Body");
 		Engine.RunFor(2.5f);
-		Assert.Equal(180f, body.localEulerAngles.y, 0);
+		Assert.Equal(90f, body.localEulerAngles.y, 0);
 		Engine.RunFor(2.5f);
 		Assert.False(panel.activeSelf);
 		Assert.True(done.nextPanel.gameObject.activeSelf);
@@ -766,6 +797,37 @@ public class PaintingTests : World
 		var other = (WebCamTexture)fp.GetComponent<Renderer>().material.mainTexture;
 		Assert.True(webcam == null);
 		Assert.True(other.isPlaying);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The menus leave the painting and come back with another picture.
+	void Reopen(Pic pic)
+	{
+		panel.SetActive(false);
+		Open(pic);
+	}
+
+	// The first symmetrical, carving, snowman and snowflake picture each plays its tutorial movie,
+	// once; a carving picture starts on the magic brush with its carving tool shown.
+	[Fact]
+	public void TutorialMoviesPlayOnFirstUse()
+	{
+		Build(Pic.MMCHGardenPumpkinA).isCarveable = true;
+		Info(Pic.Mickey).isSymmetrical = true;
+		Snowman();
+		Info(Pic.DocHolidaySnowflake1).isCarveable = true;
+		Info(Pic.MMCHKitchenPumpkinA).isCarveable = true;
+		fp.snowflakeTutorialMovie = "Snowflake.mp4";
+		Open(Pic.MMCHGardenPumpkinA);
+		Assert.True(magic.GetComponent<UIToggle>().value);
+		Assert.True(fp.carvingTool.activeSelf);
+		foreach (var pic in new[] { Pic.Mickey, Pic.MMCHWinterSnowman, Pic.DocHolidaySnowflake1, Pic.MMCHKitchenPumpkinA, Pic.MMCHGardenPumpkinA, Pic.Mickey })
+		{
+			Reopen(pic);
+			Assert.Equal(pic == Pic.DocHolidaySnowflake1, fp.snowflakeTool.activeSelf);
+		}
+		string folder = Application.persistentDataPath + "/Tutorials/";
+		Assert.Equal(new[] { "MMPNP_Tutorial_Halloween_Minnie.mp4", "MMPNP_Tutorial_Symmetry.mp4", "MIX_MMPP_snowmanTutorial_EN.mp4", "Snowflake.mp4", "MMPNP_Tutorial_Halloween_Mickey.mp4" }.Select(m => folder + m), Handheld.PlayedMovies);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
