@@ -103,6 +103,8 @@ public class PaintingTests : World
 		stickers.AddComponent<ScreenRaycaster>().enabled = false;
 		stickers.AddComponent<DragRecognizer>().enabled = false;
 		Make<EasyTouch>();
+		Make<FingerGestures>();
+		FingerGestures.GlobalTouchFilter = null;
 
 		var root = Make<UIRoot>("UI Root");
 		ui = Child<Camera>(root.gameObject, "Camera");
@@ -135,7 +137,7 @@ public class PaintingTests : World
 		fp.cameraButton = camera = Tool(tray, "Camera", b => b.isCamera = true);
 		fp.symmetryCheckbox = symmetry = Child<UIToggle>(panel, "Symmetry");
 		fp.carvingTool = Child(tray, "Carving");
-		fp.snowmanTool = Child(tray, "Snowman");
+		fp.snowmanTool = Tool(tray, "Snowman", b => b.isSnowmanTool = true).gameObject;
 		fp.snowflakeTool = Child(tray, "Snowflake");
 		var wrapping = Child<ToolbarOption>(tray, "WrappingPaper");
 		wrapping.gameObject.AddComponent<UIToggle>();
@@ -646,7 +648,6 @@ public class PaintingTests : World
 	static GameObject Model()
 	{
 		var model = new GameObject("MickeyModel");
-		model.transform.position = new Vector3(100f, 0f, 0f);
 		model.AddComponent<Animation>();
 		var body = Child(model, "Body");
 		body.transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
@@ -654,6 +655,7 @@ public class PaintingTests : World
 		body.AddComponent<MeshRenderer>();
 		body.AddComponent<MeshCollider>().sharedMesh = Square();
 		Child(model, "uvCamera").transform.localPosition = new Vector3(5f, 0f, 0f);
+		model.transform.position = new Vector3(100f, 0f, 0f);
 		return Engine.MakeAsset(model);
 	}
 
@@ -828,6 +830,47 @@ public class PaintingTests : World
 		}
 		string folder = Application.persistentDataPath + "/Tutorials/";
 		Assert.Equal(new[] { "MMPNP_Tutorial_Halloween_Minnie.mp4", "MMPNP_Tutorial_Symmetry.mp4", "MIX_MMPP_snowmanTutorial_EN.mp4", "Snowflake.mp4", "MMPNP_Tutorial_Halloween_Mickey.mp4" }.Select(m => folder + m), Handheld.PlayedMovies);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The sticker button picks the sticker; a drag from the plane behind the snowman brings one out:
+	// dropped on the snowman it sticks to the body, dropped beside it falls away and is gone. The
+	// stuck ones are kept when the painting is left and come back on the model when it is opened
+	// again, and on the decorated copy in the room, without colliders; clear takes them off.
+	[Fact]
+	public void SnowmanStickersStickFallAndComeBack()
+	{
+		Build(Pic.MMCHWinterSnowman);
+		var info = Snowman();
+		var carrot = Child<SpawnSnowmanStickerButton>(panel, "CarrotButton");
+		carrot.geometryStickerId = GeometrySticker.GeometryStickerId.Carrot;
+		Open(Pic.MMCHWinterSnowman);
+		Click(carrot);
+		Click(fp.snowmanTool.GetComponent<UIToggle>());
+		Engine.Step();
+		Vector2 body = ScreenOf(fp.spawned3DModel.transform.Find("Body").gameObject, fp.spawnedCamera);
+		Vector2 beside = body + new Vector2(300f, 0f);
+		Swipe(beside, body);
+		var stuck = fp.spawned3DModel.GetComponentsInChildren<GeometrySticker>().Single();
+		Assert.Equal("Carrot(Clone)", stuck.name);
+		Assert.Equal("Body", stuck.transform.parent.name);
+		Assert.Equal(100f, stuck.transform.position.x, 3);
+		Swipe(beside, beside + new Vector2(0f, 200f));
+		Assert.Equal(2, NGUITools.FindActive<GeometrySticker>().Length);
+		Engine.RunFor(2.1f);
+		Assert.Single(NGUITools.FindActive<GeometrySticker>());
+		Assert.Empty(Drawn(() => Tap(beside)));
+
+		Reopen(Pic.MMCHWinterSnowman);
+		Assert.Equal("Body", fp.spawned3DModel.GetComponentsInChildren<GeometrySticker>().Single().transform.parent.name);
+		var room = UnityEngine.Object.Instantiate(info.revealObjectPrefab);
+		room.AddComponent<AddGeometryDecals>();
+		Engine.Step();
+		Assert.Single(room.GetComponentsInChildren<GeometrySticker>());
+		Assert.Empty(room.GetComponentsInChildren<Collider>());
+		fp.Clear();
+		Engine.Step();
+		Assert.Empty(NGUITools.FindActive<GeometrySticker>());
 		Assert.Empty(Engine.Exceptions);
 	}
 }
