@@ -873,6 +873,115 @@ public class PaintingTests : World
 		Assert.Empty(NGUITools.FindActive<GeometrySticker>());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// The sticker dragged over the snowman picture (NGUI's drag) shows green with its model placed
+	// where it meets the 3-D model under it, and red off it.
+	[Fact]
+	public void StickerDraggedOntoTheModel()
+	{
+		Build(Pic.MMCHWinterSnowman);
+		Snowman();
+		var sticker = Child<StickerPinchTwist>(panel, "Sticker");
+		sticker.gameObject.AddComponent<UISprite>();
+		sticker.modelPrefab = Engine.MakeAsset(new GameObject("Bow"));
+		UICamera.currentCamera = ui;
+		UICamera.currentTouchID = 0;
+		Open(Pic.MMCHWinterSnowman);
+		Engine.Step();
+		var sprite = sticker.GetComponent<UISprite>();
+		var bow = GameObject.Find("Bow(Clone)");
+		Assert.Equal(Color.green, sprite.color);
+		Assert.Equal(100f, bow.transform.position.x, 3);
+		sticker.SendMessage("OnDrag", new Vector2(0.6f, 0f));
+		sticker.SendMessage("OnDrag", new Vector2(0.6f, 0f));
+		Engine.Step();
+		Assert.Equal(0.6f, sticker.transform.position.x, 3);
+		Assert.Equal(Color.red, sprite.color);
+		UICamera.currentTouchID = -100;
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The painting screen's first-time line plays once; the extra line plays on Doc's picture while
+	// it has never been coloured (leaving the painting colours it), and each opening counts as a
+	// view of the screen.
+	[Fact]
+	public void VoiceHintsOnThePaintingScreen()
+	{
+		Build(Pic.Doc);
+		Info(Pic.Mickey);
+		Child<PaintScreenDialog>(panel, "Dialog").firstTimeClips = new[] { Clip("welcome") };
+		var extra = Child<PaintingScreenExtraDialogue>(panel, "Extra");
+		extra.fingerPainting = fp;
+		extra.firstMickeySelectToolClip = Clip("pick a tool");
+		fp.docPrePaintedTexture = new Texture2D(2, 2);
+		var lines = new[] { Pic.Mickey, Pic.Doc, Pic.Doc }.Select(pic =>
+		{
+			Reopen(pic);
+			string line = Line();
+			Engine.RunFor(1f);
+			return line;
+		});
+		Assert.Equal(new[] { "welcome", "pick a tool", null }, lines.ToArray());
+		Assert.Equal(3, Cytera.DMOAnalytics.DMOAnalytics.SharedAnalytics.Events.Count(e => e.Key == "page_view" && (string)e.Value["location"] == "painting_screen"));
+	}
+
+	// The model's copies get its second uvs, the linear mapping spans the mesh's bounds, the
+	// colouring texture and a material are passed on, and the paint camera's cube is hidden.
+	[Fact]
+	public void PaintableModelUtilities()
+	{
+		var source = Make<MeshFilter>("Garland");
+		source.sharedMesh = Square();
+		source.sharedMesh.uv2 = new[] { new Vector2(1f, 1f), new Vector2(1f, 0f), Vector2.zero, Vector2.zero };
+		var copies = new[] { Make<MeshFilter>("Copy"), Make<MeshFilter>("Copy") };
+		foreach (var c in copies)
+		{
+			c.sharedMesh = Square();
+		}
+		var copy = new GameObject("Copier");
+		copy.SetActive(false);
+		var uvs = copy.AddComponent<CopyUVsToDuplicates>();
+		uvs.source = source;
+		uvs.duplicates = new[] { copies[0] };
+		var garland = copy.AddComponent<UpdateGarlandUV>();
+		garland.source = source;
+		garland.duplicates = new[] { copies[1] };
+		var linear = new GameObject("Linear");
+		linear.SetActive(false);
+		linear.AddComponent<MeshFilter>().sharedMesh = new Mesh
+		{
+			vertices = new[] { Vector3.zero, new Vector3(0f, 1f, 0f), new Vector3(0f, 1f, 2f), new Vector3(0f, 0f, 2f) },
+			triangles = new[] { 0, 1, 2, 0, 2, 3 }
+		};
+		linear.AddComponent<SkinnedMeshRenderer>();
+		linear.AddComponent<ObjectLinearMeshUVs>();
+		var painted = Make<MeshRenderer>("Painted");
+		painted.sharedMaterial = new Material((Shader)null);
+		painted.sharedMaterial.SetTexture("_ColouringTex", new Texture2D(2, 2));
+		var other = new GameObject("Other");
+		other.SetActive(false);
+		other.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		other.AddComponent<GetColouringTexFromOtherObject>().otherObject = painted;
+		var instance = other.AddComponent<InstanceMaterial>();
+		instance.Material = new Material((Shader)null) { name = "Shiny" };
+		var shared = other.GetComponent<Renderer>().sharedMaterial;
+		copy.SetActive(true);
+		linear.SetActive(true);
+		other.SetActive(true);
+		Engine.Step();
+		Assert.All(copies, c => Assert.Equal(source.sharedMesh.uv2, c.mesh.uv2));
+		Assert.Equal(new[] { "1,1.03", "0,1.03", "0,0.03", "1,0.03" }, linear.GetComponent<SkinnedMeshRenderer>().sharedMesh.uv.Select(u => Math.Round(u.x, 2) + "," + Math.Round(u.y, 2)));
+		Assert.Same(painted.sharedMaterial.GetTexture("_ColouringTex"), shared.GetTexture("_ColouringTex"));
+		Assert.Equal("Shiny", other.GetComponent<Renderer>().sharedMaterial.name);
+
+		var info = Build();
+		info.revealEffectEnabled = true;
+		info.revealObjectPrefab = Model();
+		Child<MeshRenderer>(info.revealObjectPrefab, "CameraCube");
+		Open();
+		Assert.False(fp.spawned3DModel.transform.Find("CameraCube").GetComponent<Renderer>().enabled);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
 public class PaintDebug : World
 {
