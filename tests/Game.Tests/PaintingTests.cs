@@ -354,7 +354,8 @@ public class PaintingTests : World
 	}
 
 	// The pencils of the colour wheel, a tinted pencil, the brush size button, the colour picker
-	// that adds its colour to the swatch, and the current colour shown.
+	// (a release that did not start on it is let be) that adds its colour to the swatch, and the
+	// current colour shown.
 	[Fact]
 	public void BrushSizePencilsAndColours()
 	{
@@ -400,6 +401,8 @@ public class PaintingTests : World
 		tinted.SendMessage("OnClick");
 		Assert.Equal(Color.yellow, Drawn(() => Tap(At(0.5f, 0.5f))).Single().colors[0]);
 
+		Tap(At(0.5f, 0.5f));
+		Assert.True(picker.gameObject.activeSelf);
 		Finger(TouchPhase.Began, ScreenOf(picker.gameObject, ui));
 		Assert.Equal((Color)new Color32(255, 128, 0, 255), fp.currentActiveColour);
 		Finger(TouchPhase.Ended, ScreenOf(picker.gameObject, ui));
@@ -447,8 +450,8 @@ public class PaintingTests : World
 		button.SendMessage("OnClick");
 	}
 
-	// The pattern and sticker swatches and wheels, a preset wheel that mixes both, the stained glass
-	// pencils and the backgrounds, each button tapped as NGUI sends it.
+	// The pattern and sticker swatches and wheels (a pattern chosen twice is kept), a preset wheel
+	// that mixes both, the stained glass pencils and the backgrounds, each tapped as NGUI sends it.
 	[Fact]
 	public void PatternsStickersPresetsStainedGlassAndBackgrounds()
 	{
@@ -506,8 +509,10 @@ public class PaintingTests : World
 		Assert.Equal(4, stripes.width);
 		Assert.Same(stripes, Drawn(() => Tap(At(0.5f, 0.5f))).Single().material.GetTexture("_PatternTex"));
 		Click(Buttons<SelectPatternButton>(patterns)[0]);
+		Click(Buttons<SelectPatternButton>(patterns)[0]);
 		Engine.Step();
 		Assert.True(stripes == null);
+		Assert.True(pen.Brush.patternTexture != null);
 		Click(heartsButton);
 		Assert.Same(hearts, pen.Brush.patternTexture);
 		Click(Buttons<SelectPatternButton>(stickers).Single());
@@ -551,7 +556,8 @@ public class PaintingTests : World
 
 	// The tool options that switch the wheel's option set (the wrapping paper one set by the
 	// picture), the endless tray with its seasonal and soap tools and copies either side, its
-	// prescroll, the sliding secondary panels and the soap tool's unlock.
+	// prescroll, the sliding secondary panels (the open one chosen again stays) and the soap tool's
+	// unlock.
 	[Fact]
 	public void ToolTrayWheelOptionsEndlessTrayAndPanels()
 	{
@@ -626,6 +632,7 @@ public class PaintingTests : World
 		Assert.Equal(start - 200f, view.transform.localPosition.x, 0);
 
 		Click(select[0]);
+		Click(select[1]);
 		Click(select[1]);
 		Assert.Equal(new[] { AnimationOrTween.Direction.Reverse, AnimationOrTween.Direction.Forward }, secondary.secondaryPanels.Select(p => p.GetComponent<TweenPosition>().direction));
 		Assert.Empty(Engine.Exceptions);
@@ -982,7 +989,4 @@ public class PaintingTests : World
 		Assert.False(fp.spawned3DModel.transform.Find("CameraCube").GetComponent<Renderer>().enabled);
 		Assert.Empty(Engine.Exceptions);
 	}
-}
-public class PaintDebug : World
-{
 }
