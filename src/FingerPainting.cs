@@ -293,6 +293,7 @@ public partial class FingerPainting : MonoBehaviour
 		if (webcamTexture && webcamTexture.isPlaying)
 		{
 			Debug.Log( "Calling pause on webcamTexture" );
+			webcamTexture.Pause();
 		}
 		NGUITools.SetActive( takePictureButton, false );
 		NGUITools.SetActive( reverseCameraButton, false );
@@ -509,7 +510,7 @@ public partial class FingerPainting : MonoBehaviour
 			s.points.Add( uvCoord );
 		}
 
-		if (symmetryCheckbox && symmetryCheckbox.value)
+		if (isSingleTap && symmetryCheckbox && symmetryCheckbox.value)
 		{
 			Vector2 symmetrical = new Vector2( 1.0f - uvCoord.x, uvCoord.y );
 			s.points.Add( symmetrical );
@@ -618,8 +619,8 @@ public partial class FingerPainting : MonoBehaviour
 
 	void OnFingerUp(Gesture g)
 	{
-		currentTrackedFingerIndex = -1;
 		OnFingerMoveInternal( g.fingerIndex, g.position );
+		currentTrackedFingerIndex = -1;
 		particleTrail.Stop();
 	}
 
