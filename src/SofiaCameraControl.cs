@@ -39,8 +39,7 @@ public class SofiaCameraControl : MonoBehaviour {
 
 	void OnEnable()
 	{
-		// Every instance subscribes, so one swipe turns the camera once for each visible arrow
-		// control.
+		// Every instance subscribes; each arrow turns the camera for swipes its own way.
 		EasyTouch.On_SwipeEnd += OnSwipeEnd;
 	}
 
@@ -75,11 +74,11 @@ public class SofiaCameraControl : MonoBehaviour {
 	{
 		Debug.Log("OnSwipeEnd(): "+g.swipe.ToString());
 		if( ControlType != Type.ZoomOut ) {
-			if(g.swipe == EasyTouch.SwipeType.Left )
+			if(g.swipe == EasyTouch.SwipeType.Left && ControlType == Type.SpinLeft)
 			{
 				SofiaCamera.instance.Rotate( -1 );
 			}
-			if(g.swipe == EasyTouch.SwipeType.Right )
+			if(g.swipe == EasyTouch.SwipeType.Right && ControlType == Type.SpinRight)
 			{
 				SofiaCamera.instance.Rotate( 1 );
 			}

@@ -13,9 +13,13 @@ public class SofiaNagScript : MonoBehaviour {
 	float idleTimerLimit = 30f;
 
 	void OnEnable() {
+		// GetNewlyPainted clears the new-painting flag, which SofiaCamera.Start reads after this.
+		bool isNewPainting = fingerpainting.GetIsNewPainting();
 		if( fingerpainting.GetNewlyPainted() == ColouringManager.PictureId.Sofia ) {
 			NGUITools.PlayDialogRandom(sofiaIntroClips);
 		}
+		if( isNewPainting )
+			fingerpainting.SetIsNewlyPainted();
 	}
 
 	void Update() {

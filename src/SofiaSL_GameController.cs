@@ -260,7 +260,7 @@ public class SofiaSL_GameController : SofiaSL_BaseController {
 
 		foreach (Transform mixingTransform in mixingTransforms)
 		{
-			state.AddMixingTransform(mixingTransform);
+			state.AddMixingTransform(mixingTransform, false);
 		}
 
 		Debug.Log (animationTarget[name].name + " loaded from resource file " + name + ". Length check: " + animationTarget[name].length);

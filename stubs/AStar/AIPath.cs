@@ -45,7 +45,10 @@ public class AIPath : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		if (canSearch && target != null && pathEnd != target.position)
+		// A search finds a new path once the target has moved or the character is away from it.
+		Vector3 away = target != null ? target.position - transform.position : Vector3.zero;
+		away.y = 0f;
+		if (canSearch && target != null && (pathEnd != target.position || away.magnitude > endReachedDistance))
 		{
 			pathEnd = target.position;
 			targetReached = false;
