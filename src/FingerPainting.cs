@@ -1305,6 +1305,8 @@ public partial class FingerPainting : MonoBehaviour
 		EasyTouch.On_PinchIn -= On_PinchIn;
 		EasyTouch.On_PinchOut -= On_PinchOut;
 		EasyTouch.On_SimpleTap -= On_SimpleTap;
+		EasyTouch.On_TouchStart2Fingers -= On_TouchStart2Fingers;
+		EasyTouch.On_TouchDown2Fingers -= On_TouchDown2Fingers;
 
 		Go.killAllTweensWithTarget(pivotTransform);
 

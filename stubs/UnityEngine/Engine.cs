@@ -135,6 +135,14 @@ namespace UnityEngine
 		// PlayerPrefs are read back from their file.
 		public static void Reset()
 		{
+			// As a scene unloads: every script hears OnDisable while the others still exist.
+			foreach (var go in sceneObjects.ToArray())
+			{
+				if (go.transform.parent == null && go.activeInHierarchy)
+				{
+					Activate(go, false);
+				}
+			}
 			foreach (var go in sceneObjects.ToArray())
 			{
 				if (go.transform.parent == null)
@@ -159,9 +167,60 @@ namespace UnityEngine
 			LoadedLevels.Clear();
 			Quit = false;
 			Resetting?.Invoke();
+			ResetScriptStatics();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();
+		}
+
+		// The static fields of the game's scripts as the app starts (taken at the first Reset, before
+		// any script has run); each later Reset puts them back, as a new process would have them.
+		static List<KeyValuePair<FieldInfo, object>> startStatics;
+
+		static void ResetScriptStatics()
+		{
+			if (startStatics != null)
+			{
+				foreach (var field in startStatics)
+				{
+					field.Key.SetValue(null, CopyOf(field.Value));
+				}
+				return;
+			}
+			startStatics = new List<KeyValuePair<FieldInfo, object>>();
+			string stubs = typeof(Engine).Assembly.GetName().Name;
+			Func<Assembly, bool> isScripts = a => a != typeof(Engine).Assembly && a.GetReferencedAssemblies().Any(r => r.Name == stubs);
+			foreach (var loaded in AppDomain.CurrentDomain.GetAssemblies().Where(isScripts).ToArray())
+			{
+				foreach (var reference in loaded.GetReferencedAssemblies())
+				{
+					Assembly.Load(reference);
+				}
+			}
+			foreach (var type in AppDomain.CurrentDomain.GetAssemblies().Where(isScripts).SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters))
+			{
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!field.IsLiteral && !field.IsInitOnly)
+					{
+						startStatics.Add(new KeyValuePair<FieldInfo, object>(field, CopyOf(field.GetValue(null))));
+					}
+				}
+			}
+		}
+
+		static object CopyOf(object value)
+		{
+			if (value is Array array)
+			{
+				return array.Clone();
+			}
+			if (value is IList list && value.GetType().IsGenericType)
+			{
+				return Activator.CreateInstance(value.GetType(), list);
+			}
+			return value;
 		}
 
 		// Marks an object as an asset (a prefab, a loaded bundle's content): out of the scene, not

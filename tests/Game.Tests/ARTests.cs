@@ -440,7 +440,7 @@ public class ARTests : World, IDisposable
 		Engine.Step(2);
 		Assert.False(arCamera.gameObject.activeSelf);
 		Assert.False(ui.homeButton.activeSelf);
-		Assert.Same(unproject.whiteTexture, puzzle.pieces[0].GetComponent<Renderer>().sharedMaterial.GetTexture("_ColouringTex"));
+		Assert.Same(model.GetComponent<Renderer>().material.GetTexture("_ColouringTex"), puzzle.pieces[0].GetComponent<Renderer>().sharedMaterial.GetTexture("_ColouringTex"));
 
 		// A piece dropped on another's place goes back; each on its own place stays.
 		var first = puzzle.pieces[0].transform.position;

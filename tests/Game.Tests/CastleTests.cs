@@ -317,7 +317,7 @@ public class CastleTests : World
 		foreach (var word in gate.targetAsWords.text.Split(", "))
 		{
 			var key = new GameObject("Key");
-			Under<UILabel>(key.transform).text = Array.IndexOf(spoken, word.Substring(word.LastIndexOf('_') + 1)).ToString();
+			Under<UILabel>(key.transform).text = Array.FindIndex(spoken, s => word.EndsWith(s, StringComparison.OrdinalIgnoreCase)).ToString();
 			gate.SendMessage("OnNumberPressed", key);
 		}
 		Engine.Step(2);

@@ -10,6 +10,10 @@ public abstract class World : IDisposable
 	{
 		Engine.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Engine.BundleIdentifier = "com.example.colorandplay_goo";
+		Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Engine.Language = SystemLanguage.English;
+		Engine.SystemMemorySize = 2048;
+		Engine.Version = "1.0";
 		Engine.Reset();
 	}
 
