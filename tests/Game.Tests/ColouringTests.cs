@@ -10,6 +10,7 @@ using Xunit;
 using IAP = StoreIAPManager.IAP;
 using Id = ColouringManager.PictureId;
 using Season = MMCHUpdateManager.UpdateName;
+using SceneId = SceneManager.SceneId;
 
 // Area H: colouring books, pictures, gallery, printing and the content download.
 public class ColouringTests : World, IDisposable
@@ -252,13 +253,12 @@ public class ColouringTests : World, IDisposable
 
 	// The saved-paintings panel, hidden until a menu switches to it: its constructor lays out the
 	// object menu's button template once for the picture and once a gallery copy.
-	static GalleryConstructor Gallery(out GameObject template)
+	static GalleryConstructor Gallery()
 	{
 		var panel = Panel("GalleryPanel", false);
-		template = MenuButton(panel);
 		var gc = Under<GalleryConstructor>(panel);
 		gc.galleryRoot = Under<UIGrid>(gc).gameObject;
-		gc.buttonTemplate = template;
+		gc.buttonTemplate = MenuButton(panel);
 		gc.draggablePanel = Under<UIScrollView>(gc);
 		gc.scrollBar = Under<UIScrollBar>(gc);
 		gc.gameplayHomeAndObjectMenuButtons = new GameObject("HomeAndMenuButtons");
@@ -266,11 +266,46 @@ public class ColouringTests : World, IDisposable
 		return gc;
 	}
 
-	static ObjectMenuButton AddButton(Component menu, GameObject template, Id id)
+	static ObjectMenuConstructor.ScenePictures Room(SceneId scene, params Id[] pictures)
 	{
-		var b = NGUITools.AddChild(menu.gameObject, template).GetComponent<ObjectMenuButton>();
-		b.pictureId = id;
-		return b;
+		return new ObjectMenuConstructor.ScenePictures { scene = scene, pictures = pictures };
+	}
+
+	// The room's object menu, a grid in its hidden panel, with the gallery's button template and
+	// the same home buttons.
+	static ObjectMenuConstructor Menu(GalleryConstructor gc, params ObjectMenuConstructor.ScenePictures[] rooms)
+	{
+		var menu = Under<ObjectMenuConstructor>(Panel("ObjectMenu", false), "Grid");
+		menu.gameObject.AddComponent<UIGrid>();
+		menu.scenesAndPictures = rooms;
+		menu.buttonTemplate = gc.buttonTemplate;
+		menu.draggablePanel = Under<UIScrollView>(menu);
+		menu.scrollBar = Under<UIScrollBar>(menu);
+		menu.gameplayHomeAndObjectMenuButtons = gc.gameplayHomeAndObjectMenuButtons;
+		menu.objectMenuIntroClips = new[] { Clip("MenuIntro") };
+		return menu;
+	}
+
+	// The menu closed if it was open, then opened in a room: its buttons.
+	static ObjectMenuButton[] Open(ObjectMenuConstructor menu, SceneId room = SceneId.MMCHLivingRoom)
+	{
+		var panel = menu.transform.parent.gameObject;
+		panel.SetActive(false);
+		Engine.Step();
+		TypedSingleton<SceneManager>.Instance.currentlySelectedScene = room;
+		panel.SetActive(true);
+		Engine.Step(2);
+		return menu.GetComponentsInChildren<ObjectMenuButton>();
+	}
+
+	static Id[] Ids(ObjectMenuButton[] buttons)
+	{
+		return buttons.Select(b => b.pictureId).ToArray();
+	}
+
+	static string Said()
+	{
+		return GameObject.Find("DialogueAudioSource").GetComponent<AudioSource>().clip.name;
 	}
 
 	static Texture Shown(ObjectMenuButton b)
@@ -286,18 +321,24 @@ public class ColouringTests : World, IDisposable
 	[Fact]
 	public void PickAPictureFromTheObjectMenu()
 	{
-		Catalogue((Id.Mickey, true), (Id.MMCHSofa, true));
-		var m = Manager();
+		Catalogue((Id.Mickey, true), (Id.MMCHSofa, true), (Id.MMCHLamp, false), (Id.Doc, true), (Id.DocMarvin, true), (Id.DocLambie, true),
+			(Id.SofiaBRKingDoll, true), (Id.SofiaBRQueenDoll, true), (Id.SofiaBRWizardDoll, true));
+		var m = Manager(Season.Halloween);
 		m.UpdateColouredImage(Id.Mickey, Paper(Red), 0.5f);
 		m.SaveToDisc(Paper(Red), Id.MMCHSofa, true);
 		var fp = Painter();
-		var constructor = Gallery(out var template);
-		var gallery = constructor.transform.parent.GetComponent<UIPanel>();
-		var menu = Panel("ObjectMenu");
-		var mickey = AddButton(menu, template, Id.Mickey);
-		var sofa = AddButton(menu, template, Id.MMCHSofa);
-		Engine.Step();
+		var gc = Gallery();
+		var gallery = gc.transform.parent.GetComponent<UIPanel>();
+		var dolls = new[] { Id.SofiaBRKingDoll, Id.SofiaBRQueenDoll, Id.SofiaBRWizardDoll };
+		var menu = Menu(gc, Room(SceneId.MMCHLivingRoom, Id.Mickey, Id.MMCHSofa, Id.MMCHLamp), Room(SceneId.DocER, Id.Doc, Id.DocMarvin, Id.DocLambie),
+			Room(SceneId.DocWR, Id.DocMarvin), Room(SceneId.SofiaBedroom, dolls));
+		// The Lamp is not a Halloween picture.
+		var buttons = Open(menu);
+		Assert.Equal(new[] { Id.Mickey, Id.MMCHSofa }, Ids(buttons));
+		Assert.Equal("MenuIntro", Said());
+		Assert.False(FingerGestures.Instance.enabled || gc.gameplayHomeAndObjectMenuButtons.activeSelf);
 		// Mickey has no gallery copy and goes to the painting; the Sofa's copy leads to the gallery.
+		var (mickey, sofa) = (buttons[0], buttons[1]);
 		Assert.Same(fp.transform.parent.GetComponent<UIPanel>(), Switch(mickey).nextPanel);
 		Assert.Same(m.GetColouredTexture(Id.Mickey), Shown(mickey));
 		Assert.Equal("ID_MMCHLIVINGROOM_MICKEYPIC", mickey.GetComponentInChildren<UILabel>().text);
@@ -308,14 +349,32 @@ public class ColouringTests : World, IDisposable
 		Engine.Step(2);
 		Assert.Equal((Id.Mickey, 0.5f), (fp.pictureId, fp.magicWandProgressBar.currentValue));
 		Assert.True(fp.transform.parent.gameObject.activeSelf);
-		Assert.False(menu.gameObject.activeSelf);
-		Assert.Equal("MickeyLine", GameObject.Find("DialogueAudioSource").GetComponent<AudioSource>().clip.name);
+		Assert.False(menu.gameObject.activeInHierarchy);
+		Assert.Empty(menu.GetComponentsInChildren<ObjectMenuButton>(true));
+		Assert.True(FingerGestures.Instance.enabled && gc.gameplayHomeAndObjectMenuButtons.activeSelf);
+		Assert.Equal("MickeyLine", Said());
 
-		menu.gameObject.SetActive(true);
-		sofa.SendMessage("OnClick");
+		Open(menu)[1].SendMessage("OnClick");
 		Engine.Step(2);
 		Assert.True(gallery.gameObject.activeSelf);
-		Assert.Equal(Id.MMCHSofa, constructor.pictureId);
+		Assert.Equal(Id.MMCHSofa, gc.pictureId);
+
+		// The exam room's patients once each is fixed, and nowhere else.
+		Assert.Equal(new[] { Id.Doc }, Ids(Open(menu, SceneId.DocER)));
+		PlayerPrefs.SetInt("isMarvinFixed", 1);
+		Assert.Equal(new[] { Id.Doc, Id.DocMarvin }, Ids(Open(menu, SceneId.DocER)));
+		PlayerPrefs.SetInt("isLambieFixed", 1);
+		Assert.Equal(new[] { Id.Doc, Id.DocMarvin, Id.DocLambie }, Ids(Open(menu, SceneId.DocER)));
+		Assert.Empty(Open(menu, SceneId.DocWR));
+		// On the first day two dolls are out of the chest.
+		var chest = Make<DollManager>();
+		chest.dolls = dolls.Select(id =>
+		{
+			var doll = Make<PaintableObjectSofia>();
+			doll.pictureId = id;
+			return doll.gameObject;
+		}).ToArray();
+		Assert.Equal(dolls.Take(2), Ids(Open(menu, SceneId.SofiaBedroom)));
 
 		// The older buttons hand their picture to the painting too.
 		var old = Thumb("OldButton").AddComponent<PaintingSelectButtonOld>();
@@ -334,6 +393,11 @@ public class ColouringTests : World, IDisposable
 		set.SendMessage("OnClick");
 		Assert.Equal(Id.Mickey, fp.pictureId);
 		Assert.Empty(Engine.Exceptions);
+
+		// A room the menu has no entry for: the error is logged and the building stops at once.
+		Assert.Empty(Open(menu, SceneId.CreativityStudio));
+		Assert.Contains("Error: That scene doesn't exist!", Engine.Log);
+		Assert.IsType<NullReferenceException>(Engine.Exceptions.Single());
 	}
 
 	[Fact]
@@ -348,10 +412,8 @@ public class ColouringTests : World, IDisposable
 		}
 		m.UpdateColouredImage(Id.MMCHSofa, Paper(Red), 0.2f, false);
 		var fp = Painter();
-		var gc = Gallery(out var template);
-		var mickey = AddButton(Panel("ObjectMenu"), template, Id.Mickey);
-		Engine.Step();
-		mickey.SendMessage("OnClick");
+		var gc = Gallery();
+		Open(Menu(gc, Room(SceneId.MMCHLivingRoom, Id.Mickey)))[0].SendMessage("OnClick");
 		Engine.Step(2);
 		// A button for the picture itself and one for each of its two copies, not for the Sofa's.
 		var buttons = gc.galleryRoot.GetComponentsInChildren<ObjectMenuButton>();
