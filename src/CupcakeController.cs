@@ -106,10 +106,10 @@ public class CupcakeController : MonoBehaviour {
     public AudioClip sfxColourSquirt;
 
     /// <summary>
-    /// Pulling the arm with an empty bowl does nothing.
+    /// Pulling the arm with an empty or draining bowl does nothing.
     /// </summary>
     public void OnActivateArm() {
-        if (IcingLevel == 0)
+        if (IcingLevel == 0 || bowlDrainAmount < 1)
             return;
         StartCoroutine(DrainBowl());
     }

@@ -11,6 +11,7 @@ public class EnableTextureOnPress : MonoBehaviour {
         target.enabled = isPressed;
 		if ( isPressed ) {
 			MMCHHomeScreenHighlight.hasButtonAlreadyBeenPressed = true;
+			MMCHHomeScreenIntro.hasButtonAlreadyBeenPressed = true;
 		}
 	}
 }

@@ -323,7 +323,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 	{
 		MinnieSL_GameController.EnvironmentInteraction environmentInteraction = (from i in this.interactions
 		where i.trigger == other
-		select i).SingleOrDefault<MinnieSL_GameController.EnvironmentInteraction>();
+		select i).FirstOrDefault<MinnieSL_GameController.EnvironmentInteraction>();
 		if (environmentInteraction != null)
 		{
 			Debug.Log("Entered trigger: " + environmentInteraction.trigger.name);

@@ -193,6 +193,9 @@ public class RadioRecordingButton1 : MonoBehaviour
 		// 240000.
 		int recordingDuration = Microphone.GetPosition (microphoneDeviceName);
 		Microphone.End (microphoneDeviceName);
+		// A recording of no length (the microphone was ended meanwhile) leaves the channel's song.
+		if (recordingDuration == 0)
+			return;
 		
 		AudioClip trimmedAudio = AudioClip.Create ("Trimmed Audio", recordingDuration, 1, AudioSettings.outputSampleRate, false, false);
 		// Copies only the recorded samples into a mono clip of exact length, so the channel has no

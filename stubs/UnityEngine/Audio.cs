@@ -75,6 +75,9 @@ namespace UnityEngine
 		// When each one-shot still sounding ends.
 		[NonSerialized] List<float> oneShotEnds = new List<float>();
 
+		// Host-side: the clips played as one-shots, in order.
+		[NonSerialized] public readonly List<AudioClip> OneShots = new List<AudioClip>();
+
 		public float volume { get; set; } = 1f;
 
 		public bool mute { get; set; }
@@ -173,6 +176,7 @@ namespace UnityEngine
 				return;
 			}
 			oneShotEnds.Add(Time.unscaledTime + clip.length / pitchField);
+			OneShots.Add(clip);
 		}
 
 		public void Stop()
