@@ -1181,4 +1181,26 @@ public class ClubhouseTests : World
 		Engine.RunFor(14.1f);
 		Assert.Equal(2, Sounds.Length);
 	}
+	// The radio's stations are inspector-wired: a station button hands its clip to SelectStation and
+	// the power toggle sends NGUI's legacy OnActivate.
+	[Fact]
+	public void RadioPlaysItsStationsAndMutesWithoutLosingThePlace()
+	{
+		var radio = Make<AudioSource>("Radio").gameObject.AddComponent<Radio>();
+		Engine.Step();
+		var jazz = Clip("Jazz", 10f);
+		radio.SelectStation(jazz);
+		Engine.RunFor(2f);
+		var source = radio.GetComponent<AudioSource>();
+		Assert.True(source.isPlaying && source.loop && source.clip == jazz);
+		radio.SendMessage("OnActivate", false);
+		Assert.Equal(0f, source.volume);
+		Assert.True(source.isPlaying && source.time > 1f);
+		radio.SendMessage("OnActivate", true);
+		Assert.Equal(1f, source.volume);
+		radio.SelectStation(Clip("Pop"));
+		Assert.Equal("Pop", source.clip.name);
+		radio.gameObject.SetActive(false);
+		Assert.False(source.isPlaying);
+	}
 }
