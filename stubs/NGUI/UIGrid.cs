@@ -4,61 +4,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIGrid : MonoBehaviour
+// NGUI's common base of the grid and the table.
+public abstract class UIWidgetContainer : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	// Cells in a row (or a column, when vertical) before the next one starts; 0 for no limit.
-	public int maxPerLine;
-	public bool repositionNow;
-
-	void Start()
-	{
-		Reposition();
-	}
-
-	void Update()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
-	}
-
-	// Puts the children in cells of cellWidth by cellHeight, the first at the origin, rows going down.
-	public void Reposition()
-	{
-		int x = 0;
-		int y = 0;
-		foreach (var t in UITable.ActiveChildren(transform))
-		{
-			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				y++;
-			}
-		}
-	}
-}
-
-public class UITable : MonoBehaviour
-{
-	// Cells in a row before the next row starts; 0 puts them all in one row.
-	public int columns;
-	// Space kept on each side of every cell.
-	public Vector2 padding = Vector2.zero;
 	public bool repositionNow;
 
 	internal static List<Transform> ActiveChildren(Transform parent)
@@ -88,9 +36,53 @@ public class UITable : MonoBehaviour
 		}
 	}
 
+	public abstract void Reposition();
+}
+
+public class UIGrid : UIWidgetContainer
+{
+	public enum Arrangement
+	{
+		Horizontal,
+		Vertical
+	}
+
+	public Arrangement arrangement = Arrangement.Horizontal;
+	public float cellWidth = 200f;
+	public float cellHeight = 200f;
+	// Cells in a row (or a column, when vertical) before the next one starts; 0 for no limit.
+	public int maxPerLine;
+
+	// Puts the children in cells of cellWidth by cellHeight, the first at the origin, rows going down.
+	public override void Reposition()
+	{
+		int x = 0;
+		int y = 0;
+		foreach (var t in ActiveChildren(transform))
+		{
+			float z = t.localPosition.z;
+			t.localPosition = arrangement == Arrangement.Horizontal
+				? new Vector3(cellWidth * x, -cellHeight * y, z)
+				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			if (++x >= maxPerLine && maxPerLine > 0)
+			{
+				x = 0;
+				y++;
+			}
+		}
+	}
+}
+
+public class UITable : UIWidgetContainer
+{
+	// Cells in a row before the next row starts; 0 puts them all in one row.
+	public int columns;
+	// Space kept on each side of every cell.
+	public Vector2 padding = Vector2.zero;
+
 	// Each column is as wide as its widest child and each row as tall as its tallest (by their
 	// widgets' bounds); each child's top left goes to its cell's top left, inside the padding.
-	public void Reposition()
+	public override void Reposition()
 	{
 		var children = ActiveChildren(transform);
 		int cols = columns > 0 ? columns : System.Math.Max(1, children.Count);

@@ -189,7 +189,7 @@ public class UICenterOnChild : MonoBehaviour
 		var centre = panel.transform.TransformPoint(new Vector3(r.x, r.y, 0f));
 		Transform closest = null;
 		float best = float.MaxValue;
-		foreach (var t in UITable.ActiveChildren(transform))
+		foreach (var t in UIWidgetContainer.ActiveChildren(transform))
 		{
 			float d = Vector3.Distance(t.position, centre);
 			if (d < best)
