@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal bool eof;
 		internal float waitUntil;
 		internal Coroutine waitFor;
-		internal object waitObject;
+		internal AsyncOperation waitObject;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction

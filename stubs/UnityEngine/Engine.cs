@@ -500,9 +500,9 @@ namespace UnityEngine
 				co.eof = true;
 				co.yieldFrame = endOfFrame ? Time.frameCount + 1 : Time.frameCount;
 			}
-			else if (current is AsyncOperation || current is IEnumerator)
+			else if (current is AsyncOperation op)
 			{
-				co.waitObject = current;
+				co.waitObject = op;
 			}
 		}
 
@@ -520,15 +520,7 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			if (co.waitObject is AsyncOperation op)
-			{
-				return op.isDone;
-			}
-			if (co.waitObject is IEnumerator custom)
-			{
-				return !custom.MoveNext();
-			}
-			return true;
+			return co.waitObject == null || co.waitObject.isDone;
 		}
 
 		static void RunCoroutines()
