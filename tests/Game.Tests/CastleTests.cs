@@ -363,20 +363,8 @@ public class CastleTests : World
 		ColouringManager.isStarted = false;
 		m.StartCoroutine(m.InitColouringManager(ColouringManager.ColouringManagerState.Sofia));
 		Assert.True(Engine.RunUntil(() => ColouringManager.isStarted, 50));
-		var panel = Make<UIPanel>("!PaintingPanel");
-		panel.gameObject.SetActive(false);
-		var go = Child(panel, "FingerPainting").gameObject;
-		go.SetActive(false);
-		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Canvas"));
-		go.AddComponent<Camera>();
-		var fp = go.AddComponent<FingerPainting>();
-		foreach (string f in new[] { "brushMaterialTemplate", "brushMaterialMagicTemplate", "brushMaterialMagicCarvedObjectTemplate" })
-		{
-			typeof(FingerPainting).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fp, new Material(Shader.Find(f)));
-		}
-		fp.magicWandProgressBar = Under<MagicWandProgressBar>(fp);
-		fp.sofiaPrePaintedTexture = fp.blankPrePaintedTexture = new Texture2D(4, 4);
-		fp.SetInstance();
+		var fp = PaintingCanvas(new Texture2D(4, 4));
+		fp.sofiaPrePaintedTexture = fp.blankPrePaintedTexture;
 		return fp;
 	}
 

@@ -211,25 +211,6 @@ public class ColouringTests : World, IDisposable
 		return panel;
 	}
 
-	// The painting panel, hidden until a menu switches to it, and its canvas, made the instance as
-	// the room entry makes it. The canvas stays off: its own tools are not built here.
-	static FingerPainting Painter()
-	{
-		var go = Child(Panel("!PaintingPanel", false), "FingerPainting");
-		go.SetActive(false);
-		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Canvas"));
-		go.AddComponent<Camera>();
-		var fp = go.AddComponent<FingerPainting>();
-		foreach (string f in new[] { "brushMaterialTemplate", "brushMaterialMagicTemplate", "brushMaterialMagicCarvedObjectTemplate" })
-		{
-			typeof(FingerPainting).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fp, new Material(Shader.Find(f)));
-		}
-		fp.magicWandProgressBar = Under<MagicWandProgressBar>(fp);
-		fp.blankPrePaintedTexture = Paper(Blue);
-		fp.SetInstance();
-		return fp;
-	}
-
 	// A picture button: its picture over its lines, and its name.
 	static GameObject Thumb(string name)
 	{
@@ -326,7 +307,7 @@ public class ColouringTests : World, IDisposable
 		var m = Manager(Season.Halloween);
 		m.UpdateColouredImage(Id.Mickey, Paper(Red), 0.5f);
 		m.SaveToDisc(Paper(Red), Id.MMCHSofa, true);
-		var fp = Painter();
+		var fp = PaintingCanvas(Paper(Blue));
 		var gc = Gallery();
 		var gallery = gc.transform.parent.GetComponent<UIPanel>();
 		var dolls = new[] { Id.SofiaBRKingDoll, Id.SofiaBRQueenDoll, Id.SofiaBRWizardDoll };
@@ -411,7 +392,7 @@ public class ColouringTests : World, IDisposable
 			Engine.Step();
 		}
 		m.UpdateColouredImage(Id.MMCHSofa, Paper(Red), 0.2f, false);
-		var fp = Painter();
+		var fp = PaintingCanvas(Paper(Blue));
 		var gc = Gallery();
 		Open(Menu(gc, Room(SceneId.MMCHLivingRoom, Id.Mickey)))[0].SendMessage("OnClick");
 		Engine.Step(2);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 // Each test starts a new world on a new install: its own data folder, no objects, time at zero.
@@ -21,6 +22,30 @@ public abstract class World : IDisposable
 	protected static T Make<T>(string name = null) where T : Component
 	{
 		return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+	}
+
+	// The painting panel, hidden until a menu switches to it, and its canvas, made the instance as a
+	// room entry makes it. The canvas stays off: its own tools are not built here.
+	protected static FingerPainting PaintingCanvas(Texture2D blankPrePainted)
+	{
+		var panel = Make<UIPanel>("!PaintingPanel");
+		panel.gameObject.SetActive(false);
+		var go = new GameObject("FingerPainting");
+		go.transform.parent = panel.transform;
+		go.SetActive(false);
+		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Canvas"));
+		go.AddComponent<Camera>();
+		var fp = go.AddComponent<FingerPainting>();
+		foreach (string f in new[] { "brushMaterialTemplate", "brushMaterialMagicTemplate", "brushMaterialMagicCarvedObjectTemplate" })
+		{
+			typeof(FingerPainting).GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fp, new Material(Shader.Find(f)));
+		}
+		var wand = new GameObject("MagicWandProgressBar");
+		wand.transform.parent = go.transform;
+		fp.magicWandProgressBar = wand.AddComponent<MagicWandProgressBar>();
+		fp.blankPrePaintedTexture = blankPrePainted;
+		fp.SetInstance();
+		return fp;
 	}
 
 	protected static AudioClip Clip(string name, float seconds = 1f)
