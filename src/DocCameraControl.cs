@@ -81,15 +81,15 @@ public class DocCameraControl : MonoBehaviour
 			return;
 		}
 		
-		// Every control hears each swipe, so only the right arrow answers it; left rotates -1 and
+		// ZoomOut controls ignore swipes; each arrow answers swipes its own way, left rotates -1 and
 		// right +1.
-		if(ControlType == Type.SpinRight)
+		if(ControlType != Type.ZoomOut)
 		{
-			if(g.swipe == EasyTouch.SwipeType.Left)
+			if(g.swipe == EasyTouch.SwipeType.Left && ControlType == Type.SpinLeft)
 			{
 				ExamRoomCamera.instance.Rotate(-1);
 			}
-			if(g.swipe == EasyTouch.SwipeType.Right)
+			if(g.swipe == EasyTouch.SwipeType.Right && ControlType == Type.SpinRight)
 			{
 				ExamRoomCamera.instance.Rotate(1);
 			}
