@@ -313,11 +313,10 @@ public class CastleTests : World
 	static void PassGate(StoreIAPManager store)
 	{
 		var gate = store.ageGatePanel.GetComponent<AgeGateManager>();
-		var spoken = new[] { "ZERO", "ONE", "TWO", "THREE", "FOUR", "FIVE", "SIX", "SEVEN", "EIGHT", "NINE" };
 		foreach (var word in gate.targetAsWords.text.Split(", "))
 		{
 			var key = new GameObject("Key");
-			Under<UILabel>(key.transform).text = Array.FindIndex(spoken, s => word.EndsWith(s, StringComparison.OrdinalIgnoreCase)).ToString();
+			Under<UILabel>(key.transform).text = DigitHeard(word).ToString();
 			gate.SendMessage("OnNumberPressed", key);
 		}
 		Engine.Step(2);

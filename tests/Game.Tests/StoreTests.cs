@@ -11,8 +11,6 @@ using IAP = StoreIAPManager.IAP;
 // Area J: the store, purchases, the parents' gates, the parent links and analytics.
 public class StoreTests : World, IDisposable
 {
-	static readonly string[] Spoken = { "ZERO", "ONE", "TWO", "THREE", "FOUR", "FIVE", "SIX", "SEVEN", "EIGHT", "NINE" };
-
 	StoreIAPManager store;
 	GameObject gatePanel;
 	AgeGateManager gate;
@@ -108,7 +106,7 @@ public class StoreTests : World, IDisposable
 		var keys = gate.transform.Find("Keypad").GetComponentsInChildren<UIButtonMessage>();
 		foreach (var word in gate.transform.Find("Asked").GetComponent<UILabel>().text.Split(", "))
 		{
-			int digit = (Array.FindIndex(Spoken, s => word.EndsWith(s, StringComparison.OrdinalIgnoreCase)) + (wrong ? 1 : 0)) % 10;
+			int digit = (DigitHeard(word) + (wrong ? 1 : 0)) % 10;
 			var key = keys.FirstOrDefault(k => k.GetComponentInChildren<UILabel>().text == digit.ToString());
 			Assert.True(key != null, "no key for " + digit);
 			key.SendMessage("OnClick");

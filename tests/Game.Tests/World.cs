@@ -48,6 +48,14 @@ public abstract class World : IDisposable
 		return fp;
 	}
 
+	static readonly string[] spokenDigits = { "ZERO", "ONE", "TWO", "THREE", "FOUR", "FIVE", "SIX", "SEVEN", "EIGHT", "NINE" };
+
+	// The digit a parent hears in one of the age gate's words ("seven", or its key when untranslated).
+	protected static int DigitHeard(string word)
+	{
+		return Array.FindIndex(spokenDigits, s => word.EndsWith(s, StringComparison.OrdinalIgnoreCase));
+	}
+
 	protected static AudioClip Clip(string name, float seconds = 1f)
 	{
 		var clip = AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
