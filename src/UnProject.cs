@@ -354,8 +354,8 @@ public class UnProject : MonoBehaviour
 				
 					
 			// Start the worker thread
-            unprojectTextureThread.Start(data);
             textureProcessingStatus = TextureProcessingStatus.Processing;
+            unprojectTextureThread.Start(data);
         }
 
 		// Unprojection texture is available

@@ -442,13 +442,17 @@ public class ARTests : World, IDisposable
 		Assert.False(ui.homeButton.activeSelf);
 		Assert.Same(model.GetComponent<Renderer>().material.GetTexture("_ColouringTex"), puzzle.pieces[0].GetComponent<Renderer>().sharedMaterial.GetTexture("_ColouringTex"));
 
-		// A piece dropped on another's place goes back; each on its own place stays.
-		var first = puzzle.pieces[0].transform.position;
-		Swipe(ScreenOf(puzzle.pieces[0], cam), ScreenOf(world.transform.GetChild(3).gameObject, cam), 1);
-		Engine.RunFor(1f);
-		Near(first, puzzle.pieces[0].transform.position);
+		// A piece dropped on another's place is not placed and can be picked again; each on its own place stays.
+		Swipe(ScreenOf(puzzle.pieces[0], cam), ScreenOf(world.transform.GetChild(4).gameObject, cam), 1);
+		Assert.True(puzzle.pieces[0].GetComponent<Collider>().enabled);
+		Assert.False(puzzle.pieces[0].GetComponent<Rigidbody>().isKinematic);
 		for (int i = 0; i < 12; i++)
 		{
+			if (i == 11)
+			{
+				Engine.RunFor(1.6f);
+				Assert.False(ui.puzzleCompleteOverlay.activeSelf);
+			}
 			Swipe(ScreenOf(puzzle.pieces[i], cam), ScreenOf(world.transform.GetChild(2 + 2 * i).gameObject, cam), 1);
 		}
 		Assert.False(ui.puzzleCompleteOverlay.activeSelf);
