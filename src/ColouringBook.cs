@@ -167,6 +167,7 @@ public class ColouringBook : MonoBehaviour
     void HandleStoreClosed()
     {
         UpdateStatus();
+        SetupPages();
     }
 
     bool SetupPages()

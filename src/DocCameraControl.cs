@@ -81,9 +81,9 @@ public class DocCameraControl : MonoBehaviour
 			return;
 		}
 		
-		// ZoomOut controls ignore swipes; each arrow answers swipes its own way, left rotates -1 and
-		// right +1.
-		if(ControlType != Type.ZoomOut)
+		// ZoomOut controls and hidden arrows ignore swipes; each arrow answers swipes its own way,
+		// left rotates -1 and right +1.
+		if(ControlType != Type.ZoomOut && myCollider.enabled)
 		{
 			if(g.swipe == EasyTouch.SwipeType.Left && ControlType == Type.SpinLeft)
 			{

@@ -73,7 +73,8 @@ public class SofiaCameraControl : MonoBehaviour {
 	void OnSwipeEnd(Gesture g)
 	{
 		Debug.Log("OnSwipeEnd(): "+g.swipe.ToString());
-		if( ControlType != Type.ZoomOut ) {
+		// ZoomOut controls and hidden arrows ignore swipes.
+		if( ControlType != Type.ZoomOut && myCollider.enabled ) {
 			if(g.swipe == EasyTouch.SwipeType.Left && ControlType == Type.SpinLeft)
 			{
 				SofiaCamera.instance.Rotate( -1 );

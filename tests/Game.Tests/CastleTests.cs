@@ -405,6 +405,9 @@ public class CastleTests : World
 		Engine.Step();
 		Assert.False(left.GetComponent<Collider>().enabled || right.GetComponentInChildren<UISprite>().enabled);
 		Assert.True(zoomOut.GetComponent<Collider>().enabled);
+		Swipe(new Vector2(1800f, 200f), new Vector2(300f, 200f));
+		Assert.Equal(1, rig.CurrentQuadrant);
+		Assert.Same(vanity, rig.CurrentTappedObject);
 		zoomOut.SendMessage("OnClick");
 		Assert.True(Playing(rig, "Vanity pull-out"));
 		Assert.Null(rig.CurrentTappedObject);

@@ -459,6 +459,9 @@ public class ClinicTests : World
 		Assert.Equal(bench.docLocator.transform.position, target.position);
 		Assert.False(left.GetComponent<Collider>().enabled || right.GetComponent<UISprite>().enabled);
 		Assert.True(zoom.GetComponent<Collider>().enabled);
+		Swipe(new Vector2(1800f, 1450f), new Vector2(300f, 1450f));
+		Assert.Equal(3, room.CurrentQuadrant);
+		Assert.Equal(bench.docLocator.transform.position, target.position);
 		zoom.SendMessage("OnClick");
 		Assert.Null(room.CurrentTappedObject);
 		Assert.True(clips.IsPlaying("ToolBench pull-out"));

@@ -502,6 +502,14 @@ public class ColouringTests : World, IDisposable
 		Assert.Empty(book.selectedPages);
 		Assert.True(store.ageGatePanel.activeSelf);
 
+		// Bought from there (the test's own approval): the store closes on a choosable book.
+		FakeStore.Approve("MickeyPages");
+		store.AgeGateSuccess();
+		Engine.Step(2);
+		pages = PagesOf(book);
+		pages[1].SendMessage("OnClick");
+		Assert.Equal(new[] { pages[0].gameObject, pages[1].gameObject }, book.selectedPages);
+
 		// A book with no IAPs: the first page comes chosen; others are added and taken away, but
 		// the last one chosen stays.
 		store.ageGatePanel.SetActive(false);
