@@ -35,12 +35,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted;
 	float startTime;
 
-	public float tweenFactor
-	{
-		get { return factor; }
-		set { factor = Mathf.Clamp01(value); }
-	}
-
 	public AnimationOrTween.Direction direction
 	{
 		get { return speed < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }

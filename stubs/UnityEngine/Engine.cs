@@ -57,7 +57,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public float time;
-			public float repeat;
 		}
 
 		// Runs frames in Unity's order.
@@ -359,6 +358,7 @@ namespace UnityEngine
 			}
 			if (mb.awoken)
 			{
+				mb.awoken = false;
 				Call(mb, "OnDestroy", null);
 			}
 			StopCoroutines(mb, co => true);
@@ -544,9 +544,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeCall { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeCall { owner = owner, method = method, time = Time.time + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
@@ -569,14 +569,7 @@ namespace UnityEngine
 				}
 				else if (call.time <= Time.time && invokes.Contains(call))
 				{
-					if (call.repeat > 0f)
-					{
-						call.time += call.repeat;
-					}
-					else
-					{
-						invokes.Remove(call);
-					}
+					invokes.Remove(call);
 					Call(call.owner, call.method, null);
 				}
 			}

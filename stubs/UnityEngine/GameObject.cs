@@ -275,14 +275,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (var t = transform; t != null; t = t.parent)
-			{
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
 		internal override void DestroyNow()
 		{
 			if (destroyed)
@@ -296,6 +288,11 @@ namespace UnityEngine
 			foreach (Transform child in transform.Children().ToArray())
 			{
 				child.gameObject.DestroyNow();
+			}
+			// Every script hears OnDestroy while the object's other components still exist.
+			foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
+			{
+				Engine.Retire(mb);
 			}
 			foreach (var c in components.ToArray())
 			{
@@ -333,21 +330,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindGameObjectsWithTag(tag).FirstOrDefault();
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.sceneObjects.Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
 		}
 	}
 }

@@ -69,11 +69,6 @@ namespace UnityEngine
 			get { return current.Length; }
 		}
 
-		public static Touch GetTouch(int index)
-		{
-			return current[index];
-		}
-
 		public static Vector3 mousePosition
 		{
 			get { return mouse; }

@@ -98,11 +98,6 @@ namespace UnityEngine
 			properties[propertyName] = vector;
 		}
 
-		public Vector4 GetVector(string propertyName)
-		{
-			return Get<Vector4>(propertyName);
-		}
-
 		public void SetTextureScale(string propertyName, Vector2 scale)
 		{
 			var st = TextureST(propertyName);

@@ -93,19 +93,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal Vector4 GetColumn(int index)
-		{
-			return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-		}
-
-		internal void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x;
-			this[1, index] = column.y;
-			this[2, index] = column.z;
-			this[3, index] = column.w;
-		}
-
 		// Translation, then rotation, then scale applied to a point in that order of nesting:
 		// p' = pos + rot * (scale * p).
 		internal static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -147,22 +134,6 @@ namespace UnityEngine
 			m.m13 = -(top + bottom) / (top - bottom);
 			m.m23 = -(zFar + zNear) / (zFar - zNear);
 			return m;
-		}
-
-		internal Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-				{
-					for (int c = 0; c < 4; c++)
-					{
-						t[r, c] = this[c, r];
-					}
-				}
-				return t;
-			}
 		}
 
 		// The inverse by cofactors in double precision; a singular matrix gives zero, as in Unity.
@@ -237,15 +208,6 @@ namespace UnityEngine
 				m00 * point.x + m01 * point.y + m02 * point.z + m03,
 				m10 * point.x + m11 * point.y + m12 * point.z + m13,
 				m20 * point.x + m21 * point.y + m22 * point.z + m23);
-		}
-
-		// The direction with w = 0: no translation.
-		internal Vector3 MultiplyVector(Vector3 vector)
-		{
-			return new Vector3(
-				m00 * vector.x + m01 * vector.y + m02 * vector.z,
-				m10 * vector.x + m11 * vector.y + m12 * vector.z,
-				m20 * vector.x + m21 * vector.y + m22 * vector.z);
 		}
 
 		public override string ToString()

@@ -41,11 +41,6 @@ namespace UnityEngine
 			return Vector3.Dot(m_Normal, point) + m_Distance;
 		}
 
-		internal bool GetSide(Vector3 point)
-		{
-			return Vector3.Dot(m_Normal, point) + m_Distance > 0f;
-		}
-
 		// enter is the distance along the ray to the plane; false when the ray is parallel (enter 0) or
 		// the plane is behind the origin (enter negative).
 		internal bool Raycast(Ray ray, out float enter)

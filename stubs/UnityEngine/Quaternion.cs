@@ -62,18 +62,6 @@ namespace UnityEngine
 			return Euler(euler.x, euler.y, euler.z);
 		}
 
-		internal static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			double len = Math.Sqrt((double)axis.x * axis.x + (double)axis.y * axis.y + (double)axis.z * axis.z);
-			if (len < 1e-6)
-			{
-				return identity;
-			}
-			double half = angle * (Math.PI / 360.0);
-			double s = Math.Sin(half) / len;
-			return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
-		}
-
 		internal static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;

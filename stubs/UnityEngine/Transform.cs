@@ -99,11 +99,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public Vector3 TransformVector(Vector3 vector)
 		{
 			var v = localRotationField * Vector3.Scale(localScaleField, vector);
@@ -136,11 +131,6 @@ namespace UnityEngine
 		public void Rotate(float x, float y, float z)
 		{
 			Rotate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += TransformDirection(translation);
 		}
 
 		public void LookAt(Transform target)
@@ -223,11 +213,6 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentField == null ? 0 : parentField.children.IndexOf(this);
 		}
 
 		public void SetSiblingIndex(int index)

@@ -134,17 +134,6 @@ namespace UnityEngine
 			return onNormal * (Dot(vector, onNormal) / sqrMag);
 		}
 
-		// The part of vector across planeNormal; vector itself when planeNormal is (nearly) zero.
-		internal static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			float sqrMag = Dot(planeNormal, planeNormal);
-			if (sqrMag < Mathf.Epsilon)
-			{
-				return vector;
-			}
-			return vector - planeNormal * (Dot(vector, planeNormal) / sqrMag);
-		}
-
 		// Unsigned angle in degrees, in [0, 180]; 0 when either vector is (nearly) zero.
 		internal static float Angle(Vector3 from, Vector3 to)
 		{
