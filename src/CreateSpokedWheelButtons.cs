@@ -40,12 +40,13 @@ public class CreateSpokedWheelButtons : MonoBehaviour
     }
     void Awake()
     {
-        // Only sprite names, textures and audio are reversed; patternNames keeps its order, so
-        // patterns pair with names by position.
+        // Every per-button array is reversed together, so each button keeps its own sprite, texture,
+        // pattern name and audio.
         if (hackReverseTheDataAtRuntimeStupid)
         {
             Array.Reverse(spriteNames);
             Array.Reverse(patternTextures);
+            Array.Reverse(patternNames);
             Array.Reverse(audioClips);
         }
 

@@ -33,11 +33,12 @@ public class CreateWheelPatternButtons : MonoBehaviour
 
     void Start()
     {
-        // patternNames is not reversed, so it pairs with the other arrays by position.
+        // patternNames is reversed with the other arrays, so they still pair by position.
         if (hackReverseTheDataAtRuntimeStupid)
         {
             Array.Reverse(spriteNames);
             Array.Reverse(patternTextures);
+            Array.Reverse(patternNames);
             Array.Reverse(audioClips);
         }
 

@@ -120,13 +120,13 @@ public class EndlessScroll : MonoBehaviour {
         }
 
         // Pop panel around!
-        if ( parentPanel.transform.localPosition.x < ( initialPanelPos.x * 2 ) - b.size.x ) {
+        if ( parentPanel.transform.localPosition.x < initialPanelPos.x - b.size.x ) {
             parentPanel.transform.localPosition += new Vector3( b.size.x, 0, 0 );
             
             Vector4 newRange = parentPanel.clipRange;
             newRange.x -= b.size.x;
             parentPanel.clipRange = newRange;
-        } else if (parentPanel.transform.localPosition.x > (initialPanelPos.x * 2) + b.size.x) {
+        } else if (parentPanel.transform.localPosition.x > initialPanelPos.x + b.size.x) {
             parentPanel.transform.localPosition -= new Vector3( b.size.x, 0, 0 );
 
             Vector4 newRange = parentPanel.clipRange;

@@ -793,6 +793,7 @@ public partial class FingerPainting : MonoBehaviour
 			using (WWW www = new WWW(pathToTexture))
 			{
 				while (!www.isDone) {}
+				Destroy( t );
 				t = www.textureNonReadable;
 			}
 		}
@@ -811,9 +812,9 @@ public partial class FingerPainting : MonoBehaviour
 	public void OnSelectPicture(ColouringManager.PictureId pictureId)
 	{
 		LazyInitCameraTexture();
+		this.pictureId = pictureId;
 		this.enabled = true;
 		
-		this.pictureId = pictureId;
 		ColouringManager instance = TypedSingleton<ColouringManager>.Instance;
 		TypedSingleton<SceneManager>.Instance.isExamRoom = instance.GetColouringInfo(pictureId).isExamRoom;
 		Texture backgroundCoveringWhiteLayer = instance.GetColouringInfo(pictureId).backgroundCoveringWhiteLayer;
@@ -2236,6 +2237,7 @@ public partial class FingerPainting : MonoBehaviour
 
 				if (s.AllowMerge && 
 				    drawingHistory.Count > 0 &&
+				    drawingHistory[ drawingHistory.Count - 1 ].brushSize == s.brushSize &&
 				    drawingHistory[ drawingHistory.Count - 1 ].brush.EqualityTestYesIKnowThisIsUgly( s.brush ))
 				{
 					drawingHistory[ drawingHistory.Count - 1 ].points.AddRange( s.points );

@@ -16,7 +16,7 @@ public class PatternButton : MonoBehaviour
 
 	/// <summary>
 	/// Applies this button's overrides to the active brush tool; the pattern is loaded lazily from
-	/// Resources on first click.
+	/// Resources on first click, or when the toggle is first synced.
 	/// </summary>
 	void OnClick()
 	{
@@ -58,6 +58,10 @@ public class PatternButton : MonoBehaviour
 			{
 				if(overridePattern)
 				{
+					if(pattern == null)
+					{
+						pattern = Resources.Load("DocPatterns/" + patternName) as Texture2D;
+					}
 					toggle.value = myButton.Brush.patternTexture == pattern;
 				}
 				// When both overrides are set, the brush comparison wins because it is assigned

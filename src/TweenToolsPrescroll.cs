@@ -16,19 +16,21 @@ public class TweenToolsPrescroll : MonoBehaviour {
         yield return new WaitForSeconds(delay);
         UIScrollView scrollPanel = transform.parent.gameObject.GetComponent<UIScrollView>();
         float scrollAmount = 0;
-        // Scrolls left and then back, each leg taking about one second whatever scrollDist is;
-        // each frame moves a fixed 10 units, so the distance covered depends on frame rate.
+        // Scrolls scrollDist left and then back, each leg taking about one second; each frame moves
+        // by its time, so the panel ends where it began whatever the frame rate.
         while (scrollAmount < scrollDist)
         {
-            scrollAmount += Time.deltaTime * scrollDist;
-            scrollPanel.MoveRelative(new Vector3(-10, 0, 0));
+            float step = Mathf.Min(Time.deltaTime * scrollDist, scrollDist - scrollAmount);
+            scrollAmount += step;
+            scrollPanel.MoveRelative(new Vector3(-step, 0, 0));
     
             yield return new WaitForEndOfFrame();
         }
         while (scrollAmount > 0)
         {
-            scrollAmount -= Time.deltaTime * scrollDist;
-            scrollPanel.MoveRelative(new Vector3(10, 0, 0));
+            float step = Mathf.Min(Time.deltaTime * scrollDist, scrollAmount);
+            scrollAmount -= step;
+            scrollPanel.MoveRelative(new Vector3(step, 0, 0));
 
             yield return new WaitForEndOfFrame();
         }

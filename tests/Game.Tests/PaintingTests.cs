@@ -450,8 +450,10 @@ public class PaintingTests : World
 		button.SendMessage("OnClick");
 	}
 
-	// The pattern and sticker swatches and wheels (a pattern chosen twice is kept), a preset wheel
-	// that mixes both, the stained glass pencils and the backgrounds, each tapped as NGUI sends it.
+	// The pattern and sticker swatches and wheels (a pattern chosen twice is kept, a reversed wheel
+	// keeps sprites and patterns paired, a pattern button is off while its pattern isn't chosen), a
+	// preset wheel that mixes both, the stained glass pencils and the backgrounds, each tapped as NGUI
+	// sends it.
 	[Fact]
 	public void PatternsStickersPresetsStainedGlassAndBackgrounds()
 	{
@@ -465,6 +467,7 @@ public class PaintingTests : World
 		stickers.baseStickerButton = PatternButton();
 		var spoked = Swatch<CreateSpokedWheelButtons>(panel, "zee", "moon");
 		spoked.patternTextures = new[] { new Texture2D(2, 2), star };
+		spoked.patternNames = new string[0];
 		spoked.zeeAudioClip = spoked.audioClips[0];
 		spoked.zedAudioClip = Clip("zed");
 		spoked.hackReverseTheDataAtRuntimeStupid = true;
@@ -479,6 +482,17 @@ public class PaintingTests : World
 		mixed.overrideAllToolValuesSoToolsCanBeMixed = true;
 		mixed.stickerToolValues = camera;
 		mixed.patternToolValues = magic;
+		var spokedPatterns = Swatch<CreateSpokedWheelButtons>(panel, "dots", "stripes");
+		spokedPatterns.typeToCreate = CreateSpokedWheelButtons.TypeToCreate.Patterns;
+		var wheelPatterns = Swatch<CreateWheelPatternButtons>(panel, "dots", "stripes");
+		wheelPatterns.typeToCreate = CreateWheelPatternButtons.TypeToCreate.Patterns;
+		foreach (dynamic reversed in new Component[] { spokedPatterns, wheelPatterns })
+		{
+			reversed.patternNames = new[] { "Dots", "Stripes" };
+			reversed.patternTextures = new Texture2D[0];
+			reversed.hackReverseTheDataAtRuntimeStupid = true;
+			reversed.basePatternButton = PatternButton(reversed is CreateWheelPatternButtons ? "OffsetToEdge/ObjectButton" : "ObjectButton");
+		}
 		var glass = Swatch<CreateWheelColourButtonsStainedGlass>(panel, "white", "blue");
 		glass.spriteNamesSelected = glass.spriteNames;
 		glass.colors = new[] { Color.white, Color.blue };
@@ -513,6 +527,7 @@ public class PaintingTests : World
 		Engine.Step();
 		Assert.True(stripes == null);
 		Assert.True(pen.Brush.patternTexture != null);
+		Assert.False(heartsButton.GetComponent<UIToggle>().value);
 		Click(heartsButton);
 		Assert.Same(hearts, pen.Brush.patternTexture);
 		Click(Buttons<SelectPatternButton>(stickers).Single());
@@ -521,6 +536,11 @@ public class PaintingTests : World
 		Assert.False(spoked.gameObject.activeSelf);
 		Assert.Equal(new[] { star, spoked.patternTextures[1] }, Buttons<SelectPatternButton>(spoked).Select(b => b.brush));
 		Assert.Equal(new[] { "moon", "zed" }, Buttons<UIPlaySound>(spoked).Select(b => b.audioClip.name));
+		// Reversed pattern wheels keep each sprite with its own pattern.
+		foreach (var reversed in new Component[] { spokedPatterns, wheelPatterns })
+		{
+			Assert.Equal(new[] { "stripesStripes", "dotsDots" }, Buttons<SelectPatternButton>(reversed).Select(b => b.GetComponentInChildren<UISprite>(true).spriteName + b.patternName));
+		}
 
 		var mixedButtons = Buttons<SelectPatternButton>(mixed);
 		Assert.Same(star, mixedButtons[0].brush);
@@ -555,9 +575,9 @@ public class PaintingTests : World
 	}
 
 	// The tool options that switch the wheel's option set (the wrapping paper one set by the
-	// picture), the endless tray with its seasonal and soap tools and copies either side, its
-	// prescroll, the sliding secondary panels (the open one chosen again stays) and the soap tool's
-	// unlock.
+	// picture, also one chosen while the painting is off), the endless tray with its seasonal and
+	// soap tools and copies either side, its prescroll, the sliding secondary panels (the open one
+	// chosen again stays) and the soap tool's unlock.
 	[Fact]
 	public void ToolTrayWheelOptionsEndlessTrayAndPanels()
 	{
@@ -624,17 +644,22 @@ public class PaintingTests : World
 			Engine.Step();
 			least = Math.Min(least, view.transform.localPosition.x);
 		}
-		Assert.Equal(start - 300f, least, 0);
+		Assert.Equal(start - 400f, least, 0);
 		Assert.Equal(start, view.transform.localPosition.x, 0);
 		Assert.Equal(0f, bar.value);
-		view.GetComponent<UIScrollView>().MoveRelative(new Vector3(-700f, 0f, 0f));
+		view.GetComponent<UIScrollView>().MoveRelative(new Vector3(-550f, 0f, 0f));
 		Engine.Step();
-		Assert.Equal(start - 200f, view.transform.localPosition.x, 0);
+		Assert.Equal(start - 50f, view.transform.localPosition.x, 0);
 
 		Click(select[0]);
 		Click(select[1]);
 		Click(select[1]);
 		Assert.Equal(new[] { AnimationOrTween.Direction.Reverse, AnimationOrTween.Direction.Forward }, secondary.secondaryPanels.Select(p => p.GetComponent<TweenPosition>().direction));
+
+		Info(Pic.Mickey);
+		fp.enabled = false;
+		fp.OnSelectPicture(Pic.Mickey);
+		Assert.Equal(WheelSelectorRotate.WheelToolOptionSet.WrappingPaperMMCH, wrapping.optionSet);
 		Assert.Empty(Engine.Exceptions);
 	}
 
