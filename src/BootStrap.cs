@@ -217,6 +217,7 @@ public class BootStrap : MonoBehaviour {
 			var www = UnityWebRequest.GetAssetBundle(pathToHomeBundle, assetsVersion, 0);
 			yield return www.Send();
 			var bundle = ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
+			www.Dispose();
 			async = Application.LoadLevelAsync("MMCHPaintAndPlay");
 		}
 		else

@@ -41,7 +41,7 @@ public class FingerTapAppliesForce : MonoBehaviour {
 		
 		if(gesture.Phase == ContinuousGesturePhase.Started)
 		{
-			 Debug.Log("Selection was: "+ gesture.Selection.name );
+			 Debug.Log("Selection was: "+ (gesture.Selection ? gesture.Selection.name : "none") );
 			
 			// Drags that begin on another object are ignored, and dragFingerIndex is not set for
 			// them.

@@ -56,6 +56,7 @@ public class PermissionsRequester : MonoBehaviour {
         //notdetermined = 0,
         //authorized = 1
         int Result = activity.CallStatic<int>("CheckStorage", activity);
+        activity.Dispose();
         // Results other than 0 and 1 neither prompt nor return true.
         if (Result == 0)
         {
@@ -83,6 +84,7 @@ public class PermissionsRequester : MonoBehaviour {
         }
 
         activity.CallStatic("RequestStorage", activity);
+        activity.Dispose();
     }
     #endregion
 
@@ -101,6 +103,7 @@ public class PermissionsRequester : MonoBehaviour {
         //notdetermined = 0,
         //authorized = 1
         int Result = activity.CallStatic<int>("CheckCamera", activity);
+        activity.Dispose();
         if (Result == 0)
         {
             requestCallback = callback;
@@ -124,6 +127,7 @@ public class PermissionsRequester : MonoBehaviour {
         }
 
         activity.CallStatic("RequestCamera", activity);
+        activity.Dispose();
     }
     #endregion
 
@@ -142,6 +146,7 @@ public class PermissionsRequester : MonoBehaviour {
         //notdetermined = 0,
         //authorized = 1
         int Result = activity.CallStatic<int>("CheckMicrophone", activity);
+        activity.Dispose();
         if (Result == 0)
         {
             requestCallback = callback;
@@ -165,6 +170,7 @@ public class PermissionsRequester : MonoBehaviour {
         }
 
         activity.CallStatic("RequestMicrophone", activity);
+        activity.Dispose();
     }
     #endregion
 

@@ -20,6 +20,7 @@ public class PullRopeInteractionLights : PlayDialogueOnTap
 	{
 		// Restores full brightness when disabled, so a dimmed sky does not carry over.
 		sky.masterIntensity = maxIntensity;
+		sky.Apply ();
 		isOn = true;
 		base.OnDisable ();
 	}

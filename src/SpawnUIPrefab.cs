@@ -45,6 +45,7 @@ public class SpawnUIPrefab : MonoBehaviour
             if (spawnRoot != null)
             {
                 Destroy(spawnRoot);
+                spawnRoot = null;
             }
         }
     }

@@ -40,8 +40,8 @@ public class UVMeshCopier : MonoBehaviour
             srcIndexToDstIndex.Add(dstIndex);
         }
 
-        // Looks up each weight's destination bone but changes no weights, and a -1 mapping makes
-        // the bones lookup fail.
+        // Looks up each weight's destination bone but changes no weights; a bone with no match
+        // (-1) is skipped.
         for (int i = 0; i<boneWeights.Length; i++)
         {
             var bw = boneWeights[i];
@@ -58,6 +58,8 @@ public class UVMeshCopier : MonoBehaviour
             {
                 var remapSrcIndex = bwIndices[j];
                 var remapDstIndex = srcIndexToDstIndex[remapSrcIndex];
+                if (remapDstIndex < 0)
+                    continue;
                 var remapBoneName = dstMat.bones[remapDstIndex].name;
             }
         }

@@ -102,5 +102,9 @@ namespace UnityEngine.Experimental.Networking
 			});
 			return operation;
 		}
+
+		public void Dispose()
+		{
+		}
 	}
 }

@@ -140,7 +140,7 @@ public class GestureTests : World
 		Assert.Equal(0.1f, ropeSky.AppliedIntensity);
 		lightSwitch.gameObject.SetActive(false);
 		rope.gameObject.SetActive(false);
-		Assert.Equal(1f, ropeSky.masterIntensity);
+		Assert.Equal(1f, ropeSky.AppliedIntensity);
 		lightSwitch.gameObject.SetActive(true);
 		rope.gameObject.SetActive(true);
 		TapOn(rope);

@@ -552,6 +552,22 @@ public class StartTests : World, IDisposable
 		Assert.False(seen.IsVisibleFrom(camera));
 	}
 
+	// A developer aid that matches a model's bones to another's by name: a weighted bone that the
+	// other model lacks is passed over, and Start runs to its end.
+	[Fact]
+	public void BoneMatcherPassesOverABoneTheOtherModelLacks()
+	{
+		var source = Make<SkinnedMeshRenderer>("Source");
+		source.bones = new[] { new GameObject("hip").transform, new GameObject("tail").transform };
+		source.sharedMesh = new Mesh { vertices = new Vector3[1], boneWeights = new[] { new BoneWeight { boneIndex0 = 1 } } };
+		var copier = Make<UVMeshCopier>();
+		copier.srcForUVs = source.gameObject;
+		copier.gameObject.AddComponent<SkinnedMeshRenderer>().bones = new[] { new GameObject("hip").transform };
+		Engine.Step();
+		Assert.Empty(Engine.Exceptions);
+		Assert.Equal("2", Engine.Log.Last());
+	}
+
 	[Fact]
 	public void LoaderSceneJumpsToTheMainScene()
 	{
