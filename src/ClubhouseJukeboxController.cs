@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class ClubhouseJukeboxController : MonoBehaviour
@@ -12,7 +13,7 @@ public class ClubhouseJukeboxController : MonoBehaviour
             return;
         }
         Debug.Log("JukeboxController");
-        NGUISwitchMenuJukebox background = NGUITools.FindActive<NGUISwitchMenuJukebox>()[0];
+        NGUISwitchMenuJukebox background = NGUITools.FindActive<NGUISwitchMenuJukebox>().FirstOrDefault();
         if (background != null)
         {
             // Disables UI input on layer 11 while the jukebox animation plays, then opens the menu

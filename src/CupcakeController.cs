@@ -316,7 +316,8 @@ public class CupcakeController : MonoBehaviour {
         spoutAnim.enabled = true;
         gearsAnim.Reset();
         spoutAnim.Reset();
-        // Both animations run for 1.5 s, then StopAnim halts and rewinds them.
+        // Both animations run for 1.5 s from the latest press, then StopAnim halts and rewinds them.
+        StopCoroutine("StopAnim");
         StartCoroutine("StopAnim");
     }
 

@@ -50,7 +50,8 @@ public class DollManager : MonoBehaviour {
     void Start (){
         if (PlayerPrefs.GetString("FirstBootTime", string.Empty) == string.Empty)
         {
-            string firstBootTime = System.DateTime.Now.ToString();
+            // Stored in the round-trip form, which parses the same under any language or region.
+            string firstBootTime = System.DateTime.Now.ToString("o");
             PlayerPrefs.SetString("FirstBootTime", firstBootTime);
         }
             string bootTime = PlayerPrefs.GetString("FirstBootTime");

@@ -206,8 +206,8 @@ public class MinnieSL_GameController : MinnieSL_BaseController
 	}
 	
 	IEnumerator SwitchSceneToClubhouse() {
-		// Repeated taps during the half-second delay start no second switch. Nothing in this class
-		// clears the flag.
+		// Repeated taps during the half-second delay start no second switch; the flag clears once
+		// the switch is made, so the clubhouse leads back again after a return here.
 		if(!isSwitching) {
 			isSwitching = true;
 			NGUITools.PlayDialogRandom(goodbyeAudio);
@@ -217,6 +217,7 @@ public class MinnieSL_GameController : MinnieSL_BaseController
 				SceneManager.Instance.DeactivateAll();
 				SceneManager.Instance.ActivateSceneAndCamera(SceneManager.SceneId.MMCHLivingRoom);
 			}
+			isSwitching = false;
 		}
 	}
 	

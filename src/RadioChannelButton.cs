@@ -22,8 +22,17 @@ public class RadioChannelButton : MonoBehaviour
 			foreach (RadioPowerButton otherRpb in NGUITools.FindActive<RadioPowerButton> ())
 				otherRpb.GetComponent<UIToggle> ().value = true;
 			
+			// A recording still running stops first and goes to its mic's channel, as a press on
+			// another mic does; that channel's click turns it over, so this one is set on again.
 			foreach (RadioRecordingButton1 m1 in NGUITools.FindActive<RadioRecordingButton1> ())
+			{
+				if (m1.state == RadioRecordingButton1.MicbuttonState.Recording && Microphone.IsRecording (null))
+				{
+					m1.SendMessage ("StopRecording");
+					GetComponent<UIToggle> ().value = true;
+				}
 				m1.state = RadioRecordingButton1.MicbuttonState.NotPressed;
+			}
 
 			// channelSound is filled in by RadioRecordingButton1.StopRecording.
 			if (channelSound != null)

@@ -94,6 +94,9 @@ public class RadioRecordingButton1 : MonoBehaviour
 		// object.
 		NGUITools.Destroy (currentRecordingClip);
 		currentRecordingClip = null;
+
+		// The recording has ended, so the button is ready again when the panel reopens.
+		state = MicbuttonState.NotPressed;
 	}
 	
 	public void RecordOverYes ()

@@ -28,6 +28,8 @@ public class SofiaRoomSwitcher : MonoBehaviour {
 	
 	void OnDisable() {
 		EasyTouch.On_SimpleTap -= On_SimpleTap;
+		// The room is left; on return the door leads on again.
+		transitionStarted = false;
 	}
 	
 	void On_SimpleTap(Gesture g) {

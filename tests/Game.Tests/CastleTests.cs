@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -513,6 +514,12 @@ public class CastleTests : World
 		Assert.Equal(SceneManager.SceneId.SofiaLab, sm.currentlySelectedScene);
 		Engine.Step();
 		Assert.Equal(new[] { "SofiaLab" }, Engine.LoadedLevels);
+		// Back in this room later, the door leads on again.
+		sm.currentlySelectedScene = SceneManager.SceneId.SofiaBedroom;
+		lab.gameObject.SetActive(false);
+		lab.gameObject.SetActive(true);
+		TapOn(lab);
+		Assert.Equal(SceneManager.SceneId.SofiaLab, sm.currentlySelectedScene);
 		TapOn(hall);
 		Assert.True(store.buyPacksPrompt.activeSelf);
 		Assert.Empty(Engine.Exceptions);
@@ -632,6 +639,20 @@ public class CastleTests : World
 		Bedroom();
 		Engine.Step();
 		Assert.All(dolls, d => Assert.True(d.gameObject.activeSelf));
+
+		// A first launch in American English, the next in German: still the first day.
+		var culture = CultureInfo.CurrentCulture;
+		PlayerPrefs.SetString("FirstBootTime", string.Empty);
+		foreach (var name in new[] { "en-US", "de-DE" })
+		{
+			CultureInfo.CurrentCulture = new CultureInfo(name);
+			Engine.Reset();
+			Room();
+			Bedroom();
+			Engine.Step();
+		}
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(new[] { true, true, false }, dolls.Select(d => d.gameObject.activeSelf));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -442,6 +442,10 @@ public class ClubhouseTests : World
 		Assert.Equal(new[] { "MMCHGarden", "MMCHLivingRoom" }, Engine.LoadedLevels);
 		Woken<MMCHSwitchSceneToGarden>("ToGarden", b => b.nextScene = Scene.MMCHGarden).SendMessage("OnClick");
 		Assert.Equal(Scene.MMCHGarden, scenes.currentlySelectedScene);
+		// Back in the garden, the clubhouse leads back again.
+		TapOn(clubhouse);
+		Engine.RunFor(0.6f);
+		Assert.Equal(Scene.MMCHKitchen, scenes.currentlySelectedScene);
 	}
 
 	// The cupcake panel, shut, which the machine's tap opens: its parts, the colour buttons White,
@@ -695,12 +699,15 @@ public class ClubhouseTests : World
 		MMCHUpdateManager.instance.currentActiveUpdate = Season.Winter;
 		channels[1].SendMessage("OnClick");
 		Assert.Equal("defaultWinterClip", Said);
+		// With the radio open the jukebox's menu is away: a tap does nothing.
+		TapOn(jukebox);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// Behind the mic permission, taps ready, record and stop a song trimmed to its length for the
 	// channel. Recording over asks first (no keeps it); a recording stops itself past its length.
-	// Closing the radio mid-recording ends it, and the tap after reopening stops a recording of no
-	// length: the button is ready and the channel keeps its song.
+	// A channel switched on mid-recording stops it. Closing the radio mid-recording ends it: after
+	// reopening the button is ready and the channel keeps its song.
 	[Fact]
 	public void RecordYourOwnSongOntoAChannel()
 	{
@@ -746,6 +753,19 @@ public class ClubhouseTests : World
 		Assert.Equal(5f, song.length, 1);
 		Assert.Equal(2, Cytera.DMOAnalytics.DMOAnalytics.SharedAnalytics.Events.Count(e => e.Key == "RecordedMusic"));
 
+		// A channel switched on mid-recording stops it: the song goes to the mic's channel, and the
+		// channel switched on plays.
+		mic.SendMessage("OnClick");
+		popup.Find("RecordOverYes").SendMessage("OnClick");
+		mic.SendMessage("OnClick");
+		Engine.RunFor(1f);
+		channels[0].SendMessage("OnClick");
+		Assert.False(Microphone.IsRecording(null));
+		song = channels[1].channelSound;
+		Assert.Equal(1f, song.length, 1);
+		Assert.True(channels[0].GetComponent<UIToggle>().value);
+		Assert.Equal("channelSound", music.clip.name);
+
 		mic.SendMessage("OnClick");
 		popup.Find("RecordOverYes").SendMessage("OnClick");
 		mic.SendMessage("OnClick");
@@ -754,6 +774,9 @@ public class ClubhouseTests : World
 		Assert.False(Microphone.IsRecording(null));
 		Assert.True(music.isPlaying);
 		panel.SetActive(true);
+		Engine.Step();
+		Assert.Equal(Mic.NotPressed, mic.state);
+		Assert.DoesNotContain(Engine.Log, l => l.Contains("How come"));
 		mic.SendMessage("OnClick");
 		Assert.Equal(Mic.NotPressed, mic.state);
 		Assert.Same(song, channels[1].channelSound);
