@@ -32,7 +32,10 @@ public class ARRoot : MonoBehaviour {
 		if (www.isError) {
 			Debug.LogError( www.error );
 		}
-		arbundle = ( (DownloadHandlerAssetBundle)www.downloadHandler ).assetBundle;
+		else {
+			arbundle = ( (DownloadHandlerAssetBundle)www.downloadHandler ).assetBundle;
+		}
+		www.Dispose();
 	}
 	
 	void OnDestroy(){

@@ -167,7 +167,7 @@ public class Analytics : MonoBehaviour
 		Dictionary<string, object> paymentContext = new Dictionary<string, object>();
 		paymentContext.Add("context", context);
 		paymentContext.Add("currency", currency);
-		paymentContext.Add("locale", "EN_US");
+		paymentContext.Add("locale", language);
 		paymentContext.Add("amount_paid", "-" + paidAmount);
 		paymentContext.Add("item", itemContext);
 		paymentContext.Add("type", description);

@@ -203,12 +203,14 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 						secondaryProgressBar.transform.parent.gameObject.SetActive(true);
 					}
 		
-					UnityWebRequest www;
+					UnityWebRequest www = null;
 		
 					// A new request is made for the same bundle until error is empty; there is no
 					// limit on attempts.
 					do
 					{
+						if (www != null)
+							www.Dispose();
 						www = UnityWebRequest.GetAssetBundle(strWWW, BootStrap.assetsVersion, 0);
 						www.Send();
 		
@@ -299,6 +301,7 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 						// written to disk.
 						ab.Unload(true);
 					}
+					www.Dispose();
 		
 				}
 			}

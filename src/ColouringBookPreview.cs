@@ -64,8 +64,8 @@ public class ColouringBookPreview : MonoBehaviour
         //set where they should go
         if (sortPurchasedFirst)
         {
-            unlockedProperties.SetAsFirstSibling();
             divider.SetAsFirstSibling();
+            unlockedProperties.SetAsFirstSibling();
         }
         else
         {

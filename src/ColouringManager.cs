@@ -501,9 +501,10 @@ public class ColouringManager : TypedSingleton<ColouringManager>
 
 		public void DestroyForReuse()
 		{
-			// Only drops the reference; the render texture itself is not released here.
+			// Frees the render texture; the next ColouredImage assignment makes a new one.
 			if (colouredTexture)
 			{
+				Destroy(colouredTexture);
 				colouredTexture = null;
 			}
 			colouredTextureHasRealData = false;
@@ -697,7 +698,7 @@ public class ColouringManager : TypedSingleton<ColouringManager>
 		Debug.Log("Get " + assetBundleName + " from " + pathToObb);
 		// The stream is closed right after the ZipFile reads the central directory; only entry
 		// metadata is used afterwards, never entry data.
-		FileStream obb_fileStream = new FileStream(pathToObb, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+		FileStream obb_fileStream = new FileStream(pathToObb, FileMode.Open, FileAccess.Read, FileShare.Read);
 		ICSharpCode.SharpZipLib.Zip.ZipFile homeObb = new ICSharpCode.SharpZipLib.Zip.ZipFile(obb_fileStream);
 		obb_fileStream.Close();
 
@@ -1051,9 +1052,8 @@ public class ColouringManager : TypedSingleton<ColouringManager>
 			{	
                 Debug.Log("Create assetbundle from file: " + bundlePath);
 
-                // On this path a cached null bundle is reused as is and no new download is tried;
-                // the branch below retries only when the cached entry is null.
-                if (bundleCache.ContainsKey(bundlePath))
+                // A cached null, left by a failed download, is tried again.
+                if (bundleCache.ContainsKey(bundlePath) && bundleCache[bundlePath] != null)
                 {
                     loadedBundle = bundleCache[bundlePath];
                 }
@@ -1063,6 +1063,7 @@ public class ColouringManager : TypedSingleton<ColouringManager>
                     yield return www.Send();
 
                     AssetBundle bundle = ((UnityEngine.Experimental.Networking.DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
+                    www.Dispose();
                     bundleCache[bundlePath] = bundle;
                     if (bundle != null)
                     {
@@ -1070,6 +1071,7 @@ public class ColouringManager : TypedSingleton<ColouringManager>
                     }
                     else
                     {
+                        loadedBundle = null;
                         Debug.Log("There was no loaded asset bundle to set - probably an error");
                     }
                 }
@@ -1092,15 +1094,15 @@ public class ColouringManager : TypedSingleton<ColouringManager>
                     yield return www.Send();
 
                     AssetBundle bundle = ((UnityEngine.Experimental.Networking.DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
+                    www.Dispose();
                     bundleCache[bundlePath] = bundle;
                     loadedBundle = bundle;
                 }
 			}
 
-            if (state != ColouringManagerState.AR && state != ColouringManagerState.None)
+            // A bundle that failed to load adds no pictures.
+            if (state != ColouringManagerState.AR && state != ColouringManagerState.None && loadedBundle != null)
             {
-                // If the bundle failed to load, loadedBundle may still be null or still be the
-                // previous state's bundle.
                 AssetBundleRequest request = loadedBundle.LoadAssetAsync(colouringInfoPrefabs[prefabIndex], typeof(GameObject));
                 yield return request; //the code waits here manually loading the assetbundle contents into memory within the game.
 

@@ -19,6 +19,7 @@ public class LogPageViewOnEnable : MonoBehaviour
 	void OnDisable()
 	{
 		float totalTime = Time.realtimeSinceStartup - startTime;
-		Analytics.DMOAnalyticsTimedEvent(location, totalTime);
+		if (logTime)
+			Analytics.DMOAnalyticsTimedEvent(location, totalTime);
 	}
 }

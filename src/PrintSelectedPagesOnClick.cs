@@ -59,6 +59,7 @@ public class PrintSelectedPagesOnClick : MonoBehaviour
 						File.WriteAllBytes (fileName, pageDownload.bytes);
 						pageExists = true;
 					}
+					pageDownload.Dispose ();
 				}
 				else // we don't have the internet
 				{

@@ -369,6 +369,8 @@ public class StoreIAPManager : MonoBehaviour {
                         // Try to download the image
                         WWW getTextureRequest = new WWW(urlToPngs + pageName + ".png");
                         yield return getTextureRequest;
+                        if (!string.IsNullOrEmpty(getTextureRequest.error))
+                            continue;
                         byte[] png = getTextureRequest.texture.EncodeToPNG();
 
                         // Save it to disk

@@ -52,6 +52,7 @@ public class UserGallerySetup : MonoBehaviour {
 	void OnDisable()
 	{
 		foreach(Transform t in transform) {
+			Destroy(t.GetComponent<UITexture>().mainTexture);
 			Destroy(t.gameObject);
 		}
 	}
@@ -62,7 +63,7 @@ public class UserGallerySetup : MonoBehaviour {
 	}
 	
 	public void ReloadCharacter()
-	{	if (pathToCurrentSelection.Contains("("))
+	{	if (pathToCurrentSelection != null && pathToCurrentSelection.Contains("("))
 		{	string[] splitPath = ((string)pathToCurrentSelection).Split('(',')');
 			Debug.Log(splitPath[1]);
 		

@@ -64,6 +64,10 @@ namespace UnityEngine.Experimental.Networking
 			get { return handler; }
 		}
 
+		public void Dispose()
+		{
+		}
+
 		// A quarter of the file a frame; the download fails if the network goes meanwhile.
 		public AsyncOperation Send()
 		{

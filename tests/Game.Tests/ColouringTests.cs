@@ -115,12 +115,34 @@ public class ColouringTests : World, IDisposable
 		m.uiCamera = Make<Camera>("UI Camera").gameObject.AddComponent<UICamera>();
 		m.blitFromPictureToTextureMaterial = new Material(Shader.Find("Blit"));
 		m.whiteTexture = Paper(White);
-		Engine.Step(3);
-		Assert.True(ColouringManager.isStarted);
+		Assert.True(Engine.RunUntil(() => ColouringManager.isStarted, 10));
+		Enter(m);
+		return m;
+	}
+
+	static void Enter(ColouringManager m)
+	{
 		ColouringManager.isStarted = false;
 		m.StartCoroutine(m.InitColouringManager(ColouringManager.ColouringManagerState.Mickey));
 		Assert.True(Engine.RunUntil(() => ColouringManager.isStarted, 50));
-		return m;
+	}
+
+	// Entered offline, the rooms have no pictures and nothing breaks; the next entry online
+	// downloads the bundle, in the main product and in a premium one.
+	[Theory]
+	[InlineData("com.example.colorandplay_goo")]
+	[InlineData("com.example.colorandplay_mmch_goo")]
+	public void RoomsEnteredOfflineGetTheirPicturesOnTheNextEntry(string product)
+	{
+		Engine.BundleIdentifier = product;
+		Catalogue((Id.Mickey, true));
+		Engine.Reachability = NetworkReachability.NotReachable;
+		var m = Manager();
+		Assert.Empty(m.ColouringInfoDictionary);
+		Assert.Empty(Engine.Exceptions);
+		Engine.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Enter(m);
+		Assert.Equal("Mickey Pic", m.GetPictureName(Id.Mickey));
 	}
 
 	[Fact]
@@ -137,6 +159,12 @@ public class ColouringTests : World, IDisposable
 		Assert.Equal(new[] { gallery[0], "TN_" + gallery[0] }, gallery);
 		var thumbnail = Loaded(ColouringManager.GetGalleryFolderPath() + "/" + gallery[1]);
 		Assert.Equal((128, 255), (thumbnail.width, Pixel(thumbnail).b));
+
+		// Entering the rooms again frees the old render texture and loads the saved picture anew.
+		var old = m.GetColouredTexture(Id.Mickey);
+		Enter(m);
+		Assert.True(old == null);
+		Assert.Equal(255, Pixel(m.GetColouredTexture(Id.Mickey)).r);
 
 		// The app restarts: the data folder stays, the scene is built again.
 		Engine.Reset();

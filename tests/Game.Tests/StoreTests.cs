@@ -668,7 +668,7 @@ public class StoreTests : World, IDisposable
 	public void AnalyticsLogsPagesTimesNavigationAndActions()
 	{
 		var parents = Hidden<LogPageViewOnEnable>();
-		parents.location = "parents_screen";
+		(parents.location, parents.logTime) = ("parents_screen", true);
 		parents.gameObject.SetActive(true);
 		var gallery = Make<UIPanel>("Gallery");
 		gallery.gameObject.AddComponent<AnalyticsLogActiveTime>();
@@ -717,7 +717,7 @@ public class StoreTests : World, IDisposable
 		Engine.Step(2);
 		Assert.Equal(preview.unlockedProperties, books[1].transform.parent);
 		Assert.Equal(preview.lockedProperties, books[0].transform.parent);
-		Assert.Equal(new[] { "Divider", "Bought", "Locked" }, table.transform.Cast<Transform>().Select(t => t.name));
+		Assert.Equal(new[] { "Bought", "Divider", "Locked" }, table.transform.Cast<Transform>().Select(t => t.name));
 		preview.SortLockedFirst();
 		Engine.Step(2);
 		Assert.Equal(new[] { "Locked", "Divider", "Bought" }, table.transform.Cast<Transform>().Select(t => t.name));
