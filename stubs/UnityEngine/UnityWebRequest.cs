@@ -106,9 +106,5 @@ namespace UnityEngine.Experimental.Networking
 			});
 			return operation;
 		}
-
-		public void Dispose()
-		{
-		}
 	}
 }
