@@ -343,7 +343,7 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
 		// running animation is not restarted.
 		if(!objectAnim.isPlaying && objectAnimName != "Cuddle") {
 			objectAnim.Play(objectAnimName);
-			objectAnim[objectAnim.clip.name].time = 0;
+			objectAnim[objectAnimName].time = 0;
 		}
 		if(objectAnimName == "Cuddle"){
 			LambieSL_GameController.instance.Trigger_Trig_cuddle();

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [AddComponentMenu("Sage/Game/MarvinSL_GameController")]
 public class MarvinSL_GameController : MarvinSL_BaseController 
@@ -57,8 +58,9 @@ public class MarvinSL_GameController : MarvinSL_BaseController
 		else
 		{
 			string lastFixedTimeString = PlayerPrefs.GetString("MarvinFixedTime");
-			// Whole hours, counted down, so the fix lasts a full 24 hours.
-			int hoursSinceLastFixed = (int)(DateTime.Now.Subtract(DateTime.Parse(lastFixedTimeString)).TotalHours);
+			// Whole hours, counted down, so the fix lasts a full 24 hours. A time stored by an older
+			// version in the device's culture is parsed in it as before.
+			int hoursSinceLastFixed = (int)(DateTime.Now.Subtract(DateTime.TryParseExact(lastFixedTimeString, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var fixedTime) ? fixedTime : DateTime.Parse(lastFixedTimeString)).TotalHours);
 			Debug.Log(hoursSinceLastFixed + " Hours Since we fixed Marvin");
 			if(hoursSinceLastFixed >= 24)
 			{
@@ -109,8 +111,8 @@ public class MarvinSL_GameController : MarvinSL_BaseController
 	public void FixMarvin()
 	{
 		PlayerPrefs.SetInt("isMarvinFixed", 1);
-		// Stored in the current culture's format and read back with DateTime.Parse in Start.
-		string dateString = DateTime.Now.ToString();
+		// Stored in the round-trip form, read back the same under any culture in Start.
+		string dateString = DateTime.Now.ToString("o");
 		PlayerPrefs.SetString("MarvinFixedTime", dateString);
 		isMarvinFixed = true;
 		StartCoroutine("FixMarvinSequence");
@@ -154,7 +156,9 @@ public class MarvinSL_GameController : MarvinSL_BaseController
 			yield return new WaitForSeconds(hurtClips[2].length);
 			this.dialogSequenceActive = false;
 		}
-		else
+		// Found: Marvin is fixed here, unless the squeaker, tapped during this diagnosis, fixed him
+		// already.
+		else if (!isMarvinFixed)
 		{
 			this.alreadyFoundSqueaker = true;
 			this.FixMarvin();

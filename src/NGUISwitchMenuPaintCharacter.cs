@@ -5,6 +5,12 @@ public class NGUISwitchMenuPaintCharacter : NGUISwitchMenu {
 	public GameObject paintingPanel;
 
 	ColouringManager.PictureId activePicture;
+
+	// The picture set on the component opens until SetActivePicture chooses another.
+	void Awake() {
+		activePicture = pictureToPaint;
+	}
+
 	/// <summary>
 	/// Sets the picture the next click opens.
 	/// </summary>

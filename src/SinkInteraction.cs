@@ -44,6 +44,8 @@ public class SinkInteraction : PlayDialogueOnTap
 			// Index 0 is the on sound and index 1 the off sound, so sinkSFXClip needs at least two
 			// clips.
 			NGUITools.PlaySound(sinkSFXClip[0]);
+			// A cycle still finishing ends here, so it does not stop the new cycle's water.
+			StopCoroutine("AutomatedSink");
 			StartCoroutine("AutomatedSink");
 			}
 
@@ -60,7 +62,7 @@ public class SinkInteraction : PlayDialogueOnTap
 		toolbenchObject.GetComponent<Animation>().Play("SinkOff");
 		NGUITools.PlaySound(waterStop);
 		// The flag is cleared before the particles stop, so a tap between 2.2 s and 2.8 s starts a
-		// new cycle while the old one is still finishing.
+		// new cycle, which ends this one.
 		sinkRunningBool = false;
 		NGUITools.PlayDialogRandom(sinkOffClip);
 		NGUITools.PlaySound(sinkSFXClip[1]);

@@ -240,7 +240,12 @@ public class SageDirectionBlendNodeSlot : SageBaseNodeSlot
 			if (fValue != m_fOutputMultiplier) 
 			{
 				m_fOutputMultiplier = fValue;
-				UpdateBlendOutputs ();
+				// Until a direction has arrived there is nothing to blend; the direction's first
+				// value blends with the multiplier kept here.
+				if (m_fValue != float.NegativeInfinity)
+				{
+					UpdateBlendOutputs ();
+				}
 			}
 		}
 	}

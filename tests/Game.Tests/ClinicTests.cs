@@ -663,6 +663,21 @@ public class ClinicTests : World
 		Assert.Equal(Pic.DocMarvin, canvas.pictureId);
 		Assert.Equal("DocMarvin", Said());
 		Assert.True(paintPanel.gameObject.activeSelf && !roomPanel.gameObject.activeSelf);
+
+		// A paint button that no fix has chosen for opens the picture set on it.
+		roomPanel.gameObject.SetActive(true);
+		paintPanel.gameObject.SetActive(false);
+		var go = new GameObject("PaintLambie") { layer = 5 };
+		go.SetActive(false);
+		go.transform.parent = roomPanel.transform;
+		var button = go.AddComponent<NGUISwitchMenuPaintCharacter>();
+		button.pictureToPaint = Pic.DocLambie;
+		button.nextPanel = paintPanel;
+		button.paintingPanel = canvas.gameObject;
+		go.SetActive(true);
+		button.SendMessage("OnClick");
+		Assert.Equal(Pic.DocLambie, canvas.pictureId);
+		Assert.True(paintPanel.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -1067,6 +1082,10 @@ public class ClinicTests : World
 		Assert.True(marvin.GetIsMarvinFixed());
 		Assert.Equal("FixMarvin", State(marvin));
 		Assert.Equal("MarvinFixed1", Said());
+
+		PlayerPrefs.SetString("MarvinFixedTime", DateTime.Now.AddHours(-23.6).ToString());
+		Restart();
+		Assert.True(marvin.GetIsMarvinFixed());
 	}
 
 	// After painting Marvin the room opens zoomed on the sink, with the tool bench's collider on.

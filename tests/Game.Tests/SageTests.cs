@@ -337,9 +337,9 @@ public class SageTests : World
 	}
 
 	// The node and slot kinds that the graphs are built of, each in a graph of its own: an anim
-	// list, a direction blend to two outputs and to one, a float blend over ranges that meet and
-	// that lie above one, and the least of two floats arming a condition; a clip the character
-	// lacks is reported and left out.
+	// list, a direction blend to two outputs and to one, and one given its multiplier before any
+	// direction (no blend yet), a float blend over ranges that meet and that lie above one, and the
+	// least of two floats arming a condition; a clip the character lacks is reported and left out.
 	[Fact]
 	public void GraphNodeAndSlotTypes()
 	{
@@ -348,6 +348,7 @@ public class SageTests : World
 			+ "<Node Type=\"AnimListState\" Name=\"List\"><Slot Triggers=\"List\"><Graph><Node Type=\"AnimationClip\"><Slot Clip=\"ListA\" Length=\"1\"/></Node></Graph></Slot></Node>"
 			+ "<Node Type=\"BlendGraphState\" Name=\"Turn\"><Slot " + loop + "Turn\"><Graph><Node Type=\"DirectionBlend\" Guid=\"D\"><Slot/></Node>" + Clips("N", "E", "S") + "<Link Attribute=\"Heading\" To=\"D\"/><Link From=\"D.0.0\" To=\"N\"/><Link From=\"D.0.2\" To=\"E\"/></Graph></Slot></Node>"
 			+ "<Node Type=\"BlendGraphState\" Name=\"Spin\"><Slot " + loop + "Spin\"><Graph><Node Type=\"DirectionBlend\" Guid=\"D\"><Slot/></Node>" + Clips("S") + "<Link Attribute=\"Heading\" To=\"D\"/><Link From=\"D.0.4\" To=\"S\"/></Graph></Slot></Node>"
+			+ "<Node Type=\"BlendGraphState\" Name=\"Gain\"><Slot " + loop + "Gain\"><Graph><Node Type=\"DirectionBlend\" Guid=\"D\"><Slot/></Node>" + Clips("L", "R") + "<Link Attribute=\"Gain\" To=\"D.0.1\"/><Link From=\"D.0.0\" To=\"L\"/><Link From=\"D.0.2\" To=\"R\"/></Graph></Slot></Node>"
 			+ "<Node Type=\"BlendGraphState\" Name=\"Pace\"><Slot " + loop + "Pace\"><Graph><Node Type=\"FloatBlend\" Guid=\"P\"><Slot/><Slot Min=\"0\" Max=\"2\"/><Slot Min=\"2\" Max=\"4\"/><Slot Type=\"FloatBlendEntry\" Min=\"3\" Max=\"5\"/></Node>" + Clips("A", "B", "C") + "<Link Attribute=\"Pace\" To=\"P\"/><Link From=\"P.1\" To=\"A\"/><Link From=\"P.2\" To=\"B\"/><Link From=\"P.3\" To=\"C\"/></Graph></Slot></Node>"
 			+ "<Node Type=\"BlendGraphState\" Name=\"Lost\"><Slot><Graph><Node Type=\"AnimationClip\"><Slot Clip=\"Missing\"/></Node></Graph></Slot></Node>"
 			+ "<Node Type=\"FloatMin\" Guid=\"M\"><Slot/></Node><Node Type=\"ConditionState\" Name=\"IfBoth\"><Slot Min=\"2\"/></Node>"
@@ -364,6 +365,8 @@ public class SageTests : World
 		Blend(c, "Heading", 0.5f, "E", 2f / 3f, "N", 1f / 3f);
 		c.SendMessage("Trigger", "Spin");
 		Blend(c, "Heading", 0.75f, "S", 1f, "S", 1f);
+		c.SendMessage("Trigger", "Gain");
+		Blend(c, "Gain", 0.5f, "L", 1f, "R", 1f);
 		c.SendMessage("Trigger", "Pace");
 		Blend(c, "Pace", 1f, "A", 1f, "B", 0f);
 		Blend(c, "Pace", 2f, "A", 0.5f, "B", 0.5f);
