@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using System.Globalization;
 
 using Object = UnityEngine.Object;
 
@@ -71,11 +70,11 @@ public class LambieSL_GameController : LambieSL_BaseController
 		}
 		else
 		{
-			// The fix time is stored in the round-trip form, read the same under any culture; one
-			// stored by an older version in the device's culture is parsed in it as before.
+			// The fix time is stored in the round-trip form, which DateTime.Parse reads the same under
+			// any culture; one stored by an older version in the device's culture reads as before.
 			string dateString = PlayerPrefs.GetString("LambieFixedTime");
 			// Whole hours, counted down, so the fix lasts a full 24 hours.
-			int numHours = (int)(System.DateTime.Now.Subtract(System.DateTime.TryParseExact(dateString, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var fixedTime) ? fixedTime : System.DateTime.Parse(dateString)).TotalHours);
+			int numHours = (int)(System.DateTime.Now.Subtract(System.DateTime.Parse(dateString)).TotalHours);
 			Debug.Log(numHours + " Hours Since we fixed Lambie");
 			// At 24 hours or more the toy counts as hurt again. The stored flag is not cleared, so
 			// this check runs again on every start.

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System;
-using System.Globalization;
 
 [AddComponentMenu("Sage/Game/MarvinSL_GameController")]
 public class MarvinSL_GameController : MarvinSL_BaseController 
@@ -58,9 +57,8 @@ public class MarvinSL_GameController : MarvinSL_BaseController
 		else
 		{
 			string lastFixedTimeString = PlayerPrefs.GetString("MarvinFixedTime");
-			// Whole hours, counted down, so the fix lasts a full 24 hours. A time stored by an older
-			// version in the device's culture is parsed in it as before.
-			int hoursSinceLastFixed = (int)(DateTime.Now.Subtract(DateTime.TryParseExact(lastFixedTimeString, "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var fixedTime) ? fixedTime : DateTime.Parse(lastFixedTimeString)).TotalHours);
+			// Whole hours, counted down, so the fix lasts a full 24 hours.
+			int hoursSinceLastFixed = (int)(DateTime.Now.Subtract(DateTime.Parse(lastFixedTimeString)).TotalHours);
 			Debug.Log(hoursSinceLastFixed + " Hours Since we fixed Marvin");
 			if(hoursSinceLastFixed >= 24)
 			{
