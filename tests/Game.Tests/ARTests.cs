@@ -6,7 +6,7 @@ using UnityEngine;
 using Vuforia;
 using Xunit;
 
-// Area K: AR. The AR scene as its inspector holds it: the AR camera with Vuforia, its background
+// AR. The AR scene as its inspector holds it: the AR camera with Vuforia, its background
 // plane and the fixed camera; UnProject; AR_Root with the voice prompts; one image target a page.
 public class ARTests : World, IDisposable
 {

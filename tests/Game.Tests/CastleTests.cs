@@ -11,7 +11,7 @@ using Xunit;
 using IAP = StoreIAPManager.IAP;
 using Id = ColouringManager.PictureId;
 
-// Area F: the princess playset, Sofia's bedroom and the lab, run through the rooms' own scripts.
+// The princess playset, Sofia's bedroom and the lab, run through the rooms' own scripts.
 // Animation events of the clips (no curves or events ship here) are sent as the clips would send them.
 public class CastleTests : World
 {

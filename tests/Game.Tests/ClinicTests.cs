@@ -10,7 +10,7 @@ using Xunit;
 using Interaction = DocSL_GameController.EnvironmentInteraction;
 using Pic = ColouringManager.PictureId;
 
-// Area E: the doctor's clinic. The room is built as the scene prefab holds it: the camera rig
+// The doctor's clinic. The room is built as the scene prefab holds it: the camera rig
 // (ExamRoomCamera and its clips, the camera on a child turned round, as exported), the doctor on
 // his SAGE graph walking by AIPath to the one target that the room, the patients and the fixes
 // move, the props, the patients, the waiting room and the menus over them; then it is started and

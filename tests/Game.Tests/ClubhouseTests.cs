@@ -8,7 +8,7 @@ using Mic = RadioRecordingButton1.MicbuttonState;
 using Scene = SceneManager.SceneId;
 using Season = MMCHUpdateManager.UpdateName;
 
-// Area G: the clubhouse and garden playset, run through the rooms' own scripts.
+// The clubhouse and garden playset, run through the rooms' own scripts.
 public class ClubhouseTests : World
 {
 	Camera cam;

@@ -12,7 +12,7 @@ using Id = ColouringManager.PictureId;
 using Season = MMCHUpdateManager.UpdateName;
 using SceneId = SceneManager.SceneId;
 
-// Area H: colouring books, pictures, gallery, printing and the content download.
+// Colouring books, pictures, gallery, printing and the content download.
 public class ColouringTests : World, IDisposable
 {
 	// The content server that rootServerUrl points at: a folder of this machine outside the app's data.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Area C: taps, gestures, tweens and decorative motion.
+// Taps, gestures, tweens and decorative motion.
 public class GestureTests : World
 {
 	Camera cam;

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Area B: menus, navigation, localisation, sound settings and generic UI.
+// Menus, navigation, localisation, sound settings and generic UI.
 public class MenuTests : World
 {
 	// An object under a parent, with a component.

@@ -9,7 +9,7 @@ using Xunit;
 using Brush = FingerPainting.Brush;
 using Pic = ColouringManager.PictureId;
 
-// Area I: finger painting. The painting panel is built as the scene holds it: the UI root and its
+// Finger painting. The painting panel is built as the scene holds it: the UI root and its
 // camera, the canvas with its own camera and render target, the tool toggles, the magic wand and
 // the managers it talks to; a picture is chosen and the panel switched on, as the menus do.
 public class PaintingTests : World

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Experimental.Networking;
 using Xunit;
 
-// Area D: the SAGE state graphs that drive each character, run through the characters' own
+// The SAGE state graphs that drive each character, run through the characters' own
 // controllers.
 public class SageTests : World
 {

@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Area A: start-up and platform.
+// Start-up and platform.
 public class StartTests : World, IDisposable
 {
 	// The content server (a folder of this machine) with blank bundles, and the installed package

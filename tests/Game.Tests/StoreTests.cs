@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 using IAP = StoreIAPManager.IAP;
 
-// Area J: the store, purchases, the parents' gates, the parent links and analytics.
+// The store, purchases, the parents' gates, the parent links and analytics.
 public class StoreTests : World, IDisposable
 {
 	StoreIAPManager store;
