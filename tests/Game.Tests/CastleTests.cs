@@ -238,7 +238,7 @@ public class CastleTests : World
 		});
 	}
 
-	AnimatorStateInfo Clover0
+	AnimatorStateInfo CloverState
 	{
 		get { return clover.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0); }
 	}
@@ -540,7 +540,7 @@ public class CastleTests : World
 		Assert.True(bedCam.enabled);
 		Assert.Equal("GetOnBed", State);
 		Assert.Equal(bedManager.sofiaLocator.position, sofia.transform.position);
-		Assert.True(Clover0.IsName("GetOnBed") && Playing(bed, "GetOnBed"));
+		Assert.True(CloverState.IsName("GetOnBed") && Playing(bed, "GetOnBed"));
 		Assert.Equal("Bed1", Said);
 		Engine.RunFor(1.1f);
 		Assert.Equal("Bed2", Said);
@@ -548,7 +548,7 @@ public class CastleTests : World
 
 		TapOn(sofia, bedCam);
 		Assert.Equal("JumpLoop", State);
-		Assert.True(Clover0.IsName("Bounce") && Playing(bed, "Bouncing"));
+		Assert.True(CloverState.IsName("Bounce") && Playing(bed, "Bouncing"));
 		Assert.Equal("Wee", Said);
 		// Within three seconds a bounce is not started again.
 		Engine.RunFor(2f);
@@ -563,7 +563,7 @@ public class CastleTests : World
 		Engine.RunFor(3f);
 		zoomOut.SendMessage("OnClick");
 		Assert.Equal("GetOffBed", State);
-		Assert.True(Clover0.IsName("GetOffBed") && Playing(bed, "GetOffBed"));
+		Assert.True(CloverState.IsName("GetOffBed") && Playing(bed, "GetOffBed"));
 		Assert.True(bed.GetComponent<Collider>().enabled);
 		Assert.Same(bed, rig.CurrentTappedObject);
 		Assert.True(Engine.RunUntil(() => !bedManager.bedJumpingActive, 200));
@@ -617,7 +617,7 @@ public class CastleTests : World
 		Assert.Equal("Puppets1", Said);
 		Engine.RunFor(1.1f);
 		Assert.Equal("Puppets2", Said);
-		Assert.True(new[] { "PlayA", "PlayB", "PlayC", "PlayD" }.Any(Clover0.IsName));
+		Assert.True(new[] { "PlayA", "PlayB", "PlayC", "PlayD" }.Any(CloverState.IsName));
 		Engine.RunFor(1.1f);
 		TapOn(clover, dollCam);
 		Assert.Equal("Puppets1", Said);
@@ -629,7 +629,7 @@ public class CastleTests : World
 		Engine.Step();
 		Assert.Equal(0, dollManager.sofiaHandAttachPoint.childCount);
 		Assert.Null(GameObject.Find("Knight(Clone)") ?? GameObject.Find("Queen(Clone)"));
-		Assert.True(Clover0.IsName("Idle"));
+		Assert.True(CloverState.IsName("Idle"));
 		Assert.Equal("Walking", State);
 
 		// The next day.
@@ -669,7 +669,7 @@ public class CastleTests : World
 		var anim = clover.GetComponent<Animator>();
 		TapOn(clover);
 		Assert.Equal("Clover", Said);
-		Assert.True(new[] { "Talk1", "Talk2", "Talk3" }.Any(Clover0.IsName));
+		Assert.True(new[] { "Talk1", "Talk2", "Talk3" }.Any(CloverState.IsName));
 		// Not idle: the tap is not counted.
 		TapOn(clover);
 		anim.Play("Idle");
@@ -678,22 +678,22 @@ public class CastleTests : World
 		Assert.False(clover.isCloverHiding);
 
 		TapOn(clover);
-		Assert.True(Clover0.IsName("HidePrepIdle") && clover.hideAndSeekCam.enabled);
+		Assert.True(CloverState.IsName("HidePrepIdle") && clover.hideAndSeekCam.enabled);
 		Assert.Equal(clover.sofiaLocators[2].position, sofia.transform.position);
 		Engine.Step();
 		Assert.Equal("Ready1", Said);
 		Engine.RunFor(1.1f);
-		Assert.True(Clover0.IsName("HideStart"));
+		Assert.True(CloverState.IsName("HideStart"));
 		Assert.Equal("HideAndSeek", State);
 		Assert.Equal("Ready2", Said);
 		Engine.RunFor(3f);
 		Assert.True(clover.isCloverHiding);
 		Assert.False(clover.hideAndSeekCam.enabled);
-		int spot = Enumerable.Range(0, 9).Single(i => Clover0.IsName("Hide" + (i + 1)));
+		int spot = Enumerable.Range(0, 9).Single(i => CloverState.IsName("Hide" + (i + 1)));
 
 		TapOn(clover);
 		Assert.False(clover.isCloverHiding);
-		Assert.True(Clover0.IsName("Hide" + (spot + 1) + "Found") && clover.hideAndSeekCam.enabled);
+		Assert.True(CloverState.IsName("Hide" + (spot + 1) + "Found") && clover.hideAndSeekCam.enabled);
 		Assert.Same(clover.cameraLocators[spot], clover.hideAndSeekCam.transform.parent);
 		Assert.Equal("Found", Said);
 		Engine.Step();
@@ -701,7 +701,7 @@ public class CastleTests : World
 		Assert.Equal(clover.sofiaLocators[spot].position, sofia.transform.position);
 		anim.Play("HidingStandby");
 		Engine.Step();
-		Assert.True(Clover0.IsName("Idle"));
+		Assert.True(CloverState.IsName("Idle"));
 		Assert.False(clover.hideAndSeekCam.enabled);
 		Assert.Equal(0, TypedSingleton<SceneManager>.Instance.hideAndSeekCounter);
 		Assert.Empty(Engine.Exceptions);
@@ -719,7 +719,7 @@ public class CastleTests : World
 		foreach (var (prop, line) in new[] { (0, "HatLine"), (1, "TeapotLine") })
 		{
 			TapOn(clover);
-			Assert.True(Clover0.IsName("magicStart"));
+			Assert.True(CloverState.IsName("magicStart"));
 			clover.SendMessage("DoTransform");
 			var shown = clover.magicProps[prop];
 			Assert.True(shown.activeSelf && !clover.cloverRenderer.enabled);
@@ -730,7 +730,7 @@ public class CastleTests : World
 			TapOn(clover);
 			Assert.True(shown.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("vanish"));
 			shown.SendMessage("OnVanishComplete");
-			Assert.True(Clover0.IsName("magicEnd") && clover.cloverRenderer.enabled);
+			Assert.True(CloverState.IsName("magicEnd") && clover.cloverRenderer.enabled);
 			Assert.Equal(line, Said);
 			Engine.Step();
 			Assert.False(shown.activeSelf);
@@ -761,19 +761,19 @@ public class CastleTests : World
 		});
 		var ball = Part<SendMessageOnTap>("Ball", -4f, b => { b.target = clover.gameObject; b.message = "BallTapped"; });
 		Engine.Step();
-		var layer1 = cedric.GetComponent<Animator>();
+		var animator = cedric.GetComponent<Animator>();
 
 		cedric.PlayVoiceOverAnim("Hello");
 		Assert.True(geo.activeSelf && SoundPlaying);
-		Assert.True(layer1.GetCurrentAnimatorStateInfo(1).IsName("Hello"));
+		Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("Hello"));
 		Assert.Equal(1, clover.ballParticlesLocator.transform.childCount);
 		// Already out: no second poof.
 		cedric.PlayVoiceOverAnim("Bye");
-		Assert.True(layer1.GetCurrentAnimatorStateInfo(1).IsName("Bye"));
+		Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("Bye"));
 		Assert.Equal(1, clover.ballParticlesLocator.transform.childCount);
 
 		TapOn(ball);
-		Assert.True(Clover0.IsName("TapBall"));
+		Assert.True(CloverState.IsName("TapBall"));
 		Assert.Equal("CedricGone", Said);
 		clover.SendMessage("TapBall");
 		Assert.False(geo.activeSelf);
@@ -781,7 +781,7 @@ public class CastleTests : World
 		TapOn(ball);
 		clover.SendMessage("TapBall");
 		Assert.True(geo.activeSelf);
-		Assert.True(layer1.GetCurrentAnimatorStateInfo(0).IsName("Reveal"));
+		Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Reveal"));
 		Assert.Equal("CedricHere", Said);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -1102,7 +1102,7 @@ public class CastleTests : World
 		for (int visit = 1; visit <= 5; visit++)
 		{
 			Engine.Step();
-			Assert.Equal(visit == 5, Clover0.IsName("HidePrepIdle"));
+			Assert.Equal(visit == 5, CloverState.IsName("HidePrepIdle"));
 			if (visit < 5)
 			{
 				UnityEngine.Object.Destroy(clover.gameObject);
@@ -1117,7 +1117,7 @@ public class CastleTests : World
 		Engine.RunFor(45f);
 		Assert.False(clover.isCloverHiding);
 		Assert.Equal("Found", Said);
-		Assert.True(Enumerable.Range(1, 9).Any(i => Clover0.IsName("Hide" + i + "Found")));
+		Assert.True(Enumerable.Range(1, 9).Any(i => CloverState.IsName("Hide" + i + "Found")));
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -462,7 +462,7 @@ public class MenuTests : World
 		var item = Make<ResizeScrollItem>();
 		item.yOffset = 10f;
 		item.transform.position = new Vector3(500.05f, 3f, 0f);
-		var bar2 = Make<LateResizeScrollBar>();
+		var lateBar = Make<LateResizeScrollBar>();
 		Engine.Step();
 		Assert.Equal(0.95f, item.transform.localScale.x, 3);
 		Assert.Equal(-0.5f, item.transform.localPosition.y, 3);
@@ -470,7 +470,7 @@ public class MenuTests : World
 		Engine.Step();
 		Assert.Equal(0.9f, item.transform.localScale.y, 3);
 		Assert.Equal(-2f, item.transform.localPosition.y, 3);
-		Assert.Equal(new Vector3(40f, 40f, 1f), bar2.transform.localScale);
+		Assert.Equal(new Vector3(40f, 40f, 1f), lateBar.transform.localScale);
 	}
 
 	// An orthographic camera 10 units high, looking at the origin.
