@@ -1,6 +1,6 @@
-// Stand-in for NGUI's UIGrid and UITable (an outside library, not served by any registry): they lay
-// out their active children in order, from the top left, when they start, when Reposition is called
-// and on the Update after repositionNow is set.
+// Stand-in for NGUI's UIGrid and UITable, on their base UIWidgetContainer (an outside library, not
+// served by any registry): they lay out their active children in order, from the top left, when
+// they start, when Reposition is called and on the Update after repositionNow is set.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.GameObject (Unity's engine, not served by any registry): active state in
-// the hierarchy, tags and layers, components, messages and the Find functions.
+// Stand-in for UnityEngine.GameObject and SendMessageOptions (Unity's engine, not served by any
+// registry): active state in the hierarchy, tags and layers, components, messages and the Find
+// functions.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Transform (Unity's engine, not served by any registry): the hierarchy and
-// real local and world position, rotation and scale.
+// Stand-in for UnityEngine.Transform and Space (Unity's engine, not served by any registry): the
+// hierarchy and real local and world position, rotation and scale.
 using System;
 using System.Collections;
 using System.Collections.Generic;
