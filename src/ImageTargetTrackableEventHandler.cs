@@ -120,7 +120,7 @@ public class ImageTargetTrackableEventHandler : MonoBehaviour,
         }
 
         // Needs at least one active FixedCameraOnLostTracking, or indexing [0] throws.
-        FixedCameraOnLostTracking tracker = NGUITools.FindActive<FixedCameraOnLostTracking>()[0] as FixedCameraOnLostTracking;
+        FixedCameraOnLostTracking tracker = NGUITools.FindActive<FixedCameraOnLostTracking>()[0];
         tracker.forceFixed = false;
         tracker.timeLostTracking = Time.time;
 
@@ -157,7 +157,7 @@ public class ImageTargetTrackableEventHandler : MonoBehaviour,
             FixedCameraOnLostTracking[] tracker = NGUITools.FindActive<FixedCameraOnLostTracking>();
             if (tracker.Length > 0)
             {
-                (NGUITools.FindActive<FixedCameraOnLostTracking>()[0] as FixedCameraOnLostTracking).forceFixed = true;
+                NGUITools.FindActive<FixedCameraOnLostTracking>()[0].forceFixed = true;
             }
             return;
         }

@@ -57,7 +57,7 @@ public class ObjectMenuConstructor : MonoBehaviour
                 int currentUpdateIndex = (int)MMCHUpdateManager.instance.currentActiveUpdate;
                 // Only pictures whose updateBools entry for the active update is true are kept.
                 // The update enum value is used as the index.
-                IEnumerable<ColouringManager.PictureId> finalPictures = scenesAndPictures[i].pictures.Cast<ColouringManager.PictureId>().
+                IEnumerable<ColouringManager.PictureId> finalPictures = scenesAndPictures[i].pictures.
                 Where(s => TypedSingleton<ColouringManager>.Instance.GetColouringInfo(s).updateBools[currentUpdateIndex]);
 
                 return finalPictures.ToArray();

@@ -51,7 +51,7 @@ public class SelectARBookOnClick : NGUISwitchMenu
         // click is accepted.
         if(helperParent == null)
         {
-            helperParent = (transform.GetComponentInParent<ARHelperHolderSetup>() as ARHelperHolderSetup).gameObject;
+            helperParent = transform.GetComponentInParent<ARHelperHolderSetup>().gameObject;
         }
 
 

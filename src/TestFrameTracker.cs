@@ -92,7 +92,7 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
         }
 
         // Needs at least one active FixedCameraOnLostTracking, or indexing [0] throws.
-        FixedCameraOnLostTracking tracker = NGUITools.FindActive<FixedCameraOnLostTracking>()[0] as FixedCameraOnLostTracking;
+        FixedCameraOnLostTracking tracker = NGUITools.FindActive<FixedCameraOnLostTracking>()[0];
         tracker.forceFixed = false;
         tracker.timeLostTracking = Time.time;
 
@@ -118,7 +118,7 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
 
         if(ToSpawn != null)
         {
-            spawnedObject = Instantiate(ToSpawn) as GameObject;
+            spawnedObject = Instantiate(ToSpawn);
             spawnedObject.transform.parent = transform;
 
             spawnedObject.SetActive(true);
@@ -162,7 +162,7 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
             FixedCameraOnLostTracking[] tracker = NGUITools.FindActive<FixedCameraOnLostTracking>();
             if (tracker.Length > 0)
             {
-                (NGUITools.FindActive<FixedCameraOnLostTracking>()[0] as FixedCameraOnLostTracking).forceFixed = true;
+                NGUITools.FindActive<FixedCameraOnLostTracking>()[0].forceFixed = true;
             }
             return;
         }

@@ -323,7 +323,7 @@ public class UnProject : MonoBehaviour
             Color32[] dstTexData = null;
 			
 			// Extract the source and destination texture data
-			Texture2D srcTex = ( Texture2D )cameraAccess.FetchCameraImage();
+			Texture2D srcTex = cameraAccess.FetchCameraImage();
 			if (!srcTex)
 			{	Debug.Log ("No source texture found");
 				return; // Not ready to render?

@@ -64,7 +64,7 @@ public class UserGallerySetup : MonoBehaviour {
 	
 	public void ReloadCharacter()
 	{	if (pathToCurrentSelection != null && pathToCurrentSelection.Contains("("))
-		{	string[] splitPath = ((string)pathToCurrentSelection).Split('(',')');
+		{	string[] splitPath = pathToCurrentSelection.Split('(',')');
 			Debug.Log(splitPath[1]);
 		
 			TypedSingleton<SceneManager>.Instance.loadedTarget = splitPath[1];
