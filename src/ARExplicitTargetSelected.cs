@@ -25,15 +25,15 @@ public class ARExplicitTargetSelected : MonoBehaviour
         ImageTargetTrackableEventHandler[] list = NGUITools.FindActive<ImageTargetTrackableEventHandler>();
         foreach( ImageTargetTrackableEventHandler i in list )
         {
-            // Both arguments are -1 cast to a status, which forces each active handler to rerun
+            // Both arguments are NOT_FOUND, which forces each active handler to rerun
             // its state change.
-            i.OnTrackableStateChanged( (Vuforia.TrackableBehaviour.Status)(-1), (Vuforia.TrackableBehaviour.Status)(-1) );
+            i.OnTrackableStateChanged( Vuforia.TrackableBehaviour.Status.NOT_FOUND, Vuforia.TrackableBehaviour.Status.NOT_FOUND );
         }
 
         TestFrameTracker[] list2 = NGUITools.FindActive<TestFrameTracker>();
         foreach( TestFrameTracker i in list2 )
         {
-            i.OnTrackableStateChanged( (Vuforia.TrackableBehaviour.Status)(-1), (Vuforia.TrackableBehaviour.Status)(-1) );
+            i.OnTrackableStateChanged( Vuforia.TrackableBehaviour.Status.NOT_FOUND, Vuforia.TrackableBehaviour.Status.NOT_FOUND );
         }
 
 

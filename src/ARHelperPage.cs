@@ -55,8 +55,8 @@ public class ARHelperPage : MonoBehaviour
 
         Debug.Log( "Setting up Helper Pages for: " + currentBook );
         // Only the entry whose index equals currentBook is used. bookPages needs at least
-        // currentBook + 1 entries, and a book value of 23 or more gets no pages.
-        for( int i = 0; i < 23; ++i )
+        // currentBook + 1 entries, and a book value of BOOKCOUNT or more gets no pages.
+        for( int i = 0; i < (int)Book.BOOKCOUNT; ++i )
         {
             if( i == (int)currentBook )
             {

@@ -108,14 +108,14 @@ public class ImageTargetTrackableEventHandler : MonoBehaviour,
         arRoot.GetComponent<PlayAudioFromList>().StartHelpTimer();
         
 
-        // Status -1 matches neither TRACKED nor EXTENDED_TRACKED, so the other handlers skip the
+        // NOT_FOUND matches neither TRACKED nor EXTENDED_TRACKED, so the other handlers skip the
         // early return in OnTrackingLost and hide their models.
         ImageTargetTrackableEventHandler[] trackers = NGUITools.FindActive<ImageTargetTrackableEventHandler>();
         for (int i = 0; i < trackers.Length; ++i)
         {
             if (trackers[i] != this )
             {
-                trackers[i].OnTrackingLost((TrackableBehaviour.Status)(-1), (TrackableBehaviour.Status) (-1));
+                trackers[i].OnTrackingLost(TrackableBehaviour.Status.NOT_FOUND, TrackableBehaviour.Status.NOT_FOUND);
             }
         }
 
@@ -148,7 +148,7 @@ public class ImageTargetTrackableEventHandler : MonoBehaviour,
     private void OnTrackingLost(TrackableBehaviour.Status prevStatus, TrackableBehaviour.Status newStatus)
     {
         // Losing a page that was TRACKED or EXTENDED_TRACKED keeps its model visible and pins the
-        // camera. Only other previous statuses, including the -1 sent by another handler, reach
+        // camera. Only other previous statuses, including the NOT_FOUND sent by another handler, reach
         // the hiding code below.
         if (prevStatus == TrackableBehaviour.Status.TRACKED || prevStatus == TrackableBehaviour.Status.EXTENDED_TRACKED)
         {

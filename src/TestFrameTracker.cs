@@ -87,7 +87,7 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
             // made below.
             if (trackers[i] != this || trackers[i].trackableGroup == trackableGroup)
             {
-                trackers[i].OnTrackingLost((Vuforia.TrackableBehaviour.Status)(-1), (Vuforia.TrackableBehaviour.Status)(-1));
+                trackers[i].OnTrackingLost(Vuforia.TrackableBehaviour.Status.NOT_FOUND, Vuforia.TrackableBehaviour.Status.NOT_FOUND);
             }
         }
 
@@ -154,7 +154,7 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
     private void OnTrackingLost(Vuforia.TrackableBehaviour.Status prevStatus, Vuforia.TrackableBehaviour.Status newStatus)
     {
         // Losing a page that was TRACKED or EXTENDED_TRACKED keeps the spawn and pins the camera.
-        // Only other previous statuses, including -1, destroy it.
+        // Only other previous statuses, including NOT_FOUND, destroy it.
         if (prevStatus == Vuforia.TrackableBehaviour.Status.TRACKED || prevStatus == Vuforia.TrackableBehaviour.Status.EXTENDED_TRACKED)
         {
             unproject.PlaySeparate();
