@@ -101,9 +101,9 @@ public class GalleryConstructor : MonoBehaviour
         }
         else
         {
-            foreach (string sofiaFile in ObjectMenuButton.GetFilePathsSearched(pictureId.ToString(), true))
+            foreach (string galleryFile in ObjectMenuButton.GetFilePathsSearched(pictureId.ToString(), true))
             {
-                string name = ExtractFilenameBeforeUnderscore(Path.GetFileName(sofiaFile));
+                string name = ExtractFilenameBeforeUnderscore(Path.GetFileName(galleryFile));
                 Debug.Log("Root picture name = " + name);
                 ColouringManager.PictureId filePictureId = ColouringManager.StringToPictureId(name);
 
@@ -111,7 +111,7 @@ public class GalleryConstructor : MonoBehaviour
                 ObjectMenuButton menuButton = imageContainer.GetComponent<ObjectMenuButton>();
                 menuButton.name = "GalleryButton" + buttonIndex;
                 menuButton.pictureId = pictureId;
-                menuButton.GalleryImageFilename = sofiaFile;
+                menuButton.GalleryImageFilename = galleryFile;
                 menuButton.isSubGallery = true;
                 menuButton.GetComponent<UIDragScrollView>().scrollView = draggablePanel;
 

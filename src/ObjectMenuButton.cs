@@ -241,11 +241,11 @@ public class ObjectMenuButton : MonoBehaviour
             {
                 // The full-size image is read from the name with the "TN_" prefix removed, and
                 // that image seeds the colouring.
-                string thumbnailFilename = galleryImageFilename.Replace("TN_", string.Empty);
-                byte[] fileData2 = File.ReadAllBytes(thumbnailFilename);
-                Texture2D tex2 = new Texture2D(4, 4, TextureFormat.ARGB32, false);
-                tex2.LoadImage(fileData2);
-                TypedSingleton<ColouringManager>.Instance.UpdateColouredImage(pictureId, tex2, 1f, true);
+                string pictureFilename = galleryImageFilename.Replace("TN_", string.Empty);
+                byte[] pictureData = File.ReadAllBytes(pictureFilename);
+                Texture2D pictureTexture = new Texture2D(4, 4, TextureFormat.ARGB32, false);
+                pictureTexture.LoadImage(pictureData);
+                TypedSingleton<ColouringManager>.Instance.UpdateColouredImage(pictureId, pictureTexture, 1f, true);
             }
 
             FingerPainting.instance.OnSelectPicture(pictureId);

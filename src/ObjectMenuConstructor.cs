@@ -71,19 +71,19 @@ public class ObjectMenuConstructor : MonoBehaviour
     void Initialize()
     {
         ColouringManager.PictureId[] pictures = FindCurrentPictureSet();
-        List<ColouringManager.PictureId> activeDollPictures = new List<ColouringManager.PictureId>();
+        List<ColouringManager.PictureId> inactiveDolls = new List<ColouringManager.PictureId>();
         if(TypedSingleton<SceneManager>.Instance.currentlySelectedScene == SceneManager.SceneId.SofiaBedroom && DollManager.Instance)
         {
             // These pictures are stored in the bedroom and reused in scenes without a DollManager
             // to hide the same doll pictures.
-            activeDollPictures = DollManager.Instance.GetInactiveDolls();
+            inactiveDolls = DollManager.Instance.GetInactiveDolls();
             inactiveDollPictures.Clear();
         }
 
         foreach (var p in pictures)
         {
             GameObject go;
-            bool setActive = false;
+            bool isInactiveDoll = false;
 
             // check if the scene has a doll and check if its active, that pictureId is still in the iteration code
             //if the scene doesnt have a doll, or if the doll pictures where already added to the list
@@ -91,13 +91,13 @@ public class ObjectMenuConstructor : MonoBehaviour
             //if yes add them to inactiveDollPictures
             if(DollManager.Instance )
             {
-                foreach (ColouringManager.PictureId inactivePictures in activeDollPictures) 
+                foreach (ColouringManager.PictureId inactiveDoll in inactiveDolls) 
                 {
                     
-                    if(p == inactivePictures)
+                    if(p == inactiveDoll)
                     {
-                        setActive = true;
-                        inactiveDollPictures.Add(inactivePictures);
+                        isInactiveDoll = true;
+                        inactiveDollPictures.Add(inactiveDoll);
                     }
                 }
             }
@@ -107,12 +107,12 @@ public class ObjectMenuConstructor : MonoBehaviour
                 {
                     if(p == savedInactivePicture)
                     {
-                        setActive = true;
+                        isInactiveDoll = true;
                     }
                 }
             }
              
-            if(setActive == false)
+            if(isInactiveDoll == false)
             {
                 // Marvin and Lambie pictures appear only in the exam room, and only after their
                 // fixed flag is saved as 1.

@@ -159,8 +159,8 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
         {
             unproject.PlaySeparate();
 
-            FixedCameraOnLostTracking[] tracker = NGUITools.FindActive<FixedCameraOnLostTracking>();
-            if (tracker.Length > 0)
+            FixedCameraOnLostTracking[] fixedCameras = NGUITools.FindActive<FixedCameraOnLostTracking>();
+            if (fixedCameras.Length > 0)
             {
                 NGUITools.FindActive<FixedCameraOnLostTracking>()[0].forceFixed = true;
             }
