@@ -22,18 +22,18 @@ public class ARExplicitTargetSelected : MonoBehaviour
         ExpectedTexture.spriteName = sprite.spriteName;
 
         //HACK : Quick hack  to refresh the Trackables
-        ImageTargetTrackableEventHandler[] list = NGUITools.FindActive<ImageTargetTrackableEventHandler>();
-        foreach( ImageTargetTrackableEventHandler i in list )
+        ImageTargetTrackableEventHandler[] handlers = NGUITools.FindActive<ImageTargetTrackableEventHandler>();
+        foreach( ImageTargetTrackableEventHandler handler in handlers )
         {
             // Both arguments are NOT_FOUND, which forces each active handler to rerun
             // its state change.
-            i.OnTrackableStateChanged( Vuforia.TrackableBehaviour.Status.NOT_FOUND, Vuforia.TrackableBehaviour.Status.NOT_FOUND );
+            handler.OnTrackableStateChanged( Vuforia.TrackableBehaviour.Status.NOT_FOUND, Vuforia.TrackableBehaviour.Status.NOT_FOUND );
         }
 
-        TestFrameTracker[] list2 = NGUITools.FindActive<TestFrameTracker>();
-        foreach( TestFrameTracker i in list2 )
+        TestFrameTracker[] frameTrackers = NGUITools.FindActive<TestFrameTracker>();
+        foreach( TestFrameTracker frameTracker in frameTrackers )
         {
-            i.OnTrackableStateChanged( Vuforia.TrackableBehaviour.Status.NOT_FOUND, Vuforia.TrackableBehaviour.Status.NOT_FOUND );
+            frameTracker.OnTrackableStateChanged( Vuforia.TrackableBehaviour.Status.NOT_FOUND, Vuforia.TrackableBehaviour.Status.NOT_FOUND );
         }
 
 

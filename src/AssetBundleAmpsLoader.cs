@@ -134,9 +134,9 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 			totalDownloads = 0;
 			Debug.Log ( "Total AB Count: " + assetBundles.Length);
 			
-			foreach (var t in assetBundles)
+			foreach (var bundleName in assetBundles)
 			{
-				string assetBundleName = t;
+				string assetBundleName = bundleName;
 				
 				string dExtension = "_android";	
 				
@@ -153,9 +153,9 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 				}
 			}
 			
-            foreach (var t in assetBundles)
+            foreach (var bundleName in assetBundles)
             {
-	            string assetBundleName = t;
+	            string assetBundleName = bundleName;
 	
 	            string dExtension = "_android";	
 	
@@ -254,7 +254,7 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 						}
 						else
 						{
-							Debug.Log("Completed downloading bundle: " + t);
+							Debug.Log("Completed downloading bundle: " + bundleName);
 						}
 	
 					} while (!string.IsNullOrEmpty(www.error));
@@ -267,7 +267,7 @@ public class AssetBundleAmpsLoader : MonoBehaviour
 					#region UnpackTutorials
 
 					// If we're talking about the tutorials, unpack the video assets into the data folder for later
-					if (t == "tutorials")
+					if (bundleName == "tutorials")
 					{
 						Debug.Log("Unpack tutorials");
 		

@@ -13,8 +13,8 @@ public class CreateAgeGateNumberButtons : MonoBehaviour
         // Makes buttons labelled 0 to 9.
         for(int i = 0; i <10; i++)
         {
-			GameObject tmp = NGUITools.AddChild(gameObject, numberButtonTemplate);
-            tmp.GetComponentInChildren<UILabel>().text = i.ToString();
+			GameObject button = NGUITools.AddChild(gameObject, numberButtonTemplate);
+            button.GetComponentInChildren<UILabel>().text = i.ToString();
 		}
 		GetComponent<UIGrid>().Reposition();
 	}

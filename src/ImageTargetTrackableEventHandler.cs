@@ -29,9 +29,9 @@ public class ImageTargetTrackableEventHandler : MonoBehaviour,
     public void SetDefaultMaterialParameters()
     {
         Renderer[] renderers = GetComponentsInChildren<Renderer>();
-        foreach (var t in renderers)
+        foreach (var renderer in renderers)
         {
-            var materials = t.materials;
+            var materials = renderer.materials;
             foreach (var m in materials)
             {
                 if (m.HasProperty("_ColouringTex"))
@@ -40,7 +40,7 @@ public class ImageTargetTrackableEventHandler : MonoBehaviour,
                     m.SetFloat("_AlwaysVisibleBaseTexture", 0);
                 }
             }
-            t.materials = materials;
+            renderer.materials = materials;
         }
     }
     

@@ -21,7 +21,7 @@ public class PageToModelMap : MonoBehaviour {
         // Generated entries are appended after the ones set in the inspector. PageNames needs an
         // entry for every arRoot. Page names use a 1-based child index, so a name "P" with three
         // children gives P1, P2, P3.
-        List<PTM_Data> optionalStuff = new List<PTM_Data>(map);
+        List<PTM_Data> entries = new List<PTM_Data>(map);
 
         for (int i = 0; i < arRoots.Length; ++i )
         {
@@ -30,10 +30,10 @@ public class PageToModelMap : MonoBehaviour {
                 PTM_Data newData;
                 newData.PageName = PageNames[i] + (j + 1).ToString();
                 newData.ModelName = arRoots[i].transform.GetChild(j).name;
-                optionalStuff.Add(newData);
+                entries.Add(newData);
             }
         }
-        map = optionalStuff.ToArray();
+        map = entries.ToArray();
 
 
     }

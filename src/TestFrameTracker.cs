@@ -130,9 +130,9 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
             // The spawned model is textured with the unprojected page image, which is the reader's
             // colouring.
             Renderer[] renderers = spawnedObject.GetComponentsInChildren<Renderer>();
-            foreach (var t in renderers)
+            foreach (var renderer in renderers)
             {
-                var materials = t.materials;
+                var materials = renderer.materials;
                 foreach (var m in materials)
                 {
                     if (m.HasProperty("_ColouringTex"))
@@ -141,7 +141,7 @@ public class TestFrameTracker : MonoBehaviour, Vuforia.ITrackableEventHandler
                         m.SetFloat("_AlwaysVisibleBaseTexture", 0);
                     }
                 }
-                t.materials = materials;
+                renderer.materials = materials;
             }
         }
         else
