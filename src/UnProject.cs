@@ -285,12 +285,12 @@ public class UnProject : MonoBehaviour
 			// it spans from -1 left to 1 right of camera view, -1 down to 1 top
 			// we need to reproject it based on the actual camera texture coordinates, which depends on
 			// what aspect ratio is being used and how the media was actually captured
-			float camTexWidthFraction = qcarCamera.pixelWidth; // width of the qcar unity camera in pixels, which should match the camera resolution
-			float backgroundTexWidthFraction = cameraAccess.backgroundRTCamera.targetTexture.width; // width of the camera capture texture
+			float camWidth = qcarCamera.pixelWidth; // width of the qcar unity camera in pixels, which should match the camera resolution
+			float backgroundTexWidth = cameraAccess.backgroundRTCamera.targetTexture.width; // width of the camera capture texture
 			// Maps a camera viewport x into a fraction of the background texture. For example,
 			// with a camera 1280 wide and a texture 1600 wide the ratio is 0.8 and leftShift is
 			// 0.1, so x=0 maps to 0.1 and x=1 maps to 0.9.
-			float backgroundOverCamTex = camTexWidthFraction / backgroundTexWidthFraction;
+			float backgroundOverCamTex = camWidth / backgroundTexWidth;
 			float oneMinusBOCV2 = 1f - backgroundOverCamTex;
 			float leftShift = oneMinusBOCV2 * 0.5f;
 			
