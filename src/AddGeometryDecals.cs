@@ -8,12 +8,12 @@ public class AddGeometryDecals : MonoBehaviour
 
         Debug.Log( "Checking to add geo decals" );
 
-        GeometryStickerManager[] manager = NGUITools.FindActive<GeometryStickerManager>();
+        GeometryStickerManager[] managers = NGUITools.FindActive<GeometryStickerManager>();
         // Only the first active manager is used. With none, no stickers are restored.
-        if (manager.Length > 0)
+        if (managers.Length > 0)
         {
             Debug.Log( "Found geo sticker manager" );
-            manager[0].DeserializeStickers( this.transform );
+            managers[0].DeserializeStickers( this.transform );
         }
 
 

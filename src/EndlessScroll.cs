@@ -12,7 +12,7 @@ public class EndlessScroll : MonoBehaviour {
 
     private Vector3 initialPanelPos;
     
-    private Bounds b;
+    private Bounds toolBounds;
 
     public GameObject[] christmasTools;
     public GameObject[] halloweenTools;
@@ -76,9 +76,9 @@ public class EndlessScroll : MonoBehaviour {
 
     void ConstructExtraTools() {
         // Get size.
-        b = NGUIMath.CalculateRelativeWidgetBounds( transform, false );
+        toolBounds = NGUIMath.CalculateRelativeWidgetBounds( transform, false );
 
-        Debug.Log( "Tool bounds are " + b );
+        Debug.Log( "Tool bounds are " + toolBounds );
 
         // Construct child.
         leftChild = NGUITools.AddChild( gameObject, toolsGroup );
@@ -90,7 +90,7 @@ public class EndlessScroll : MonoBehaviour {
         leftChild.name = "_" + leftChild.name + " Left";
         rightChild.name = rightChild.name + " Right";
 
-        Vector3 displacement = new Vector3( b.size.x, 0, 0 );
+        Vector3 displacement = new Vector3( toolBounds.size.x, 0, 0 );
 
         leftChild.transform.localPosition -= displacement;
         rightChild.transform.localPosition += displacement;
@@ -120,17 +120,17 @@ public class EndlessScroll : MonoBehaviour {
         }
 
         // Pop panel around!
-        if ( parentPanel.transform.localPosition.x < initialPanelPos.x - b.size.x ) {
-            parentPanel.transform.localPosition += new Vector3( b.size.x, 0, 0 );
+        if ( parentPanel.transform.localPosition.x < initialPanelPos.x - toolBounds.size.x ) {
+            parentPanel.transform.localPosition += new Vector3( toolBounds.size.x, 0, 0 );
             
             Vector4 newRange = parentPanel.clipRange;
-            newRange.x -= b.size.x;
+            newRange.x -= toolBounds.size.x;
             parentPanel.clipRange = newRange;
-        } else if (parentPanel.transform.localPosition.x > initialPanelPos.x + b.size.x) {
-            parentPanel.transform.localPosition -= new Vector3( b.size.x, 0, 0 );
+        } else if (parentPanel.transform.localPosition.x > initialPanelPos.x + toolBounds.size.x) {
+            parentPanel.transform.localPosition -= new Vector3( toolBounds.size.x, 0, 0 );
 
             Vector4 newRange = parentPanel.clipRange;
-            newRange.x += b.size.x;
+            newRange.x += toolBounds.size.x;
             parentPanel.clipRange = newRange;
         }
     }

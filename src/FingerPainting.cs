@@ -815,9 +815,9 @@ public partial class FingerPainting : MonoBehaviour
 		this.pictureId = pictureId;
 		this.enabled = true;
 		
-		ColouringManager instance = TypedSingleton<ColouringManager>.Instance;
-		TypedSingleton<SceneManager>.Instance.isExamRoom = instance.GetColouringInfo(pictureId).isExamRoom;
-		Texture backgroundCoveringWhiteLayer = instance.GetColouringInfo(pictureId).backgroundCoveringWhiteLayer;
+		ColouringManager colouringManager = TypedSingleton<ColouringManager>.Instance;
+		TypedSingleton<SceneManager>.Instance.isExamRoom = colouringManager.GetColouringInfo(pictureId).isExamRoom;
+		Texture backgroundCoveringWhiteLayer = colouringManager.GetColouringInfo(pictureId).backgroundCoveringWhiteLayer;
 		GetComponent<Renderer>().material.SetTexture( "_BackgroundWhiteTex", backgroundCoveringWhiteLayer );
 
 		// LINES
@@ -828,9 +828,9 @@ public partial class FingerPainting : MonoBehaviour
 		}
 
 		// newly streamed lines
-		if (!string.IsNullOrEmpty( instance.GetColouringInfo(pictureId).colouringLineImageResourceName ))
+		if (!string.IsNullOrEmpty( colouringManager.GetColouringInfo(pictureId).colouringLineImageResourceName ))
 		{
-			string pathToAsset = instance.GetColouringInfo(pictureId).colouringLineImageResourceName.Replace("HiresInking/", string.Empty);
+			string pathToAsset = colouringManager.GetColouringInfo(pictureId).colouringLineImageResourceName.Replace("HiresInking/", string.Empty);
 			Debug.Log( "Get magic texture from " + pathToAsset );
 			var magicTextAsset = ColouringManager.GetAsset( pathToAsset ) as TextAsset;
 			var hires = new Texture2D( 2, 2 );
@@ -849,7 +849,7 @@ public partial class FingerPainting : MonoBehaviour
 			Destroy( baseSkinPaintingTex );
 			baseSkinPaintingTex = null;
 		}
-		string baseSkinPaintingTexPath = instance.GetColouringInfo(pictureId).baseSkinPaintingTexResourceName;
+		string baseSkinPaintingTexPath = colouringManager.GetColouringInfo(pictureId).baseSkinPaintingTexResourceName;
 
 		// newer assets
 		if( !string.IsNullOrEmpty(baseSkinPaintingTexPath))
@@ -874,7 +874,7 @@ public partial class FingerPainting : MonoBehaviour
 		brushMaterialMagic.SetTexture( "_PrepaintedBaseTex", baseSkinPaintingTex );
 		brushMaterialMagicCarvedObject.SetTexture( "_PrepaintedBaseTex", baseSkinPaintingTex );
 
-		magicWandProgressBar.currentValue = instance.GetColouringInfo(pictureId).MagicLevel;
+		magicWandProgressBar.currentValue = colouringManager.GetColouringInfo(pictureId).MagicLevel;
 
 		// PAINTING
 		if (originalLoadedPicture)

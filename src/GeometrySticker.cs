@@ -66,8 +66,8 @@ public class GeometrySticker : MonoBehaviour
 		Camera camera = gesture.Recognizer.Raycaster.Cameras[0];
 		Ray ray = camera.ScreenPointToRay(gesture.Position);
 		RaycastHit raycastHit;
-		bool flag = Physics.Raycast(ray.origin, ray.direction, out raycastHit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("RevealEffect"));
-		if (flag)
+		bool hasHit = Physics.Raycast(ray.origin, ray.direction, out raycastHit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("RevealEffect"));
+		if (hasHit)
 		{
 			// The sticker is unparented first, so position, rotation and scale are set in world
 			// space.
@@ -79,24 +79,24 @@ public class GeometrySticker : MonoBehaviour
 			}
 			this.isLocked = true;
 			base.transform.position = raycastHit.point;
-			Vector3 vector = StickerPinchTwist.interpolatedNormal(raycastHit);
+			Vector3 normal = StickerPinchTwist.interpolatedNormal(raycastHit);
 			// Doubling x before normalising tilts the facing toward the x axis.
-			vector.x *= 2f;
-			vector.Normalize();
+			normal.x *= 2f;
+			normal.Normalize();
 			if (this.isScarf)
 			{
 				// The scarf faces horizontally and is scaled by its horizontal distance from the
 				// collider pivot. For example, a distance of 0.42 with identityScale 0.21 gives
 				// scale 2.
-				vector = new Vector3(vector.x, 0f, vector.z).normalized;
-				Vector3 vector2 = new Vector3(raycastHit.point.x, 0f, raycastHit.point.z);
-				Vector3 vector3 = new Vector3(raycastHit.collider.transform.position.x, 0f, raycastHit.collider.transform.position.z);
-				Debug.DrawLine(vector2, vector3, Color.magenta);
-				float num = Vector3.Distance(vector2, vector3);
-				float num2 = num / this.identityScale;
-				base.transform.localScale = new Vector3(num2, num2, num2);
+				normal = new Vector3(normal.x, 0f, normal.z).normalized;
+				Vector3 hitPointFlat = new Vector3(raycastHit.point.x, 0f, raycastHit.point.z);
+				Vector3 pivotFlat = new Vector3(raycastHit.collider.transform.position.x, 0f, raycastHit.collider.transform.position.z);
+				Debug.DrawLine(hitPointFlat, pivotFlat, Color.magenta);
+				float pivotDistance = Vector3.Distance(hitPointFlat, pivotFlat);
+				float scale = pivotDistance / this.identityScale;
+				base.transform.localScale = new Vector3(scale, scale, scale);
 			}
-			base.transform.rotation = Quaternion.LookRotation(vector);
+			base.transform.rotation = Quaternion.LookRotation(normal);
 			if (base.transform.parent != raycastHit.collider.transform)
 			{
 				base.transform.parent = raycastHit.collider.transform;
@@ -114,16 +114,16 @@ public class GeometrySticker : MonoBehaviour
 			// Keeps the current distance from the camera plane so the sticker does not jump in
 			// depth.
 			float distanceToPoint = plane.GetDistanceToPoint(base.transform.position);
-			Vector3 vector4 = camera.ScreenToWorldPoint(new Vector3(gesture.Position.x, gesture.Position.y, distanceToPoint));
-			base.transform.position = vector4;
-			Vector3 vector5 = camera.transform.position - vector4;
-			base.transform.rotation = Quaternion.LookRotation(vector5);
+			Vector3 fingerWorldPos = camera.ScreenToWorldPoint(new Vector3(gesture.Position.x, gesture.Position.y, distanceToPoint));
+			base.transform.position = fingerWorldPos;
+			Vector3 toCamera = camera.transform.position - fingerWorldPos;
+			base.transform.rotation = Quaternion.LookRotation(toCamera);
 			base.transform.localScale = Vector3.one;
 			if (base.name.Contains("Arm"))
 			{
-				Vector3 vector6 = camera.ScreenToViewportPoint(gesture.Position);
+				Vector3 viewportPos = camera.ScreenToViewportPoint(gesture.Position);
 				// Arms turn -90 on the right half of the screen and +90 on the left.
-				base.transform.Rotate(0f, (float)((vector6.x >= 0.5f) ? -90 : 90), 0f);
+				base.transform.Rotate(0f, (float)((viewportPos.x >= 0.5f) ? -90 : 90), 0f);
 			}
 		}
 	}

@@ -53,16 +53,15 @@ public class GeometryStickerManager : MonoBehaviour
 	public GameObject AddSticker()
 	{
 		// Prefabs are indexed by enum value, so the array order must match GeometryStickerId.
-		int num = (int)this.currentSticker;
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.geometryStickerPrefabs[num]);
-		gameObject.GetComponent<GeometrySticker>().id = (GeometrySticker.GeometryStickerId)
-			(num);
-		return gameObject;
+		int stickerIndex = (int)this.currentSticker;
+		GameObject sticker = UnityEngine.Object.Instantiate<GameObject>(this.geometryStickerPrefabs[stickerIndex]);
+		sticker.GetComponent<GeometrySticker>().id = (GeometrySticker.GeometryStickerId)stickerIndex;
+		return sticker;
 	}
 
 	public void SerializeStickers(Transform stickerRoot)
 	{
-		List<GeometryStickerManager.StickerData> list = new List<GeometryStickerManager.StickerData>();
+		List<GeometryStickerManager.StickerData> savedStickers = new List<GeometryStickerManager.StickerData>();
 		GeometrySticker[] componentsInChildren = stickerRoot.GetComponentsInChildren<GeometrySticker>(true);
 		foreach (GeometrySticker geometrySticker in componentsInChildren)
 		{
@@ -72,7 +71,7 @@ public class GeometryStickerManager : MonoBehaviour
 			{
 				// World position, rotation and lossyScale are stored. Deserialising restores them
 				// before parenting, so they act as world values.
-				list.Add(new GeometryStickerManager.StickerData
+				savedStickers.Add(new GeometryStickerManager.StickerData
 				{
 					id = geometrySticker.id,
 					parentName = geometrySticker.transform.parent.name,
@@ -83,7 +82,7 @@ public class GeometryStickerManager : MonoBehaviour
 			}
 		}
 		// This replaces the previously saved set entirely.
-		this.stickerDatas = list.ToArray();
+		this.stickerDatas = savedStickers.ToArray();
 		Debug.Log("Sticker count is now: " + this.stickerDatas.Length);
 	}
 
@@ -91,13 +90,13 @@ public class GeometryStickerManager : MonoBehaviour
 	{
 		foreach (GeometryStickerManager.StickerData stickerData in this.stickerDatas)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.geometryStickerPrefabs[(int)(stickerData.id)]);
-			gameObject.GetComponent<GeometrySticker>().id = stickerData.id;
-			gameObject.transform.rotation = stickerData.rot;
-			gameObject.transform.position = stickerData.pos;
-			gameObject.transform.localScale = stickerData.scale;
+			GameObject sticker = UnityEngine.Object.Instantiate<GameObject>(this.geometryStickerPrefabs[(int)stickerData.id]);
+			sticker.GetComponent<GeometrySticker>().id = stickerData.id;
+			sticker.transform.rotation = stickerData.rot;
+			sticker.transform.position = stickerData.pos;
+			sticker.transform.localScale = stickerData.scale;
 			// The parent is found by name, so saved names must match bones under attachmentRoot.
-			gameObject.transform.parent = FingerPainting.SearchHierarchyForBone(attachmentRoot, stickerData.parentName);
+			sticker.transform.parent = FingerPainting.SearchHierarchyForBone(attachmentRoot, stickerData.parentName);
 		}
 	}
 }
