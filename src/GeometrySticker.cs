@@ -123,7 +123,7 @@ public class GeometrySticker : MonoBehaviour
 			{
 				Vector3 viewportPos = camera.ScreenToViewportPoint(gesture.Position);
 				// Arms turn -90 on the right half of the screen and +90 on the left.
-				base.transform.Rotate(0f, (float)((viewportPos.x >= 0.5f) ? -90 : 90), 0f);
+				base.transform.Rotate(0f, (viewportPos.x >= 0.5f) ? -90 : 90, 0f);
 			}
 		}
 	}

@@ -62,8 +62,7 @@ public class GeometryStickerManager : MonoBehaviour
 	public void SerializeStickers(Transform stickerRoot)
 	{
 		List<GeometryStickerManager.StickerData> savedStickers = new List<GeometryStickerManager.StickerData>();
-		GeometrySticker[] componentsInChildren = stickerRoot.GetComponentsInChildren<GeometrySticker>(true);
-		foreach (GeometrySticker geometrySticker in componentsInChildren)
+		foreach (GeometrySticker geometrySticker in stickerRoot.GetComponentsInChildren<GeometrySticker>(true))
 		{
 			// Only parented stickers are saved. A sticker is parented only while stuck to a
 			// surface.

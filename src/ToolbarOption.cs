@@ -56,9 +56,8 @@ public class ToolbarOption : MonoBehaviour {
             wheelSelector.OnToolOptionActivate(optionSet);
 
         // When active, the checked sprite shows and the base sprite hides.
-        bool deactivate = isActive;
-        if (baseSprite) NGUITools.SetActive(baseSprite.gameObject, !deactivate);
-        if (checkedSprite) NGUITools.SetActive(checkedSprite.gameObject, deactivate);
+        if (baseSprite) NGUITools.SetActive(baseSprite.gameObject, !isActive);
+        if (checkedSprite) NGUITools.SetActive(checkedSprite.gameObject, isActive);
 
         NGUITools.FindInParents<UIPanel>(gameObject).Refresh();
     }
