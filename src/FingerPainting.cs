@@ -2202,7 +2202,7 @@ public partial class FingerPainting : MonoBehaviour
 		GL.PushMatrix();
 		GL.LoadOrtho();
 
-		if ((int)requireClear > 0)
+		if (requireClear > ClearState.DoNotClear)
 		{
 			Texture2D cachedTexture = this.originalLoadedPicture;
 			if (cachedTexture != null && requireClear == ClearState.ClearToUndo)

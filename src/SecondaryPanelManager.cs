@@ -24,7 +24,7 @@ public class SecondaryPanelManager : MonoBehaviour {
         none = 99
    }
 
-    private int prevActivePanel = 99;
+    private int prevActivePanel = (int)SecondarySelection.none;
     /// <summary>
     /// Choosing the panel that is already open does nothing. Otherwise the chosen panel slides in
     /// and the previous one slides out. Choosing none only slides the previous one out.
