@@ -1103,7 +1103,7 @@ public partial class FingerPainting : MonoBehaviour
 
 		spawnedCamera.GetComponent<Camera>().clearFlags = CameraClearFlags.Depth;
 		spawnedCamera.GetComponent<Camera>().orthographic = true;
-		spawnedCamera.GetComponent<Camera>().depth = depth + UnityPlaneMeshSize;
+		spawnedCamera.GetComponent<Camera>().depth = depth + 10.0f;
 		spawnedCamera.GetComponent<Camera>().orthographicSize = info.revealMayaOrthoCameraWidth / 2.0f;
 		spawnedCamera.GetComponent<Camera>().rect = GetFingerPaintingPlaneViewportRect();
 		spawnedCamera.GetComponent<Camera>().nearClipPlane = 0.01f;
@@ -1139,7 +1139,7 @@ public partial class FingerPainting : MonoBehaviour
 		effectCamera.transform.localScale = Vector3.one;
 		effectCamera.gameObject.AddComponent<Camera>();
 		effectCamera.GetComponent<Camera>().clearFlags = CameraClearFlags.Depth;
-		effectCamera.GetComponent<Camera>().depth = depth + UnityPlaneMeshSize + 1.0f;
+		effectCamera.GetComponent<Camera>().depth = depth + 10.0f + 1.0f;
 		effectCamera.GetComponent<Camera>().rect = GetFingerPaintingPlaneViewportRect();
 		effectCamera.GetComponent<Camera>().nearClipPlane = 0.01f;
 		effectCamera.GetComponent<Camera>().farClipPlane = 100.0f;
