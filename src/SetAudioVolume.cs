@@ -18,12 +18,12 @@ public class SetAudioVolume : MonoBehaviour
 		// The stored settings are 0 or 1 with a default of 1 (on). Clamping maps any other stored
 		// int to 0 or 1.
 		int playerSetting = PlayerPrefs.GetInt("SFXEnabled", 1);
-		float settingFloat = (float)playerSetting;
+		float settingFloat = playerSetting;
 		settingFloat = Mathf.Clamp(settingFloat,0,1);
 		NGUITools.soundVolume = settingFloat;
 
 		playerSetting = PlayerPrefs.GetInt("MusicEnabled", 1);
-		settingFloat = (float)playerSetting;
+		settingFloat = playerSetting;
 		settingFloat = Mathf.Clamp(settingFloat,0,1);
 		
 		// Requires a root-level object named Music with an AudioSource, or this throws.

@@ -10,8 +10,7 @@ public class TextureFlipBook : MonoBehaviour
     void Start()
     {
         // Sorts the frames by name so the play order follows naming instead of Inspector order.
-        Texture2D[] newTexts = textures.OrderBy(si => si.name).ToArray();
-        textures = newTexts;
+        textures = textures.OrderBy(si => si.name).ToArray();
     }
 
     // Update is called once per frame
@@ -20,7 +19,7 @@ public class TextureFlipBook : MonoBehaviour
         // Plays 15 frames per second on real time and wraps; for example at 2.4 s with 10
         // textures, floor(36) % 10 = frame 6.
         frameIndex = (Mathf.FloorToInt(Time.realtimeSinceStartup * 15.0f) % textures.Length);
-        GetComponent<Renderer>().material.mainTexture = textures[frameIndex] as Texture2D;
+        GetComponent<Renderer>().material.mainTexture = textures[frameIndex];
 
     }
 }
