@@ -8,7 +8,7 @@ public class GarbageCollector : MonoBehaviour
 	/// <summary>
 	/// This is static, so the countdown is shared and survives the duplicate destroyed in Awake.
 	/// </summary>
-	private static float timeToNextGarbage = 30f;
+	private static float timeToNextGarbage = timeBetweenGarbageCollections;
 	
 	public static GarbageCollector Instance;
 

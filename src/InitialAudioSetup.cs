@@ -9,7 +9,7 @@ public class InitialAudioSetup : MonoBehaviour
         float musicEnabled = PlayerPrefs.GetInt("MusicEnabled", 1);
 
         NGUITools.soundVolume = enabled * 0.355f;
-        musicEnabled *= 0.355f;
+        musicEnabled *= SetAudioVolume.globalMusicVolumeModifier;
 
         AudioSource musicSource = GetComponent<AudioSource>();
         musicSource.volume = musicEnabled;
