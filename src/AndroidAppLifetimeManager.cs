@@ -40,8 +40,8 @@ public class AndroidAppLifetimeManager : MonoBehaviour
             UIPanel[] panels = NGUITools.FindActive<UIPanel>();
             // The popup is parented to the first active panel, so at least one must exist, and it
             // is moved 25 units back in z.
-            GameObject obj = NGUITools.AddChild(panels[0].gameObject, confirmQuitPopup);
-            obj.transform.localPosition -= new Vector3(0, 0, 25);
+            GameObject popup = NGUITools.AddChild(panels[0].gameObject, confirmQuitPopup);
+            popup.transform.localPosition -= new Vector3(0, 0, 25);
         }
 
         return;

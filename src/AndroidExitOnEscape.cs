@@ -13,10 +13,10 @@ public class AndroidExitOnEscape : MonoBehaviour
 	        // The popup is parented to the first active UIPanel found, so at least one active
 	        // panel must exist when back is pressed.
 	        UIPanel[] panels = NGUITools.FindActive<UIPanel>();
-	        GameObject go = NGUITools.AddChild(panels[0].gameObject, confirmQuitPopup);
+	        GameObject popup = NGUITools.AddChild(panels[0].gameObject, confirmQuitPopup);
 			
 			// Small offset to pop-ups to make sure they don't clip.
-	        go.transform.localPosition -= new Vector3(0, 0, 250);
+	        popup.transform.localPosition -= new Vector3(0, 0, 250);
         }
     }
 }

@@ -33,8 +33,8 @@ public class FingerGesturesGlobalUIFilter : MonoBehaviour
         Ray ray = GetComponent<Camera>().ScreenPointToRay(position);
         RaycastHit hit = new RaycastHit();
         // NameToLayer gives -1 for an unknown layer, and 1 << -1 selects layer 31.
-        int layer = 1 << LayerMask.NameToLayer("NGUI");
-        bool touchedUI = Physics.Raycast(ray, out hit, Mathf.Infinity, layer);
+        int layerMask = 1 << LayerMask.NameToLayer("NGUI");
+        bool touchedUI = Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask);
 
         return !touchedUI;
     }

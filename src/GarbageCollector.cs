@@ -46,13 +46,13 @@ public class GarbageCollector : MonoBehaviour
 			timeToNextGarbage -= 1.0f;
 			if (timeToNextGarbage <= 0f) {
 				Debug.Log ("Collecting garbage");
-				float bf = Time.realtimeSinceStartup;
+				float startTime = Time.realtimeSinceStartup;
 				
-				Debug.Log ("Unloading Unused Assets at time: " + bf);
+				Debug.Log ("Unloading Unused Assets at time: " + startTime);
 				
 				yield return Resources.UnloadUnusedAssets ();
 				Debug.Log ("Completed unloading assets, took: "
-				+ (Time.realtimeSinceStartup - bf));
+				+ (Time.realtimeSinceStartup - startTime));
 				
 				timeToNextGarbage = timeBetweenGarbageCollections;
 			}

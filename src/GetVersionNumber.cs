@@ -3,7 +3,7 @@ using UnityEngine;
 public class GetVersionNumber : MonoBehaviour
 {
 	#if UNITY_ANDROID
-	static string obb_package;
+	static string packageName;
 	#endif
 	
 	void Start()
@@ -14,14 +14,14 @@ public class GetVersionNumber : MonoBehaviour
 		if (Application.platform == RuntimePlatform.Android)
 		{
 			// Android version:
-			using (AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-				obb_package = ca.Call<string>("getPackageName");
+				AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+				packageName = activity.Call<string>("getPackageName");
 				
 				AndroidJavaObject packageInfo =
-					ca.Call<AndroidJavaObject>("getPackageManager")
-						.Call<AndroidJavaObject>("getPackageInfo", obb_package, 0);
+					activity.Call<AndroidJavaObject>("getPackageManager")
+						.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
 				version = packageInfo.Get<string>("versionName");
 			}
 		}

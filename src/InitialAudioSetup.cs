@@ -5,10 +5,10 @@ public class InitialAudioSetup : MonoBehaviour
     void Start()
     {
         // The stored value scales volume: 1 gives 0.355 and 0 silences.
-        float enabled = PlayerPrefs.GetInt("SFXEnabled", 1);
+        float sfxEnabled = PlayerPrefs.GetInt("SFXEnabled", 1);
         float musicEnabled = PlayerPrefs.GetInt("MusicEnabled", 1);
 
-        NGUITools.soundVolume = enabled * 0.355f;
+        NGUITools.soundVolume = sfxEnabled * 0.355f;
         musicEnabled *= SetAudioVolume.globalMusicVolumeModifier;
 
         AudioSource musicSource = GetComponent<AudioSource>();

@@ -10,10 +10,10 @@ public class LateResizeScrollBar : MonoBehaviour {
 	// Update is called once per frame
 	void LateUpdate () 
 	{
-		Vector3 temp = transform.localScale;
-		temp.x = 40;
-		temp.y = 40;
-		transform.localScale = temp;
+		Vector3 scale = transform.localScale;
+		scale.x = 40;
+		scale.y = 40;
+		transform.localScale = scale;
 		
 	}
 }

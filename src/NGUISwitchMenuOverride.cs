@@ -145,9 +145,9 @@ public class NGUISwitchMenuOverride : NGUISwitchMenu {
 				GameObject instantiatedPropertyPanels = NGUITools.AddChild(uiMainAnchorTransform.gameObject, propertyPanelPrefab);
 
 				instantiatedPropertyPanels.AddComponent<EditorLoadBundleShaders>();
-				FingerPainting[] newFingerPainting = instantiatedPropertyPanels.GetComponentsInChildren<FingerPainting>(true);
+				FingerPainting[] newFingerPaintings = instantiatedPropertyPanels.GetComponentsInChildren<FingerPainting>(true);
 				// The first FingerPainting found, inactive ones included, becomes the instance.
-				newFingerPainting[0].SetInstance();
+				newFingerPaintings[0].SetInstance();
 
 				TypedSingleton<ColouringManager>.Instance.instantiatedPropertyPanels = instantiatedPropertyPanels.transform;
 			}

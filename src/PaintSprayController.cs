@@ -6,11 +6,11 @@ using UnityEngine;
 public class PaintSprayController : MonoBehaviour
 {
     private Animator anim;
-    private ParticleSystem p;
+    private ParticleSystem spray;
     void Start()
     {
         anim = GetComponentInParent<Animator>();
-        p = this.GetComponent<ParticleSystem>();
+        spray = this.GetComponent<ParticleSystem>();
     }
 
     void Update()
@@ -28,7 +28,7 @@ public class PaintSprayController : MonoBehaviour
 
         Debug.Log(minMaxCurve.constantMax);
 
-        var em = p.emission;
+        var em = spray.emission;
         em.rate = minMaxCurve;
 
     }

@@ -4,9 +4,9 @@ public class RotateGearOpposite : MonoBehaviour {
 	public Transform target;
 
 	void LateUpdate () {
-		Vector3 r1 = target.eulerAngles;
-		Vector3 r2 = new Vector3(r1.x, r1.y, -r1.z);
+		Vector3 targetAngles = target.eulerAngles;
+		Vector3 oppositeAngles = new Vector3(targetAngles.x, targetAngles.y, -targetAngles.z);
 
-		transform.rotation = Quaternion.Euler(r2);
+		transform.rotation = Quaternion.Euler(oppositeAngles);
 	}
 }

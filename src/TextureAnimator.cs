@@ -8,10 +8,10 @@ public class TextureAnimator:MonoBehaviour
 	private float frameTime;
 	
 	void Update() {
-		int frame = textures.Length;
+		int frameCount = textures.Length;
 
 		// An empty texture list leaves the material untouched.
-		if(frame == 0) {
+		if(frameCount == 0) {
 			return;
 		}
 		
@@ -19,6 +19,6 @@ public class TextureAnimator:MonoBehaviour
 		
 		// Abs keeps the index valid with a negative speed; it wraps by modulo over the textures.
 		// Changes the shared material, so every renderer using it changes too.
-		GetComponent<Renderer>().sharedMaterial.mainTexture = textures[(int)Mathf.Abs(frameTime) % frame];
+		GetComponent<Renderer>().sharedMaterial.mainTexture = textures[(int)Mathf.Abs(frameTime) % frameCount];
 	}	
 }

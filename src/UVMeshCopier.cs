@@ -12,13 +12,13 @@ public class UVMeshCopier : MonoBehaviour
     {
         // Uses the first skinned mesh renderer, including inactive ones, on both sides; both must
         // have one.
-        var srcMat = srcForUVs.GetComponentsInChildren<SkinnedMeshRenderer>(true)[0];
-        var dstMat = GetComponentsInChildren<SkinnedMeshRenderer>(true)[0];
+        var srcRenderer = srcForUVs.GetComponentsInChildren<SkinnedMeshRenderer>(true)[0];
+        var dstRenderer = GetComponentsInChildren<SkinnedMeshRenderer>(true)[0];
 
-        var srcEyeIdx = System.Array.FindIndex(srcMat.bones, b => b.name == "leftEyeLId_lower_end");
-        var dstEyeIdx = System.Array.FindIndex(dstMat.bones, b => b.name == "leftEyeLId_lower_end");
+        var srcEyeIdx = System.Array.FindIndex(srcRenderer.bones, b => b.name == "leftEyeLId_lower_end");
+        var dstEyeIdx = System.Array.FindIndex(dstRenderer.bones, b => b.name == "leftEyeLId_lower_end");
 
-        var boneWeights = srcMat.sharedMesh.boneWeights;
+        var boneWeights = srcRenderer.sharedMesh.boneWeights;
 
         for (int i = 0; i < boneWeights.Length; i++)
         {
@@ -33,10 +33,10 @@ public class UVMeshCopier : MonoBehaviour
         // Maps each source bone index to the destination index of the bone with the same name; a
         // name with no match maps to -1.
         var srcIndexToDstIndex = new List<int>();
-        for (int i = 0; i < srcMat.bones.Length; ++i)
+        for (int i = 0; i < srcRenderer.bones.Length; ++i)
         {
-            var srcBoneName = srcMat.bones[i].name;
-            var dstIndex = System.Array.FindIndex(dstMat.bones, b => b.name == srcBoneName);
+            var srcBoneName = srcRenderer.bones[i].name;
+            var dstIndex = System.Array.FindIndex(dstRenderer.bones, b => b.name == srcBoneName);
             srcIndexToDstIndex.Add(dstIndex);
         }
 
@@ -60,11 +60,11 @@ public class UVMeshCopier : MonoBehaviour
                 var remapDstIndex = srcIndexToDstIndex[remapSrcIndex];
                 if (remapDstIndex < 0)
                     continue;
-                var remapBoneName = dstMat.bones[remapDstIndex].name;
+                var remapBoneName = dstRenderer.bones[remapDstIndex].name;
             }
         }
 
-        Debug.Log(srcMat.bones.Length);
+        Debug.Log(srcRenderer.bones.Length);
     }
 
     void Update()
