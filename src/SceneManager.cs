@@ -4,10 +4,6 @@ using Debug = UnityEngine.Debug;
 
 public class SceneManager : TypedSingleton<SceneManager>
 {
-	public SceneManager()
-	{
-	}
-
     public bool isExamRoom = true;
     public bool firstTimeInBoot = true;
 

@@ -3,8 +3,6 @@ using UnityEngine;
 public class ToggleOnClick : MonoBehaviour {
 	public GameObject[] toToggle;
 
-	public ToggleOnClick(){}
-
 	/// <summary>
 	/// Flips each object's own active flag, so a mixed set stays mixed.
 	/// </summary>
