@@ -9,8 +9,8 @@ public class ChangeTextureForHalloween : MonoBehaviour {
 	void OnEnable () {
 		// The active update's numeric value indexes backgrounds, so the array needs an entry for
 		// each update.
-		int currentAdventIndex = (int)MMCHUpdateManager.instance.currentActiveUpdate;		 
-		target.mainTexture = backgrounds[currentAdventIndex];
+		int updateIndex = (int)MMCHUpdateManager.instance.currentActiveUpdate;		 
+		target.mainTexture = backgrounds[updateIndex];
 
 	}
 

@@ -19,10 +19,10 @@ public class HomeScreenUpdateBackground : MonoBehaviour
 
 	private void CheckIfVisible()
 	{
-		bool enabled = this.targetTexture.enabled;
+		bool wasEnabled = this.targetTexture.enabled;
 		this.targetTexture.enabled = (this.manager.currentActiveUpdate == this.activeUpdate);
 		// The panel is refreshed only when visibility flips, not every frame.
-		if (enabled != this.targetTexture.enabled)
+		if (wasEnabled != this.targetTexture.enabled)
 		{
 			UIPanel.Find(base.transform).Refresh();
 		}

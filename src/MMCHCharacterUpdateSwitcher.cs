@@ -30,10 +30,10 @@ public class MMCHCharacterUpdateSwitcher : MonoBehaviour
 		if(desiredSeason == MMCHUpdateManager.UpdateName.None)
 			return;
 		
-		int t = (int)desiredSeason;
+		int seasonIndex = (int)desiredSeason;
 		
-		SkinnedMeshRenderer updatedMeshRenderer = replacementMeshRenderers[t];
-		Transform accessoryHierarchyRoot = accessoryHierarchyRoots[t];
+		SkinnedMeshRenderer updatedMeshRenderer = replacementMeshRenderers[seasonIndex];
+		Transform accessoryHierarchyRoot = accessoryHierarchyRoots[seasonIndex];
 		
 		//if any of these are null, do nothing
 		if(updatedMeshRenderer == null || accessoryHierarchyRoot == null)
@@ -59,15 +59,15 @@ public class MMCHCharacterUpdateSwitcher : MonoBehaviour
 		
 		// Copies every object whose name contains "Costume_Grp" onto the head bone, keeping the
 		// source's local transform.
-		foreach(Transform t2 in accessoryHierarchyRoot.GetComponentsInChildren<Transform>(true))
+		foreach(Transform accessory in accessoryHierarchyRoot.GetComponentsInChildren<Transform>(true))
 		{
-			if(t2.name.Contains("Costume_Grp"))
+			if(accessory.name.Contains("Costume_Grp"))
 			{
-				GameObject newObj = NGUITools.AddChild(headBone.gameObject, t2.gameObject);
+				GameObject newObj = NGUITools.AddChild(headBone.gameObject, accessory.gameObject);
 				
-				newObj.transform.localPosition = t2.transform.localPosition;
-				newObj.transform.localRotation = t2.transform.localRotation;
-				newObj.transform.localScale = t2.transform.localScale;
+				newObj.transform.localPosition = accessory.transform.localPosition;
+				newObj.transform.localRotation = accessory.transform.localRotation;
+				newObj.transform.localScale = accessory.transform.localScale;
 			}
 		}
 	}

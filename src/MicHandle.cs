@@ -62,12 +62,12 @@ public class MicHandle : MonoBehaviour
 		Microphone.End(microphoneDeviceName);
 		// The new clip is sized to the samples actually written so the silent tail of the looping
 		// buffer is cut off.
-		AudioClip c = AudioClip.Create("Trimmed Audio", position, 1, AudioSettings.outputSampleRate, false, false);
+		AudioClip trimmedClip = AudioClip.Create("Trimmed Audio", position, 1, AudioSettings.outputSampleRate, false, false);
 		
-		float[] data = new float[c.samples * c.channels];
+		float[] data = new float[trimmedClip.samples * trimmedClip.channels];
 		GetComponent<AudioSource>().clip.GetData(data, 0);
-		c.SetData(data, 0);
-		GetComponent<AudioSource>().clip = c;
+		trimmedClip.SetData(data, 0);
+		GetComponent<AudioSource>().clip = trimmedClip;
 		if(GetComponent<AudioSource>().clip)
 		{
 			targetChannelButton.channelSound = GetComponent<AudioSource>().clip;

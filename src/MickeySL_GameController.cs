@@ -82,11 +82,11 @@ public class MickeySL_GameController : MickeySL_BaseController
 	}
 	public static void SetLayerForFaceAnimations(Animation animationTarget, Transform faceRootBone)
 	{
-		Transform[] componentsInChildren = faceRootBone.GetComponentsInChildren<Transform>();
+		Transform[] faceBones = faceRootBone.GetComponentsInChildren<Transform>();
 		// The face root itself and any bone whose name contains "ear" are left out, so face clips
 		// never drive the ears or the head root, and base-layer body clips keep control of those
 		// bones.
-		componentsInChildren = (from s in componentsInChildren
+		faceBones = (from s in faceBones
 		where s != faceRootBone && !s.name.Contains("ear")
 		select s).ToArray<Transform>();
 		// Iterating an Animation component yields its AnimationState entries, so every clip
@@ -106,7 +106,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 				animationState.weight = 1f;
 				animationState.enabled = false;
 				animationState.wrapMode = WrapMode.Once;
-				foreach (Transform mixingTransform in componentsInChildren)
+				foreach (Transform mixingTransform in faceBones)
 				{
 					animationState.AddMixingTransform(mixingTransform);
 				}
@@ -119,10 +119,10 @@ public class MickeySL_GameController : MickeySL_BaseController
 		Transform headRootTransform;
 		MinnieSL_GameController minnieSL_GameController = controller as MinnieSL_GameController;
 		MickeySL_GameController mickeySL_GameController = controller as MickeySL_GameController;
-		string text;
+		string assetName;
 		if (minnieSL_GameController != null)
 		{
-			text = "Minnie@" + name;
+			assetName = "Minnie@" + name;
 			headRootTransform = minnieSL_GameController.faceRootBone;
 		}
 		else
@@ -132,20 +132,20 @@ public class MickeySL_GameController : MickeySL_BaseController
 			{
 				return;
 			}
-			text = "Mickey@" + name;
+			assetName = "Mickey@" + name;
 			headRootTransform = mickeySL_GameController.faceRootBone;
 		}
-		GameObject gameObject = ColouringManager.GetAsset(text) as GameObject;
-		if (!gameObject)
+		GameObject animationAsset = ColouringManager.GetAsset(assetName) as GameObject;
+		if (!animationAsset)
 		{
-			Debug.Log("Missing animation asset: " + text + " could not be found.");
+			Debug.Log("Missing animation asset: " + assetName + " could not be found.");
 			return;
 		}
-		Transform[] componentsInChildren = headRootTransform.GetComponentsInChildren<Transform>();
-		componentsInChildren = (from s in componentsInChildren
+		Transform[] headBones = headRootTransform.GetComponentsInChildren<Transform>();
+		headBones = (from s in headBones
 		where s != headRootTransform && !s.name.Contains("ear")
 		select s).ToArray<Transform>();
-		AnimationClip animationClip = gameObject.GetComponent<Animation>().clip;
+		AnimationClip animationClip = animationAsset.GetComponent<Animation>().clip;
 		// The clip is added under the bare name, not the "Minnie@"/"Mickey@" asset key, so callers
 		// play it by that name; it gets the same layer and mixing setup that
 		// SetLayerForFaceAnimations gives to preloaded face clips.
@@ -156,7 +156,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 		animationState.weight = 1f;
 		animationState.enabled = false;
 		animationState.wrapMode = WrapMode.Once;
-		foreach (Transform mixingTransform in componentsInChildren)
+		foreach (Transform mixingTransform in headBones)
 		{
 			animationState.AddMixingTransform(mixingTransform);
 		}
@@ -228,14 +228,14 @@ public class MickeySL_GameController : MickeySL_BaseController
 				triggerAudio = interaction.triggerAudioHalloween;
 			}
 			NGUITools.PlaySound(triggerAudio);
-			AudioClip[] array = interaction.fingerTapDialogs;
+			AudioClip[] tapDialogs = interaction.fingerTapDialogs;
 			// The kitchen override is used only when it has at least one clip; an empty array
 			// falls back to the default dialogs.
 			if (TypedSingleton<SceneManager>.Instance && TypedSingleton<SceneManager>.Instance.currentlySelectedScene == SceneManager.SceneId.MMCHKitchen && interaction.kitchenOverrideFingerTapDialogs.Length > 0)
 			{
-				array = interaction.kitchenOverrideFingerTapDialogs;
+				tapDialogs = interaction.kitchenOverrideFingerTapDialogs;
 			}
-			NGUITools.PlaySoundRandom(array);
+			NGUITools.PlaySoundRandom(tapDialogs);
 		}
 	}
 
@@ -421,15 +421,15 @@ public class MickeySL_GameController : MickeySL_BaseController
 
 	private void ToggleLightStatus()
 	{
-		Light[] array = NGUITools.FindActive<Light>();
-		for (int i = 0; i < array.Length; i++)
+		Light[] lights = NGUITools.FindActive<Light>();
+		for (int i = 0; i < lights.Length; i++)
 		{
 			// Only point lights are toggled, and one on/off line plays for each light, so several
 			// point lights mean several lines at once.
-			if (array[i].type == LightType.Point)
+			if (lights[i].type == LightType.Point)
 			{
-				array[i].enabled = !array[i].enabled;
-				NGUITools.PlayDialogRandom((!array[i].enabled) ? this.lightOffClips : this.lightOnClips);
+				lights[i].enabled = !lights[i].enabled;
+				NGUITools.PlayDialogRandom((!lights[i].enabled) ? this.lightOffClips : this.lightOnClips);
 			}
 		}
 	}

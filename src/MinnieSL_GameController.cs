@@ -172,14 +172,14 @@ public class MinnieSL_GameController : MinnieSL_BaseController
 	public override void Update()
 	{
 		// Copy our velocity to the speed animation driver
-		float	speedNormalized = GetComponent<CharacterController>().velocity.magnitude;
+		float	currentSpeed = GetComponent<CharacterController>().velocity.magnitude;
 		// For example, a velocity of 2 with aiPath.speed 4 gives Speed 0.5.
 		float	maxSpeed = aiPath.speed;
 		
 		if(!aiPath.canMove)
 			Speed = 0.0f;
 		else
-			Speed = speedNormalized / maxSpeed;
+			Speed = currentSpeed / maxSpeed;
 		
 		WagonStateFloat = (int)wagonState;
 

@@ -25,12 +25,12 @@ public class RGBToCMYK : MonoBehaviour
 		{
 			// Divides c, m and y by their largest value, so that value becomes 1; k is kept. For
 			// example, (0.2, 0.5, 0.25) becomes (0.4, 1, 0.5).
-			float valuesSum = Mathf.Max ( y, Mathf.Max (c, m));
+			float largestValue = Mathf.Max ( y, Mathf.Max (c, m));
 
 			return new ColourCMYK {
-				c = c / valuesSum,
-				m = m / valuesSum,
-				y = y / valuesSum,
+				c = c / largestValue,
+				m = m / largestValue,
+				y = y / largestValue,
 				k = k 
 			};
 		}

@@ -24,14 +24,14 @@ public class RadioChannelButton : MonoBehaviour
 			
 			// A recording still running stops first and goes to its mic's channel, as a press on
 			// another mic does; that channel's click turns it over, so this one is set on again.
-			foreach (RadioRecordingButton1 m1 in NGUITools.FindActive<RadioRecordingButton1> ())
+			foreach (RadioRecordingButton1 micButton in NGUITools.FindActive<RadioRecordingButton1> ())
 			{
-				if (m1.state == RadioRecordingButton1.MicbuttonState.Recording && Microphone.IsRecording (null))
+				if (micButton.state == RadioRecordingButton1.MicbuttonState.Recording && Microphone.IsRecording (null))
 				{
-					m1.SendMessage ("StopRecording");
+					micButton.SendMessage ("StopRecording");
 					GetComponent<UIToggle> ().value = true;
 				}
-				m1.state = RadioRecordingButton1.MicbuttonState.NotPressed;
+				micButton.state = RadioRecordingButton1.MicbuttonState.NotPressed;
 			}
 
 			// channelSound is filled in by RadioRecordingButton1.StopRecording.
@@ -45,13 +45,13 @@ public class RadioChannelButton : MonoBehaviour
 			}
 			else
 			{
-				MMCHUpdateManager.UpdateName updateManagerName = MMCHUpdateManager.instance.currentActiveUpdate;
+				MMCHUpdateManager.UpdateName activeUpdate = MMCHUpdateManager.instance.currentActiveUpdate;
 
-				if (updateManagerName == MMCHUpdateManager.UpdateName.Halloween)
+				if (activeUpdate == MMCHUpdateManager.UpdateName.Halloween)
 				{
 					NGUITools.PlayDialog(defaultHalloweenClip);
 				}
-				else if (updateManagerName == MMCHUpdateManager.UpdateName.Winter)
+				else if (activeUpdate == MMCHUpdateManager.UpdateName.Winter)
 				{
 					NGUITools.PlayDialog(defaultWinterClip);
 				}

@@ -50,9 +50,9 @@ public class SofiaCamera : MonoBehaviour {
 			sofiaMovementTarget.transform.position = sofiaTargetPositions[currentQuadrant].transform.position;
 		}
 
-		var animStates = GetComponent<Animation>(); // gets the animation database for the camera
+		var cameraAnimation = GetComponent<Animation>(); // gets the animation database for the camera
 
-		foreach( AnimationState animState in animStates ) // for each state in the animation database ....
+		foreach( AnimationState animState in cameraAnimation ) // for each state in the animation database ....
 			animNames.Add( animState.name ); // store the name in a list
 
 		// see if we should zoom into a new object when we enter the scene

@@ -66,8 +66,8 @@ public class SofiaLabIdleDialog : MonoBehaviour {
 				combinedDialog.Add(clip);
 			}
 			
-			foreach(AudioClip clip1 in idleDialogCedric) {
-				combinedDialog.Add(clip1);
+			foreach(AudioClip clip in idleDialogCedric) {
+				combinedDialog.Add(clip);
 			}
 			
 			NGUITools.PlayDialogRandom(combinedDialog.ToArray());
