@@ -78,10 +78,10 @@ public class ClubhouseRoomRotator : MonoBehaviour
 			Debug.Log ("Enabling living room graph");
 			// Bit 1 enables only the living room graph and bit 0 only the kitchen one, matching
 			// the graph index constants.
-			mickeyAIPath.graphMask = 1 << 1;
+			mickeyAIPath.graphMask = 1 << livingRoomGraphIndex;
 		} else {
 			Debug.Log ("Enabling kitchen graph");
-			mickeyAIPath.graphMask = 1 << 0;
+			mickeyAIPath.graphMask = 1 << kitchenGraphIndex;
 		}
 	}
 	
@@ -136,9 +136,9 @@ public class ClubhouseRoomRotator : MonoBehaviour
 			this.kitchenRoot.SetActive (!isNowLivingRoom);
 			//set the new graphs for AI
 			if (isNowLivingRoom) {
-				mickeyAIPath.graphMask = 1 << 1;
+				mickeyAIPath.graphMask = 1 << livingRoomGraphIndex;
 			} else {
-				mickeyAIPath.graphMask = 1 << 0;
+				mickeyAIPath.graphMask = 1 << kitchenGraphIndex;
 			}
 		});
 	}
