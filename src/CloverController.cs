@@ -128,7 +128,7 @@ public class CloverController : MonoBehaviour {
 			// Picks one of three idle variations, only while in the Idle state.
 			int idleIndex = Random.Range(0, 3);
 			
-			anim.SetFloat("idleIndex", (float)idleIndex);
+			anim.SetFloat("idleIndex", idleIndex);
 		}
 	}
 

@@ -15,7 +15,6 @@ public class FrostingAreaDrag : MonoBehaviour {
 		// Every drag delta reaches the cupcake controller, whichever collider was last hit.
 		cupcakes.OnIcingDrag(delta);		
 		
-		Vector2 lastPos = UICamera.lastTouchPosition;		
 	    if(UICamera.lastHit.collider != GetComponent<Collider>())
 	       return;
 	}

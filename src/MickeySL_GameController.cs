@@ -91,9 +91,8 @@ public class MickeySL_GameController : MickeySL_BaseController
 		select s).ToArray<Transform>();
 		// Iterating an Animation component yields its AnimationState entries, so every clip
 		// already on the target is checked here.
-		foreach (object obj in animationTarget)
+		foreach (AnimationState animationState in animationTarget)
 		{
-			AnimationState animationState = (AnimationState)obj;
 			// Only clips named "dxs_*" or containing "_pnp2" are set up as face clips; every other
 			// clip keeps its layer and blend settings.
 			if (animationState.name.StartsWith("dxs_") || animationState.name.Contains("_pnp2"))
@@ -128,7 +127,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 		else
 		{
 			// A controller that is neither Minnie nor Mickey plays nothing.
-			if (!(mickeySL_GameController != null))
+			if (mickeySL_GameController == null)
 			{
 				return;
 			}
@@ -241,9 +240,8 @@ public class MickeySL_GameController : MickeySL_BaseController
 
 	protected override void On_DefaultSM_StoveState_Entered()
 	{
-		foreach (object obj in this.breadAnim)
+		foreach (AnimationState animationState in this.breadAnim)
 		{
-			AnimationState animationState = (AnimationState)obj;
 			animationState.time = 0f;
 		}
 		this.breadAnim.Play();

@@ -154,7 +154,6 @@ public class MinnieSL_GameController : MinnieSL_BaseController
 		aiPath = (AIPathMickey)GetComponent(typeof(AIPathMickey));
 		
 		Force_DefaultSM_IntroState(0f);
-		GameplayPanel[] gp = NGUITools.FindActive<GameplayPanel>();
 		StartCoroutine(PlayIntroDialogue());
 		
 		// Expand the event interactions so they play everytime you interact in each room, no matter which toy you have out.
@@ -186,7 +185,7 @@ public class MinnieSL_GameController : MinnieSL_BaseController
 		
 		// Debugging/testing keys
 		for(int i = 0; i < 10; i++)
-			if(Input.GetKeyDown((KeyCode)((int)KeyCode.Alpha0 + i)))
+			if(Input.GetKeyDown(KeyCode.Alpha0 + i))
 				StartInteraction(interactions[i]);
 		
 		if(Input.GetKeyDown(KeyCode.A))
@@ -257,7 +256,7 @@ public class MinnieSL_GameController : MinnieSL_BaseController
 		
 		// Any tap while seated requests getting out, even one that also hits the moon or
 		// clubhouse. Taps are ignored while the wagon moves left.
-		if((int)wagonState >= (int)WagonState.SitIn && !wagonMovingLeft)
+		if(wagonState >= WagonState.SitIn && !wagonMovingLeft)
 			wagonState = WagonState.GetOut;
 		
 		if(gesture.Hit.collider.name == "GardenViewClubhouseFingerTapMesh") {

@@ -20,7 +20,7 @@ public class NagScriptMickey : MonoBehaviour
         int counter = 0;
         foreach (ColouringManager.ColouringInfo i in TypedSingleton<ColouringManager>.Instance.ColouringInfoDictionary.Values)
         {
-            if (i.ColouredTexture != (Texture2D)null)
+            if (i.ColouredTexture != null)
             {
                 counter++;
             }
