@@ -121,11 +121,11 @@ public class OverrideAmbientLight : MonoBehaviour
 
         Debug.Log( "Ambient light enabled: " + enable );
 
-        // This local hides the property, but the tween still names the property by its string.
-        float lightSwitchRot = enable ? lightSwitchOnRot : lightSwitchOffRot;
+        // The tween names the lightSwitchRot property by its string.
+        float targetRot = enable ? lightSwitchOnRot : lightSwitchOffRot;
 
         Go.to(this, 0.1f, new TweenConfig() 
-            .floatProp("lightSwitchRot", lightSwitchRot, false) );
+            .floatProp("lightSwitchRot", targetRot, false) );
 
 	}
 

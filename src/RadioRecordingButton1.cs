@@ -139,8 +139,8 @@ public class RadioRecordingButton1 : MonoBehaviour
 			}
 			else
 			{
-				foreach (UIButtonMessage uibm in confirmRecordOverPopup.GetComponentsInChildren<UIButtonMessage> (true))
-					uibm.target = gameObject;
+				foreach (UIButtonMessage buttonMessage in confirmRecordOverPopup.GetComponentsInChildren<UIButtonMessage> (true))
+					buttonMessage.target = gameObject;
 
 				NGUITools.PlayDialog (areYouSure);
 
@@ -194,13 +194,13 @@ public class RadioRecordingButton1 : MonoBehaviour
 
 		// The position is read before End, giving the sample count, e.g. 5 s at 48000 Hz is
 		// 240000.
-		int recordingDuration = Microphone.GetPosition (microphoneDeviceName);
+		int recordedSamples = Microphone.GetPosition (microphoneDeviceName);
 		Microphone.End (microphoneDeviceName);
 		// A recording of no length (the microphone was ended meanwhile) leaves the channel's song.
-		if (recordingDuration == 0)
+		if (recordedSamples == 0)
 			return;
 		
-		AudioClip trimmedAudio = AudioClip.Create ("Trimmed Audio", recordingDuration, 1, AudioSettings.outputSampleRate, false, false);
+		AudioClip trimmedAudio = AudioClip.Create ("Trimmed Audio", recordedSamples, 1, AudioSettings.outputSampleRate, false, false);
 		// Copies only the recorded samples into a mono clip of exact length, so the channel has no
 		// trailing silence.
 		float[] samples = new float[trimmedAudio.samples * trimmedAudio.channels];
@@ -220,9 +220,9 @@ public class RadioRecordingButton1 : MonoBehaviour
 		{
 			if (Microphone.IsRecording (microphoneDeviceName))
 			{
-				int recTime = Microphone.GetPosition (microphoneDeviceName);
+				int recordedSamples = Microphone.GetPosition (microphoneDeviceName);
 				// Samples divided by rate, e.g. 1440000 at 48000 Hz is 30 s.
-				float recTimeInSeconds = (float) recTime / AudioSettings.outputSampleRate;
+				float recTimeInSeconds = (float) recordedSamples / AudioSettings.outputSampleRate;
 				
 				// Stops automatically just past recordingLength, within the buffer's spare second.
 				if (recTimeInSeconds > recordingLength)
