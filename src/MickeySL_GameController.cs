@@ -64,7 +64,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 		// appear at most once in interactions.
 		MinnieSL_GameController.EnvironmentInteraction environmentInteraction = (from i in this.interactions
 		where i.fingerTapCollider == gesture.Hit.collider
-		select i).SingleOrDefault<MinnieSL_GameController.EnvironmentInteraction>();
+		select i).SingleOrDefault();
 		if (environmentInteraction != null)
 		{
 			Debug.Log("Clicked on: " + gesture.Hit.collider.name);
@@ -88,7 +88,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 		// bones.
 		faceBones = (from s in faceBones
 		where s != faceRootBone && !s.name.Contains("ear")
-		select s).ToArray<Transform>();
+		select s).ToArray();
 		// Iterating an Animation component yields its AnimationState entries, so every clip
 		// already on the target is checked here.
 		foreach (AnimationState animationState in animationTarget)
@@ -143,7 +143,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 		Transform[] headBones = headRootTransform.GetComponentsInChildren<Transform>();
 		headBones = (from s in headBones
 		where s != headRootTransform && !s.name.Contains("ear")
-		select s).ToArray<Transform>();
+		select s).ToArray();
 		AnimationClip animationClip = animationAsset.GetComponent<Animation>().clip;
 		// The clip is added under the bare name, not the "Minnie@"/"Mickey@" asset key, so callers
 		// play it by that name; it gets the same layer and mixing setup that
@@ -321,7 +321,7 @@ public class MickeySL_GameController : MickeySL_BaseController
 	{
 		MinnieSL_GameController.EnvironmentInteraction environmentInteraction = (from i in this.interactions
 		where i.trigger == other
-		select i).FirstOrDefault<MinnieSL_GameController.EnvironmentInteraction>();
+		select i).FirstOrDefault();
 		if (environmentInteraction != null)
 		{
 			Debug.Log("Entered trigger: " + environmentInteraction.trigger.name);

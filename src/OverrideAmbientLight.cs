@@ -100,7 +100,7 @@ public class OverrideAmbientLight : MonoBehaviour
 			{
 				// The off line for a carved pumpkin is chosen when any active pumpkin has a
 				// candle.
-				var carvablePumpkins = NGUITools.FindActive<PumpkinController>().Cast<PumpkinController>().Where( p => p.hasCandle );
+				var carvablePumpkins = NGUITools.FindActive<PumpkinController>().Where( p => p.hasCandle );
 				if ( carvablePumpkins.Count() > 0 )
 				{
 					NGUITools.PlayDialogRandom( lightOffPumpkinCarvedClips );
