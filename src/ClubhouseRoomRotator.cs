@@ -45,10 +45,10 @@ public class ClubhouseRoomRotator : MonoBehaviour
 	void Start () {
 		//do the music here
 		if (MMCHUpdateManager.instance) {
-			int mmchindex = (int)MMCHUpdateManager.instance.currentActiveUpdate;
+			int updateIndex = (int)MMCHUpdateManager.instance.currentActiveUpdate;
 			livingRoomMusic = TypedSingleton<SceneManager>.Instance.sceneDescriptions
 					.SingleOrDefault(s => s.sceneId == SceneManager.SceneId.MMCHLivingRoom)
-					.sceneMusic[mmchindex];
+					.sceneMusic[updateIndex];
 		}
 
 
@@ -94,13 +94,13 @@ public class ClubhouseRoomRotator : MonoBehaviour
 			currentScene = TypedSingleton<SceneManager>.Instance.currentlySelectedScene;
 			RotateRoom();
 			
-			AudioSource stage = GameObject.Find("/Music").GetComponent<AudioSource>();
+			AudioSource musicSource = GameObject.Find("/Music").GetComponent<AudioSource>();
 			
 			AudioClip clip = currentScene == SceneManager.SceneId.MMCHLivingRoom ? livingRoomMusic : kitchenMusic;
 
 			Debug.Log ("Setting music to: "+clip.name);
-			stage.clip = clip;
-			stage.Play();
+			musicSource.clip = clip;
+			musicSource.Play();
 		}
 	}
 
