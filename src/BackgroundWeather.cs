@@ -37,7 +37,7 @@ public class BackgroundWeather : MonoBehaviour
 	private void Start()
 	{
 		// The upper bound is exclusive, giving 0 sunny, 1 rainy or 2 night.
-		int num = UnityEngine.Random.Range(0, 3);
+		int weather = UnityEngine.Random.Range(0, 3);
 		// Without an update manager, no event applies and the random roll decides the weather.
 		MMCHUpdateManager.UpdateName updateName = MMCHUpdateManager.UpdateName.None;
 		if (MMCHUpdateManager.instance)
@@ -50,80 +50,73 @@ public class BackgroundWeather : MonoBehaviour
 			for (int i = 0; i < 3; i++)
 			{
 				backgroundPlates[i].GetComponent<Renderer>().material.SetTexture("_MainTex", snowyPlates[i]);
-				ParticleSystem[] array = snowParticles;
-				foreach (ParticleSystem particleSystem in array)
+				foreach (ParticleSystem particleSystem in snowParticles)
 				{
 					particleSystem.Play();
 				}
 			}
 			// Snow exists only as index 3, so the rolled value is discarded here and the dialogue
 			// script and the dialog array must both handle a fourth entry.
-			num = 3;
-			GameObject[] array2 = wrplates;
-			foreach (GameObject gameObject in array2)
+			weather = 3;
+			foreach (GameObject plate in wrplates)
 			{
-				gameObject.GetComponent<Renderer>().material.SetTexture("_MainTex", snowyPlatesWR[0]);
+				plate.GetComponent<Renderer>().material.SetTexture("_MainTex", snowyPlatesWR[0]);
 			}
 		}
 		else if (updateName == MMCHUpdateManager.UpdateName.Halloween)
 		{
-			for (int k = 0; k < 3; k++)
+			for (int i = 0; i < 3; i++)
 			{
-				backgroundPlates[k].GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlates[k]);
+				backgroundPlates[i].GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlates[i]);
 			}
 			// Halloween reuses index 2, so it gets the same dialogue as a random night.
-			num = 2;
-			GameObject[] array3 = wrplates;
-			foreach (GameObject gameObject2 in array3)
+			weather = 2;
+			foreach (GameObject plate in wrplates)
 			{
-				gameObject2.GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlatesWR[0]);
+				plate.GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlatesWR[0]);
 			}
 		}
-		else if (num == 0)
+		else if (weather == 0)
 		{
-			for (int l = 0; l < 3; l++)
+			for (int i = 0; i < 3; i++)
 			{
-				backgroundPlates[l].GetComponent<Renderer>().material.SetTexture("_MainTex", sunnyPlates[l]);
+				backgroundPlates[i].GetComponent<Renderer>().material.SetTexture("_MainTex", sunnyPlates[i]);
 			}
 			wrplates[0].GetComponent<Renderer>().material.SetTexture("_MainTex", sunnyPlatesWR[0]);
 			wrplates[1].GetComponent<Renderer>().material.SetTexture("_MainTex", sunnyPlatesWR[1]);
 			wrplates[2].GetComponent<Renderer>().material.SetTexture("_MainTex", sunnyPlatesWR[1]);
 		}
-		else if (num == 1)
+		else if (weather == 1)
 		{
-			for (int m = 0; m < 3; m++)
+			for (int i = 0; i < 3; i++)
 			{
-				backgroundPlates[m].GetComponent<Renderer>().material.SetTexture("_MainTex", rainyPlates[m]);
-				ParticleSystem[] array4 = rainParticles;
-				foreach (ParticleSystem particleSystem2 in array4)
+				backgroundPlates[i].GetComponent<Renderer>().material.SetTexture("_MainTex", rainyPlates[i]);
+				foreach (ParticleSystem particleSystem in rainParticles)
 				{
-					particleSystem2.Play();
+					particleSystem.Play();
 				}
 			}
-			GameObject[] array5 = wrplates;
-			foreach (GameObject gameObject3 in array5)
+			foreach (GameObject plate in wrplates)
 			{
-				gameObject3.GetComponent<Renderer>().material.SetTexture("_MainTex", rainyPlatesWR[0]);
+				plate.GetComponent<Renderer>().material.SetTexture("_MainTex", rainyPlatesWR[0]);
 			}
 		}
-		else if (num == 2)
+		else if (weather == 2)
 		{
-			for (int n = 0; n < 3; n++)
+			for (int i = 0; i < 3; i++)
 			{
-				backgroundPlates[n].GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlates[n]);
+				backgroundPlates[i].GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlates[i]);
 			}
-			GameObject[] array6 = wrplates;
-			foreach (GameObject gameObject4 in array6)
+			foreach (GameObject plate in wrplates)
 			{
-				gameObject4.GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlatesWR[0]);
+				plate.GetComponent<Renderer>().material.SetTexture("_MainTex", nightPlatesWR[0]);
 			}
 		}
-		dialogScript.SetWeather(num);
-		PaintableObject[] array7 = waitroomWindows;
-		foreach (PaintableObject paintableObject in array7)
+		dialogScript.SetWeather(weather);
+		foreach (PaintableObject window in waitroomWindows)
 		{
 			// Every waiting-room window gets the same clips for the chosen weather index.
-			paintableObject.tappedDialogueClips = dialog[num].clips;
+			window.tappedDialogueClips = dialog[weather].clips;
 		}
 	}
 }
