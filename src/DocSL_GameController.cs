@@ -270,7 +270,7 @@ public class DocSL_GameController : DocSL_BaseController {
 		if (interaction != null)
 		{
 			Debug.Log("Clicked on: "+gesture.pickObject.GetComponent<Collider>().name);
-			NGUITools.PlaySound(tapAudioClip as AudioClip);
+			NGUITools.PlaySound(tapAudioClip);
 			StartInteraction(interaction);
 		}
 	    
@@ -318,7 +318,7 @@ public void StartInteraction(EnvironmentInteraction interaction){
      if(interaction.environmentAnimation != null) {
          interaction.environmentAnimation.Play();
      }
-     NGUITools.PlaySound(interaction.triggerAudio as AudioClip);
+     NGUITools.PlaySound(interaction.triggerAudio);
      NGUITools.PlaySoundRandom(interaction.fingerTapDialogs);
   }
 
@@ -372,7 +372,7 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
 		  	  Debug.Log("Entered trigger: "+interaction.trigger.name);
 		      ForceState("Default",interaction.sageTriggerName,0.0f,false);
               SetStartStateForInteractiveObjectAnim(interaction.trigger.transform,interaction.environmentAnimation,!string.IsNullOrEmpty(interaction.sageTriggerName),interaction.environmentAnimationName);
-              NGUITools.PlaySound(interaction.triggerAudio as AudioClip);
+              NGUITools.PlaySound(interaction.triggerAudio);
               NGUITools.PlaySoundRandom(interaction.fingerTapDialogs);
               // Disabled again so it fires once per StartInteraction; StartInteraction re-enables
               // it.
@@ -476,7 +476,7 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
     	stoolObject.transform.parent = ERparent.transform; // move stool back into main scene
 		circleHighlightRenderer.enabled = false;
 		// After leaving the stool the doctor is sent to the Deco quadrant's standing spot.
-		ExamRoomCamera.instance.docMovementTarget.transform.position = ExamRoomCamera.instance.docTargetPositions[(int)ExamRoomCamera.Quadrant.Deco].transform.position; 
+		ExamRoomCamera.instance.docMovementTarget.transform.position = ExamRoomCamera.instance.docTargetPositions[ExamRoomCamera.Quadrant.Deco].transform.position; 
     }
 
 	protected override void On_DefaultSM_GetOffStoolState_Entered(){

@@ -44,7 +44,7 @@ public class NagScript : MonoBehaviour
         int counter = 0;
         foreach (ColouringManager.ColouringInfo i in TypedSingleton<ColouringManager>.Instance.ColouringInfoDictionary.Values)
         {
-            if (i.ColouredTexture != (Texture2D)null)
+            if (i.ColouredTexture != null)
             {
                 counter++;
             }
