@@ -22,7 +22,7 @@ public class StoolObject : MonoBehaviour {
 
         Debug.Log("Starting doc stool interaction");
 
-		if (!ExamRoomCamera.instance.CurrentTappedObject && ExamRoomCamera.instance.CurrentQuadrant == 2)
+		if (!ExamRoomCamera.instance.CurrentTappedObject && ExamRoomCamera.instance.CurrentQuadrant == ExamRoomCamera.Quadrant.Deco)
 			DocSL_GameController.instance.StartStoolInteraction();
 	}
 }
