@@ -15,7 +15,7 @@ public class DocSL_GameController : DocSL_BaseController {
 	public AudioClip[] newDocPaintClips;
 	public AudioClip[] newPaintClips;
 	public AudioClip[] docTapDialogClips;
-	Vector3 cachedTransform = new Vector3();
+	Vector3 cachedPosition = new Vector3();
 	// The following transforms must be prepared in advance
 	public Transform fixLambieLocator;
 	public Transform fixMarvinLocator;
@@ -426,9 +426,9 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
 	protected override void On_DefaultSM_FixLambieState_Entered() {
 		Debug.Log("Start anim");
 		fixCamInstance = Instantiate(cameraPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-		// cachedTransform holds where the movement target is put back when the fix state exits.
+		// cachedPosition holds where the movement target is put back when the fix state exits.
 		fixCamInstance.transform.parent = transform.parent; // make a child of ERParent to move the whole scene, rather then just the objects
-		cachedTransform = LambieSL_GameController.instance.docTargetPosition.position;
+		cachedPosition = LambieSL_GameController.instance.docTargetPosition.position;
 		aiPath.canSearch = false;
 		aiPath.canMove = false;
 		// The movement target is zeroed for the duration of the fix scene.
@@ -440,7 +440,7 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
 		Destroy(fixCamInstance);
 		aiPath.canSearch = true;
 		aiPath.canMove = true;
-		movementTarget.transform.position = cachedTransform;
+		movementTarget.transform.position = cachedPosition;
 		LambieSL_GameController.instance.PlayFixedDialog();
 		
 			// After a fix, the paint menu opens on the fixed character's picture; a missing
@@ -454,7 +454,7 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
 		Debug.Log("start fix marvin anim");
 		fixCamInstance = Instantiate(marvinCamPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 		fixCamInstance.transform.parent = transform.parent; // make a child of ERParent to move the whole scene, rather then just the objects
-		cachedTransform = fixMarvinLocator.position;
+		cachedPosition = fixMarvinLocator.position;
 		aiPath.canSearch = false;
 		aiPath.canMove = false;
 		movementTarget.transform.position = Vector3.zero;
@@ -465,7 +465,7 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
 		Destroy(fixCamInstance);
 		aiPath.canSearch = true;
 		aiPath.canMove = true;
-		movementTarget.transform.position = cachedTransform;
+		movementTarget.transform.position = cachedPosition;
 		var menu = GameObject.Find("PaintNewCharacter").GetComponent<NGUISwitchMenuPaintCharacter>();
 		menu.SetActivePicture(ColouringManager.PictureId.DocMarvin);
 		menu.OnClick();
@@ -562,19 +562,19 @@ void SetStartStateForInteractiveObjectAnim(Transform locator, Animation objectAn
         Transform headRootTransform;
         string resourceName = null;
 		
-        DocSL_GameController g = controller as DocSL_GameController;
-        LambieSL_GameController l = controller as LambieSL_GameController;
+        DocSL_GameController doc = controller as DocSL_GameController;
+        LambieSL_GameController lambie = controller as LambieSL_GameController;
         
         // Only the doctor and Lambie have lip-sync assets; other controllers play nothing.
-        if (g != null)
+        if (doc != null)
         {
             resourceName = "Doc@" + name;
-            headRootTransform = g.faceRootBone;
+            headRootTransform = doc.faceRootBone;
         }
-        else if (l != null)
+        else if (lambie != null)
         {
             resourceName = "LambieFBX@" + name;
-            headRootTransform = l.faceRootBone;
+            headRootTransform = lambie.faceRootBone;
         }
         else // don't sing along
         {
