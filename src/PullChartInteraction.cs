@@ -10,7 +10,7 @@ public class PullChartInteraction : PlayDialogueOnTap
 	/// Starts true, so the first tap plays "ChartOpen" with closeChartClip dialogue and
 	/// chartSFXClip[1].
 	/// </summary>
-	bool chartOpenBool = true;
+	bool chartClosed = true;
 
 	protected override void OnTap (Gesture gesture)
 	{
@@ -21,10 +21,10 @@ public class PullChartInteraction : PlayDialogueOnTap
 			return;
 		
 
-		if (chartOpenBool == false)
+		if (chartClosed == false)
 		{
 			GetComponent<Animation> ().Play ("ChartClose");
-			chartOpenBool = true;
+			chartClosed = true;
 
 			NGUITools.PlayDialogRandom(openChartClip);
 			// chartSFXClip needs at least two entries.
@@ -33,7 +33,7 @@ public class PullChartInteraction : PlayDialogueOnTap
 		else
 		{
 			GetComponent<Animation> ().Play ("ChartOpen");
-			chartOpenBool = false;
+			chartClosed = false;
 
 			NGUITools.PlayDialogRandom(closeChartClip);
 			NGUITools.PlaySound (chartSFXClip[1]);
